@@ -1,0 +1,83 @@
+using ObraZo.Orca.Client.EnumDefintion;
+using ObraZo.Orca.Translation;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+
+namespace ObraZo.Orca.Client.Component.Core.Waiting
+{
+    /// <summary>
+    /// Same overlay as Waiting1, but the placement class can be switched between fixed and
+    /// absolute.
+    /// </summary>
+    public class Waiting2 : ComponentBase
+    {
+        /// <summary>
+        /// Starts empty and is filled only by the Position setter, so the outer div gets no
+        /// placement class until Position is assigned.
+        /// </summary>
+        private string positionCssClass = "";
+        /// <summary>
+        /// This default does not run the setter, so it leaves positionCssClass empty.
+        /// </summary>
+        private ElementPosition _Position = ElementPosition.Absolute;
+
+        [Parameter]
+        public ElementPosition Position
+        {
+            set
+            {
+                _Position = value;
+
+                // Only Fixed and Absolute map to a class; any other value keeps the previous class
+                // while Position reports the new value.
+                switch (value)
+                {
+                    case ElementPosition.Fixed:
+                        positionCssClass = "pos-fixed";
+                        break;
+
+                    case ElementPosition.Absolute:
+                        positionCssClass = "pos-absolute";
+                        break;
+                };
+            }
+            get { return _Position; }
+        }
+
+        [Parameter] public string WaitingMessgae { get; set; } = DataDictionary.PleaseWait;
+        [Parameter] public string WaitingDescription { get; set; } = "";
+        [Parameter] public string HeaderCssClass { get; set; } = "";
+        [Parameter] public string TextCssClass { get; set; } = "";
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            builder.OpenElement(0, "div");
+            // The leading space keeps the classes apart; with no placement set the value starts
+            // with a space, which browsers ignore.
+            builder.AddAttribute(1, "class", positionCssClass + " pos-fill cbg-white-o90 valign-center");
+            builder.OpenElement(2, "div");
+            builder.AddAttribute(3, "class", "center");
+
+            builder.OpenElement(4, "h2");
+            builder.AddAttribute(5, "class", HeaderCssClass);
+            builder.AddContent(6, WaitingMessgae);
+            builder.CloseElement();
+
+            if (!string.IsNullOrWhiteSpace(WaitingDescription))
+            {
+                builder.OpenElement(7, "p");
+                builder.AddAttribute(8, "class", TextCssClass);
+                builder.AddContent(9, WaitingDescription);
+                builder.CloseElement();
+            }
+
+            builder.OpenElement(10, "img");
+            builder.AddAttribute(11, "src", "img/general/waiting/line-waiting.gif");
+            builder.AddAttribute(12, "class", "mt-2");
+            builder.CloseElement();
+
+            builder.CloseElement();
+            builder.CloseElement();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ObraZo.Orca.Client.Infrastructure.Setting.Portal
+{
+    public class ReCapthchaSettings
+    {
+        #region Properties
+
+        public string SecretKey { get; set; }
+        public string SiteKey { get; set; }
+
+        #endregion
+    }
+}

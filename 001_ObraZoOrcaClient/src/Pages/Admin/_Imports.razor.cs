@@ -1,0 +1,16 @@
+using ObraZo.Orca.Client.Layout;
+using ObraZo.Orca.Client.Models.Security;
+using ObraZo.Orca.Client.OrcaUi.Pages.Security;
+using ObraZo.Orca.Helpers.DTO;
+using ObraZo.Orca.ViewModels.Security.UserLoginInfo;
+using Microsoft.AspNetCore.Components;
+namespace ObraZo.Orca.Client.Pages.Admin
+{
+    /// <summary>
+    /// Carries only the layout attribute; it renders nothing itself.
+    /// </summary>
+    [Layout(typeof(AdminLayout))]
+    public class _Imports: ComponentBase
+    {
+    }
+}

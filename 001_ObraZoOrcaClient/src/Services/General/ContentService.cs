@@ -1,0 +1,112 @@
+using ObraZo.Orca.Client.Infrastructure;
+using ObraZo.Orca.Client.Infrastructure.Setting;
+using ObraZo.Orca.Client.Infrastructure.Toast;
+using ObraZo.Orca.Helpers.DTO;
+using ObraZo.Orca.Helpers.Enum.General;
+using ObraZo.Orca.ViewModels.General.Content;
+using Microsoft.AspNetCore.Components;
+
+namespace ObraZo.Orca.Client.Services.General
+{
+    /// <summary>
+    /// Client for the server's contents endpoint; every request path is built by BaseService from
+    /// the segment returned by GetApiUrl.
+    /// </summary>
+    public class ContentService :  BaseService
+    {
+        public ContentService(
+       HttpClient client,
+       NavigationManager navigationManager,
+       WebAppSetting webAppSetting,
+        IToastService ToastService)
+       : base(
+           client,
+           navigationManager,
+           webAppSetting,
+           ToastService)
+        {
+        }
+
+        protected override string GetApiUrl()
+        {
+            // Route segment appended by BaseService; it must match the server controller route or
+            // every call in this class misses.
+            return "contents";
+        }
+
+        public async Task<ContentViewModel> GetByIdAsync(Guid Id)
+
+        {
+            var response = await GetByIdAsync<ContentViewModel>(Id);
+            return response;
+        }
+        public async Task<ContentViewModel> GetByIndexIdAsync(long IndexId)
+        {
+            // The literal "IndexId/" segment selects lookup by the numeric index rather than by
+            // the Guid key.
+            var response = await GetAsync<ContentViewModel>($"IndexId/{IndexId}");
+            return response;
+        }
+
+        public async Task<ContentViewModel> InsertAsync(ContentViewModel viewModel)
+        {
+            var response = await PostAsync<ContentViewModel, ContentViewModel>(viewModel);
+            return response;
+        }
+
+        public async Task<ContentViewModel> EditAsync(ContentViewModel viewModel)
+        {
+            var response = await PutAsync<ContentViewModel, ContentViewModel>(viewModel);
+            return response;
+        }
+        public async Task<bool> DeleteAsync(Guid Id)
+        {
+
+
+            var response = await DeleteByIdAsync(Id);
+            return response;
+        }
+        public async Task<IList<ContentViewModel>> GetAsync(ContentPartTypeEnum partType, bool retriveAttachment = true)
+        {
+            // The part type travels as its byte value, so it must match the server's enum
+            // numbering. The query is sent only when attachments are not wanted, so the server's
+            // default must be to include them.
+            var response = await GetAsync<IList<ContentViewModel>>($"{(byte)partType}", retriveAttachment ? "": "retriveAttachment=false"); ;
+            return response;
+        }
+        public async Task<PaginatedResponse<IList<ContentViewModel>>> GetPaginatedAsync(Pagination pagination, ContentPartTypeEnum partType )
+        {
+            // Copies only the three paging fields into a fresh object so no other state on the
+            // caller's instance is sent; a null pagination becomes a default one.
+            var pureData = pagination == null ? new Pagination() : new Pagination() { IsPaginated = pagination?.IsPaginated, RecordPerPage = pagination?.RecordPerPage, CurrentPage = pagination?.CurrentPage };
+            var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}","");
+            return response;
+        }
+
+        public async Task<PaginatedResponse<IList<ContentViewModel>>> GetPaginatedAsync(Pagination pagination, ContentPartTypeEnum partType,Guid categoryId )
+        {
+            var pureData = pagination == null ? new Pagination() : new Pagination() { IsPaginated = pagination?.IsPaginated, RecordPerPage = pagination?.RecordPerPage, CurrentPage = pagination?.CurrentPage };
+            // The filter starts with "&" because it is appended after the paging query; the
+            // overload in GetFilterAsync sends its filter without it.
+            var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}" , $"&CategoryId={categoryId}");
+            return response;
+        }
+        public async Task<IList<ContentViewModel>> GetContentsByCategoryIdAsync(ContentPartTypeEnum partType,Guid categoryId )
+        {
+            // Asks for one unpaged page of int.MaxValue records so the whole category comes back
+            // in a single call.
+            var pureData = new Pagination() { IsPaginated = false, RecordPerPage = Int32.MaxValue, CurrentPage = 1 };
+            var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}" ,$"&CategoryId={categoryId}");
+            // Unwraps the paging envelope; a null response yields null, not an empty list.
+            return response == null ? null : response.Data;
+        }
+        public async Task<PaginatedResponse<IList<ContentViewModel>>> GetFilterAsync(Pagination pagination, ContentPartTypeEnum partType, FilterDto args)
+        {
+            // args must not be null. Expression and Filter are inserted without URL encoding, so
+            // values holding "&" or "=" would split into extra query parameters.
+            var response = await GetAsync<IList<ContentViewModel>>(pagination,$"{(byte)partType}" ,$"CategoryId={args.CategoryId}&Expression={args.Expression}&Filter={args.Filter}");
+            return response;
+        }
+        
+    }
+}

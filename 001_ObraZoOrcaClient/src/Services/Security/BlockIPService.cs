@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using ObraZo.Orca.Client.Infrastructure.Setting;
+using ObraZo.Orca.Client.Infrastructure.Toast;
+using ObraZo.Orca.Helpers.DTO;
+using ObraZo.Orca.ViewModels.Security.BlockIP;
+using Microsoft.AspNetCore.Components;
+
+namespace ObraZo.Orca.Client.Services.Security
+{
+    /// <summary>
+    /// Typed client for blocked IP entries, with the same create, edit, delete, fetch and paging
+    /// calls as the workflow services.
+    /// </summary>
+    public class BlockIPService : Infrastructure.BaseService
+    {
+
+        public BlockIPService(System.Net.Http.HttpClient client, NavigationManager navigationManager,
+            WebAppSetting webAppSetting, IToastService ToastService)
+            : base(client, navigationManager, webAppSetting, ToastService)
+        {
+        }
+        protected override string GetApiUrl()
+        {
+            // Mixed-case segment; it is used exactly as written, so any change must still match
+            // the server route.
+            return "blockIPs";
+        }
+        public async Task<BlockIPViewModel> GetByIdAsync(Guid Id)
+        {
+            var result = await this.GetByIdAsync<BlockIPViewModel>(Id);
+            return result;
+        }
+        public async Task<IList<BlockIPViewModel>> GetAsync()
+        {
+            var data = await this.GetAsync<IList<BlockIPViewModel>>();
+            return data;
+        }
+        /// <summary>
+        /// Paging values go through the base overload; the result wraps the list in a paginated
+        /// response.
+        /// </summary>
+        public async Task<PaginatedResponse<IList<BlockIPViewModel>>> GetPaginatedAsync(Pagination pagination)
+        {
+            var data = await this.GetAsync<IList<BlockIPViewModel>>(pagination);
+            return data;
+        }
+        public async Task<BlockIPViewModel> InsertAsync(BlockIPViewModel viewModel)
+        {
+            var result = await this.PostAsync<BlockIPViewModel, BlockIPViewModel>(viewModel);
+            return result;
+        }
+        public async Task<BlockIPViewModel> EditAsync(BlockIPViewModel viewModel)
+        {
+            var result = await this.PutAsync<BlockIPViewModel, BlockIPViewModel>(viewModel);
+            return result;
+        }
+        /// <summary>
+        /// Returns the base's boolean result rather than throwing here, so callers must check it.
+        /// </summary>
+        public async Task<bool> DeleteAsync(Guid Id)
+        {
+            var result = await this.DeleteByIdAsync(Id);
+            return result;
+        }
+
+    }
+}

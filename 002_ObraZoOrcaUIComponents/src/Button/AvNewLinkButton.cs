@@ -1,0 +1,78 @@
+using ObraZo.Orca.UI.Common.Resource;
+using ObraZo.Orca.UI.Common.Skin;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+
+namespace ObraZo.Orca.UI.Components.Button
+{
+    /// <summary>
+    /// Link button that opens the page for a new item, with a plus icon and the shared new-item
+    /// label.
+    /// </summary>
+    public class AvNewLinkButton : ComponentBase
+    {
+        private const string iconCssClass = "bi-plus-circle-fill";
+        private string text = DataDictionary.New;
+
+        [Parameter]
+        public string Name { get; set; }
+
+        [Parameter]
+        public string NavigateUrl { get; set; }
+
+        [Parameter]
+        public ThemeTypeEnum? Theme { get; set; }
+
+        [Parameter]
+        public SizeEnum Size { get; set; }
+
+        [Parameter]
+        public bool FullWidth { get; set; }
+
+        [Parameter]
+        public bool Disabled { get; set; }
+
+        [Parameter]
+        public bool IconOnly { get; set; }
+
+        [Parameter]
+        public bool Visible { get; set; } = true;
+
+        [Parameter]
+        public EventCallback OnClick { get; set; }
+
+        protected override void OnInitialized()
+        {
+            // Runs once, so a theme or IconOnly set later by the parent does not change the
+            // default theme or the shrunk layout.
+            Theme ??= SkinHelper.GetNewButtonDefaultThemeType();
+            // Icon-only forces small size, no label and no full width, whatever the parent passed
+            // for Size and FullWidth.
+            if (IconOnly)
+            {
+                Size = SizeEnum.Small;
+                text = "";
+                FullWidth = false;
+            }
+            base.OnInitialized();
+        }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<AvLinkButton>(0);
+            builder.AddAttribute(1, "Text", text);
+            builder.AddAttribute(2, "NavigateUrl", NavigateUrl);
+            builder.AddAttribute(3, "Theme", Theme);
+            builder.AddAttribute(4, "Size", Size);
+            builder.AddAttribute(5, "FullWidth", FullWidth);
+            builder.AddAttribute(6, "IconCssClass", iconCssClass);
+            builder.AddAttribute(7, "IsDefaultMargin", true);
+            builder.AddAttribute(8, "Disabled", Disabled);
+            builder.AddAttribute(9, "Visible", Visible);
+            // The wrapped link button's click is passed on with no arguments, since OnClick here
+            // takes none.
+            builder.AddAttribute(10, "OnClick", EventCallback.Factory.Create(this, () => OnClick.InvokeAsync(null)));
+            builder.CloseComponent();
+        }
+    }
+}

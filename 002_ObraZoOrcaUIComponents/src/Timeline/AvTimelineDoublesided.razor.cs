@@ -1,0 +1,105 @@
+using ObraZo.Orca.UI.Common.Skin;
+using ObraZo.Orca.UI.Components.Empty;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.JSInterop;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace ObraZo.Orca.UI.Components.Timeline;
+
+public class AvTimelineDoublesided<TItem> : ComponentBase
+{
+    [Inject]
+    private IJSRuntime JSRuntime { get; set; }
+
+    [Parameter]
+    public List<TItem> DataItems { get; set; }
+
+    [Parameter]
+    public bool IsCustomContent { get; set; }
+
+    [Parameter]
+    public RenderFragment<TItem> ItemTemplate { get; set; }
+
+    [Parameter]
+    public RenderFragment EmptyTemplate { get; set; }
+
+    [Parameter]
+    public bool ShowEmpty { get; set; } = true;
+
+    [Parameter]
+    public bool LoadCss { get; set; } = true;
+
+    [Parameter]
+    public string CssStylePath { get; set; }
+
+    protected override async Task OnAfterRenderAsync(bool firstRender)
+    {
+        if (firstRender && LoadCss)
+        {
+            try
+            {
+                // user want to load css style
+                if (string.IsNullOrEmpty(CssStylePath)) // Use default css path
+                {
+                    await JSRuntime.InvokeVoidAsync(
+                        "loadCss",
+                        $"./_content/ObraZo.Orca.UI.Components/css/timeline/obrazo.tldsided.min.css");
+                }
+                else // use user defined path
+                {
+                    await JSRuntime.InvokeVoidAsync(
+                        "loadCss",
+                        CssStylePath);
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        await base.OnAfterRenderAsync(firstRender);
+    }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        if (DataItems != null)
+        {
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "av-tldsided");
+            builder.OpenElement(2, "ul");
+            for (var i = 0; i < DataItems.Count; i++)
+            {
+                builder.OpenElement(3, "li");
+                if (IsCustomContent)
+                {
+                    builder.OpenElement(4, "div");
+                    builder.AddAttribute(5, "class", "av-tldsided-content");
+                    builder.AddContent(6, ItemTemplate(DataItems[i]));
+                    builder.CloseElement();
+                }
+                else
+                {
+                    builder.OpenElement(7, "div");
+                    builder.AddAttribute(8, "class", "av-tldsided-item");
+                    builder.AddContent(9, ItemTemplate(DataItems[i]));
+                    builder.CloseElement();
+                }
+                builder.CloseElement();
+            }
+            builder.CloseElement();
+            builder.CloseElement();
+        }
+        else if (EmptyTemplate != null)
+        {
+            builder.AddContent(10, EmptyTemplate);
+        }
+        else if (ShowEmpty)
+        {
+            builder.OpenComponent<AvEmpty>(11);
+            builder.CloseComponent();
+        }
+    }
+}
