@@ -1,0 +1,8 @@
+namespace ObraZo.Orca.UI.Common.EnumDefintion;
+
+public enum ContainerTypeEnum
+{
+    None,
+    Span,
+    Div,
+}

@@ -1,0 +1,8 @@
+namespace ObraZo.Orca.UI.Common.EnumDefintion;
+
+public enum ContentTypeEnum
+{
+    Website,
+    Article,
+    Video,
+}

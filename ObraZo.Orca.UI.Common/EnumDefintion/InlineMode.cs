@@ -1,0 +1,9 @@
+namespace ObraZo.Orca.UI.Common.EnumDefintion;
+
+public enum InlineMode
+{
+    Off,
+    On,
+    View,
+    Edit,
+}

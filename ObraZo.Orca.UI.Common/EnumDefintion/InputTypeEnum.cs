@@ -1,0 +1,6 @@
+namespace ObraZo.Orca.UI.Common.EnumDefintion;
+
+public enum InputTypeEnum
+{
+    Text,
+}

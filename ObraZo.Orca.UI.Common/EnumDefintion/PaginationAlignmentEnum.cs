@@ -1,0 +1,8 @@
+namespace ObraZo.Orca.UI.Common.EnumDefintion;
+
+public enum PaginationAlignmentEnum
+{
+    Default,
+    Center,
+    EndSide,
+}

@@ -1,0 +1,7 @@
+namespace ObraZo.Orca.UI.Common.EnumDefintion;
+
+public enum UIDirectionEnum
+{
+    Horizontal,
+    Vertical,
+}

@@ -1,0 +1,8 @@
+namespace ObraZo.Orca.UI.Common.Skin;
+
+public enum ButtonTypeEnum
+{
+    Button,
+    Submit,
+    Reset,
+}

@@ -1,0 +1,7 @@
+namespace ObraZo.Orca.UI.Common.Skin;
+
+public enum DirectionEnum
+{
+    Right,
+    Left,
+}

@@ -1,0 +1,7 @@
+namespace ObraZo.Orca.UI.Common;
+
+public enum SortBy
+{
+    Value,
+    Key,
+}
