@@ -4,5 +4,4 @@ public enum OpenLinkTypeEnum
 {
     Self,
     NewTab,
-    Blank,
 }

@@ -201,9 +201,9 @@ namespace ObraZo.Orca.UI.Components.Button
             // Theme!.Value throws if Theme is still null, which happens for a Mode value not
             // handled in OnInitialized.
             btnCssClass = cDefaultCssClass.Replace("[THEME]", SkinHelper.GetThemeClassByThemeType(Theme!.Value));
-            // Default size adds no class; any other size becomes "btn-" plus the skin's size
+            // Medium size adds no class; any other size becomes "btn-" plus the skin's size
             // suffix.
-            btnCssSize = Size == SizeEnum.Default ? "" : "btn-" + SkinHelper.GetSizeClassBySizeType(Size);
+            btnCssSize = Size == SizeEnum.Medium ? "" : "btn-" + SkinHelper.GetSizeClassBySizeType(Size);
             btnCssWidth = FullWidth ? "w-100" : "";
             btnIcon = !string.IsNullOrEmpty(IconCssClass) ? cIconMarkup.Replace("[ICONCLASS]", IconCssClass) : "";
 

@@ -1,6 +1,5 @@
 using ObraZo.Orca.UI.Common.Skin;
 using ObraZo.Orca.UI.Common.Resource;
-using ObraZo.Orca.UI.Components.Button.base_button;
 using Microsoft.AspNetCore.Components;
 using System;
 using Microsoft.AspNetCore.Components.Rendering;

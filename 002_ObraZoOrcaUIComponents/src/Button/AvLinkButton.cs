@@ -123,8 +123,8 @@ namespace ObraZo.Orca.UI.Components.Button
                 builder.AddAttribute(2, "class", $"{btnCssClass} {btnCssSize} {btnCssWidth} {CssClass}".Trim());
                 builder.AddAttribute(3, "disabled", Disabled);
                 builder.AddAttribute(4, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClickHandler));
-                // Any LinkType other than Blank opens in the same tab.
-                builder.AddAttribute(5, "target", LinkType == OpenLinkTypeEnum.Blank ? "_blank" : "_self");
+                // Any LinkType other than NewTab opens in the same tab.
+                builder.AddAttribute(5, "target", LinkType == OpenLinkTypeEnum.NewTab ? "_blank" : "_self");
                 // Text or icon take precedence; ChildContent is shown only when both are empty.
                 if (!string.IsNullOrEmpty(Text) || !string.IsNullOrEmpty(IconCssClass))
                 {

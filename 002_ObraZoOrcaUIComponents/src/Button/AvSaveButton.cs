@@ -65,7 +65,7 @@ namespace ObraZo.Orca.UI.Components.Button
             {
                 // In New mode the label reads Save, otherwise Update; the tooltip always stays
                 // Save.
-                text = SaveMode == FormEditorModeEnum.New ? DataDictionary.Save : DataDictionary.Update;
+                text = SaveMode == FormEditorModeEnum.Insert ? DataDictionary.Save : DataDictionary.Update;
             }
             base.OnInitialized();
         }

@@ -91,9 +91,9 @@ namespace ObraZo.Orca.UI.Components.Button
 
         protected override void OnParametersSet()
         {
-            // Normal size adds no class; any other size becomes "btn-" plus the skin's size
+            // Medium size adds no class; any other size becomes "btn-" plus the skin's size
             // suffix.
-            btnCssSize = Size == SizeEnum.Normal ? "" : "btn-" + SkinHelper.GetSizeClassBySizeType(Size);
+            btnCssSize = Size == SizeEnum.Medium ? "" : "btn-" + SkinHelper.GetSizeClassBySizeType(Size);
             btnCssWidth = FullWidth ? "w-100" : "";
             SetUI();
         }

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using ObraZo.Orca.Assistant;
 using ObraZo.Orca.UI.Common.Skin;
 using ObraZo.Orca.UI.Common.Utility.Graphics;
-using ObraZo.Orca.UI.Common.Utility.Graphics.SVGShape;
+using static ObraZo.Orca.UI.Common.Utility.Graphics.SVGShape;
 using ObraZo.Orca.UI.Components.Infrastructure;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

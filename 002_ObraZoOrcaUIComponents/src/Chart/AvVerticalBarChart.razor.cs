@@ -44,7 +44,7 @@ public class AvVerticalBarChart : ComponentBase
             builder.OpenElement(index, "figure");
             builder.AddAttribute(++index,
                                  "class",
-                                 Size != SizeEnum.NotSet ? "av-vbar-chart av-vbar-" + SkinHelper.GetSizeClassBySizeType(Size) : "av-vbar-chart");
+                                 Size != SizeEnum.None ? "av-vbar-chart av-vbar-" + SkinHelper.GetSizeClassBySizeType(Size) : "av-vbar-chart");
             {
                 builder.OpenElement(++index, "div");
                 var dataSplitted = Data.Split(',');

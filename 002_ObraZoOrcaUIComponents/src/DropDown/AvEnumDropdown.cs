@@ -8,7 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static ObraZo.Orca.UI.Common.EnumDefintion;
+using ObraZo.Orca.UI.Common.EnumDefintion;
 
 namespace ObraZo.Orca.UI.Components.DropDown
 {

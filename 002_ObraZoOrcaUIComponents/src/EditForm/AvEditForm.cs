@@ -121,7 +121,7 @@ public class AvEditForm : ComponentBase, IDisposable
 
             }
             // Ask about update Form on New Request if Exist Saved Data In Storage
-            else if (FormMode == FormEditorModeEnum.New && await IsExistSavedData())
+            else if (FormMode == FormEditorModeEnum.Insert && await IsExistSavedData())
             {
                 // New mode with matching saved data shows the spinner. The dialog opens only after
                 // StateDelayLoad, and saving starts only once the user answers it.

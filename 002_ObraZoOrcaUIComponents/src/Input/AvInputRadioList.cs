@@ -124,11 +124,11 @@ namespace ObraZo.Orca.UI.Components.Input
 
 			// The default is horizontal. The horizontal layout overwrites any CssClass and
 			// ItemCssClass the caller passed in with a responsive grid.
-			ListDirection ??= UIDirectionEnum.Hor;
+			ListDirection ??= UIDirectionEnum.Horizontal;
 
 			switch (ListDirection)
 			{
-				case UIDirectionEnum.Hor:
+				case UIDirectionEnum.Horizontal:
 					CssClass = "row";
 					ItemCssClass = "col-12 col-sm-6 col-md-4 col-lg-3";
 					break;

@@ -7,8 +7,6 @@ namespace ObraZo.Orca.UI.Components.Input
     using Microsoft.AspNetCore.Components;
     using Microsoft.AspNetCore.Components.Rendering;
     using Microsoft.AspNetCore.Components.Web;
-    using ObraZo.Orca.Assistant.Logging;
-    using ObraZo.Orca.UI.Common.ValueTypes;
 
     /// <summary>
     /// AvInputText

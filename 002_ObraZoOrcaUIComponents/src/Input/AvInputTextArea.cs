@@ -4,7 +4,6 @@ namespace ObraZo.Orca.UI.Components.Input
     using Microsoft.AspNetCore.Components;
     using Microsoft.AspNetCore.Components.Rendering;
     using Microsoft.AspNetCore.Components.Web;
-    using ObraZo.Orca.Assistant.Logging;
     using ObraZo.Orca.UI.Common;
     using ObraZo.Orca.UI.Common.EnumDefintion;
     using ObraZo.Orca.UI.Common.Resource;

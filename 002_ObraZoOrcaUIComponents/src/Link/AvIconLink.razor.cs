@@ -50,7 +50,7 @@ namespace ObraZo.Orca.UI.Components.Link
 				// adds btn-* without btn.
 				linkCssClass += " btn btn-" + Common.Skin.SkinHelper.GetThemeClassByThemeType(Theme.Value);
 			}
-			if (Size != SizeEnum.MD)
+			if (Size != SizeEnum.Medium)
 			{
 				linkCssClass += " btn-" + Common.Skin.SkinHelper.GetSizeClassBySizeType(Size);
 			}

@@ -14,7 +14,7 @@ namespace ObraZo.Orca.UI.Components.Menu
 		public RenderFragment ChildContent { get; set; }
 
 		[Parameter]
-		public SizeEnum Size { get; set; } = SizeEnum.MD;
+		public SizeEnum Size { get; set; } = SizeEnum.Medium;
 
 		[Parameter]
 		public ThemeTypeEnum Theme { get; set; } = ThemeTypeEnum.Secondary;
@@ -50,8 +50,8 @@ namespace ObraZo.Orca.UI.Components.Menu
 		/// </summary>
 		protected override void OnInitialized()
 		{
-			// MD adds no size class, because it is Bootstrap's default button size.
-			string CurrentSizeCssClass = Size != SizeEnum.MD ? " btn-" + Common.Skin.SkinHelper.GetSizeClassBySizeType(Size) : "";
+			// Medium adds no size class, because it is Bootstrap's default button size.
+			string CurrentSizeCssClass = Size != SizeEnum.Medium ? " btn-" + Common.Skin.SkinHelper.GetSizeClassBySizeType(Size) : "";
 			// A non-empty ButtonCssClass replaces the theme and size classes completely.
 			btnClass = string.IsNullOrEmpty(ButtonCssClass) is false ? ButtonCssClass : "btn-" + Common.Skin.SkinHelper.GetThemeClassByThemeType(Theme) + CurrentSizeCssClass;
 			if (DarkContent is true)

@@ -1,0 +1,8 @@
+namespace ObraZo.Orca.UI.Components.Accordion
+{
+    public enum TabSeperatorEnum
+    {
+        None,
+        Line,
+    }
+}

@@ -1,0 +1,64 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using ObraZo.Orca.UI.Components.Dialog;
+using ObraZo.Orca.UI.Components.Input;
+using ObraZo.Orca.UI.Components.Pagination;
+using Xunit;
+
+namespace ObraZo.Orca.Tests.Components;
+
+public class LibraryComponentTests : BunitContext
+{
+    public LibraryComponentTests() => JSInterop.Mode = JSRuntimeMode.Loose;
+
+    [Fact]
+    public async Task ConfirmationDialog_IsHiddenUntilShown_AndConfirmRaisesOnConfirm()
+    {
+        var confirmed = 0;
+        var cut = Render<AvConfirmationDialog>(p => p
+            .Add(x => x.Title, "Delete?")
+            .Add(x => x.OnConfirm, () => confirmed++)
+            .AddChildContent("Are you sure?"));
+        Assert.Empty(cut.FindAll(".modal"));
+
+        await cut.InvokeAsync(() => cut.Instance.Show());
+        Assert.Contains("Are you sure?", cut.Find(".modal-body").TextContent);
+
+        cut.Find(".modal-footer button").Click();
+        Assert.Equal(1, confirmed);
+    }
+
+    [Fact]
+    public void Pagination_ClickingAPageRaisesIt_AndDisabledOrCurrentLinksDoNot()
+    {
+        var selected = new List<int>();
+        var cut = Render<AvPagination>(p => p
+            .Add(x => x.TotalPages, 5)
+            .Add(x => x.CurrentPage, 1)
+            .Add(x => x.SelectedPageChanged, (int page) => selected.Add(page)));
+
+        // previous, pages 1..4 (radius 3), next
+        Assert.Equal(6, cut.FindAll("li").Count);
+        cut.FindAll("li")[0].Click(); // previous on page 1: disabled
+        cut.FindAll("li")[1].Click(); // the current page
+        Assert.Empty(selected);
+
+        cut.FindAll("li")[3].Click();
+        Assert.Equal(new[] { 3 }, selected);
+        cut.Render(p => p.Add(x => x.CurrentPage, 3)); // the page passes the chosen page back
+        cut.FindAll("li").Last().Click(); // next from page 3
+        Assert.Equal(new[] { 3, 4 }, selected);
+    }
+
+    [Fact]
+    public void InputText_TypingRaisesValueChanged()
+    {
+        string bound = null;
+        var cut = Render<AvInputText>(p => p
+            .Add(x => x.Value, "old")
+            .Add(x => x.ValueChanged, (string v) => bound = v));
+
+        cut.Find("input").Input("new value");
+        Assert.Equal("new value", bound);
+    }
+}
