@@ -1,7 +1,6 @@
 using System.Security.Claims;
 using ObraZo.Orca.Client.Services;
 using ObraZo.Orca.Client.Services.AuthProviders;
-using ObraZo.Orca.Client.Services.UserInterface;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.Skin;
 using ObraZo.Orca.UI.Common.Utility;

@@ -1,11 +1,8 @@
 using System.Security.Claims;
 using ObraZo.Orca.Client.Component.Auth;
-using ObraZo.Orca.UI.Common.Notify;
 using ObraZo.Orca.UI.Common.Skin;
 using ObraZo.Orca.UI.Components.Button;
 using ObraZo.Orca.UI.Components.Input;
-using ObraZo.Orca.UI.Components.Layout.Modal;
-using ObraZo.Orca.UI.Components.Layout.View;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;

@@ -1,5 +1,4 @@
 using ObraZo.Orca.Client.Infrastructure.Toast;
-using ObraZo.Orca.Helpers.DataModel;
 using ObraZo.Orca.Helpers.Enum.Auth;
 using ObraZo.Orca.Helpers.Utility.Auth;
 using Microsoft.AspNetCore.Components;

@@ -1,16 +1,6 @@
 using ObraZo.Orca.Client.Component.Common.UserNotification;
-using ObraZo.Orca.Client.Component.Core.Chart;
-using ObraZo.Orca.Client.Component.Core.Image;
-using ObraZo.Orca.Client.Component.Core.Layout.Action;
-using ObraZo.Orca.Client.Component.Core.Layout.ActionConfirmation;
-using ObraZo.Orca.Client.Component.Core.Layout.Export;
-using ObraZo.Orca.Client.Component.Core.Layout.GeneralSetting.ItemsPerPage;
-using ObraZo.Orca.Client.Component.Core.Layout.GeneralSetting.Loop;
-using ObraZo.Orca.Client.Component.Core.Layout.GeneralSetting.Play;
 using ObraZo.Orca.Client.Component.Core.NoData;
-using ObraZo.Orca.Client.Component.Core.Video;
 using ObraZo.Orca.Client.Component.Core.Waiting;
-using ObraZo.Orca.Client.Component.Security.User.ManageCredential;
 using ObraZo.Orca.Client.Component.Security.UserLoginInfo;
 using ObraZo.Orca.Client.Layout;
 using ObraZo.Orca.Client.Services.Common;

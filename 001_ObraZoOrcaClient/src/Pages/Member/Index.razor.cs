@@ -8,13 +8,11 @@ using ObraZo.Orca.Client.Services.Common;
 using ObraZo.Orca.Client.Services.Security;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.Auth;
-using ObraZo.Orca.Helpers.Estelam;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Components.Container;
 using ObraZo.Orca.ViewModels.Common.UserNotification;
 using ObraZo.Orca.ViewModels.Security.Role;
 using ObraZo.Orca.ViewModels.Security.UserLoginInfo;
-using ObraZo.Orca.ViewModels.Security.UserRole;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 

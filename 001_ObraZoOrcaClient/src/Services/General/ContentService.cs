@@ -76,27 +76,25 @@ namespace ObraZo.Orca.Client.Services.General
         }
         public async Task<PaginatedResponse<IList<ContentViewModel>>> GetPaginatedAsync(Pagination pagination, ContentPartTypeEnum partType )
         {
-            // Copies only the three paging fields into a fresh object so no other state on the
+            // Copies only the two paging fields into a fresh object so no other state on the
             // caller's instance is sent; a null pagination becomes a default one.
-            var pureData = pagination == null ? new Pagination() : new Pagination() { IsPaginated = pagination?.IsPaginated, RecordPerPage = pagination?.RecordPerPage, CurrentPage = pagination?.CurrentPage };
+            var pureData = pagination == null ? new Pagination() : new Pagination() { PageNo = pagination.PageNo, PageSize = pagination.PageSize };
             var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}","");
             return response;
         }
 
         public async Task<PaginatedResponse<IList<ContentViewModel>>> GetPaginatedAsync(Pagination pagination, ContentPartTypeEnum partType,Guid categoryId )
         {
-            var pureData = pagination == null ? new Pagination() : new Pagination() { IsPaginated = pagination?.IsPaginated, RecordPerPage = pagination?.RecordPerPage, CurrentPage = pagination?.CurrentPage };
-            // The filter starts with "&" because it is appended after the paging query; the
-            // overload in GetFilterAsync sends its filter without it.
-            var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}" , $"&CategoryId={categoryId}");
+            var pureData = pagination == null ? new Pagination() : new Pagination() { PageNo = pagination.PageNo, PageSize = pagination.PageSize };
+            var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}" , $"CategoryId={categoryId}");
             return response;
         }
         public async Task<IList<ContentViewModel>> GetContentsByCategoryIdAsync(ContentPartTypeEnum partType,Guid categoryId )
         {
-            // Asks for one unpaged page of int.MaxValue records so the whole category comes back
+            // Asks for one page of int.MaxValue records so the whole category comes back
             // in a single call.
-            var pureData = new Pagination() { IsPaginated = false, RecordPerPage = Int32.MaxValue, CurrentPage = 1 };
-            var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}" ,$"&CategoryId={categoryId}");
+            var pureData = new Pagination() { PageNo = 1, PageSize = Int32.MaxValue };
+            var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}" ,$"CategoryId={categoryId}");
             // Unwraps the paging envelope; a null response yields null, not an empty list.
             return response == null ? null : response.Data;
         }

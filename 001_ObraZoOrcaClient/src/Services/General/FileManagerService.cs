@@ -48,7 +48,7 @@ namespace ObraZo.Orca.Client.Services.General
         {
             // The title is not URL encoded, and a null title sends "Title=" with an empty value.
             var filter = "Title=" + title;
-            var response = await GetAsync<IList<FileManagerViewModel>>(pagination, filter);
+            var response = await GetAsync<IList<FileManagerViewModel>>(pagination, "", filter);
             return response;
         }
 
@@ -56,7 +56,7 @@ namespace ObraZo.Orca.Client.Services.General
         {
             // The Guid is written in its default hyphenated form.
             var filter = $"CategoryId={categoryId}";
-            var response = await GetAsync<IList<FileManagerViewModel>>(pagination, filter);
+            var response = await GetAsync<IList<FileManagerViewModel>>(pagination, "", filter);
             return response;
         }
 
@@ -65,8 +65,6 @@ namespace ObraZo.Orca.Client.Services.General
             // A null categoryId or title is written as an empty value, for example
             // "CategoryId=&Title=".
             var filter = $"CategoryId={categoryId}&Title={title}";
-            // Unlike the other filters, this string goes in the third argument with an empty
-            // second one, so it travels in the other parameter slot of the base GetAsync.
             var response = await GetAsync<IList<FileManagerViewModel>>(pagination, string.Empty, filter);
             return response;
         }

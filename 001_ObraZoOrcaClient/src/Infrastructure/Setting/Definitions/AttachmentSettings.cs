@@ -1,5 +1,3 @@
-using ObraZo.Orca.UI.Components.Attachment.Model;
-
 namespace ObraZo.Orca.Client.Infrastructure.Setting.Definitions
 {
     /// <summary>

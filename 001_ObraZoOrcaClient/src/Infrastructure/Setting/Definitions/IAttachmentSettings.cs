@@ -7,6 +7,13 @@ namespace ObraZo.Orca.Client.Infrastructure.Setting.Definitions
 	}
 
 	/// <summary>
+	/// An input that takes one file; it needs only the base limits.
+	/// </summary>
+	public interface ISingleAttachmentSettings : IAttachmentSettings
+	{
+	}
+
+	/// <summary>
 	/// Count is a byte, so it is limited to 0–255.
 	/// </summary>
 	public interface IMultipleAttachmentSettings : IAttachmentSettings

@@ -37,7 +37,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.Intern
     /// </summary>
     [Route("/admin/intern")]
     [Layout(typeof(AdminLayout))]
-    [Roles(isAccessTo: true, "UniversityRelationRole")]
+    [Roles(isRedirectToUnauthorized: true, "UniversityRelationRole")]
     public class Index : AdminPage
     {
 

@@ -24,7 +24,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeField
 {
     [Route("/admin/office-field")]
-    [RolesAttribute(isStateOut: true, roles: new string[] { "OfficeFieldRole" })]
+    [RolesAttribute(isRedirectToUnauthorized: true, roles: new string[] { "OfficeFieldRole" })]
     [Layout(typeof(AdminLayout))]
     public class Index : AdminPage
     {

@@ -27,7 +27,7 @@ using ObraZo.Orca.Translation;
 namespace ObraZo.Orca.Client.Pages.Member.Custom.Quota;
 
 [Route("/member/quota-capacity")]
-[Roles(role: "MemberRole")]
+[Roles(false, "MemberRole")]
 [Layout(typeof(MemberLayout))]
 public class QuotaCapacity : MemberPage
 {

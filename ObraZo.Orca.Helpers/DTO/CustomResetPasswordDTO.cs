@@ -1,0 +1,9 @@
+namespace ObraZo.Orca.Helpers.DTO
+{
+    /// <summary>
+    /// An administrator's forced reset of another user's password.
+    /// </summary>
+    public class CustomResetPasswordDTO
+    {
+    }
+}

@@ -1,0 +1,65 @@
+using Bunit;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Configuration;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using ObraZo.Orca.Client.Infrastructure.Auth;
+using ObraZo.Orca.Client.Infrastructure.Setting;
+using ObraZo.Orca.Client.Services.Auth;
+using ObraZo.Orca.ViewModels.Auth.General;
+using OrcaApi;
+using Xunit;
+
+namespace ObraZo.Orca.Tests.Infrastructure;
+
+/// <summary>
+/// The API stand-in hosted in the test process on a free loopback port, one per test class.
+/// </summary>
+public sealed class OrcaApiFixture : IAsyncLifetime
+{
+    public WebApplication Api { get; private set; }
+    public string BaseUrl { get; private set; }
+
+    public async Task InitializeAsync()
+    {
+        Api = OrcaApiHost.Build("http://127.0.0.1:0");
+        await Api.StartAsync();
+        BaseUrl = Api.Urls.First();
+    }
+
+    public async Task DisposeAsync() => await Api.DisposeAsync();
+}
+
+/// <summary>
+/// A bUnit context holding the client's services as Program.cs registers them, with the
+/// HttpClient pointed at the in-process stand-in.
+/// </summary>
+public abstract class ClientTestBase : BunitContext, IClassFixture<OrcaApiFixture>
+{
+    protected ClientTestBase(OrcaApiFixture api)
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        // The browser's local storage, for the one token the sign-in service keeps there.
+        var storedToken = JSInterop.Setup<string>("getFromLocalStorage", "authToken");
+        storedToken.SetResult(null);
+        JSInterop.SetupVoid("setInLocalStorage", invocation =>
+        {
+            storedToken.SetResult((string)invocation.Arguments[1]);
+            return true;
+        }).SetVoidResult();
+        var setting = new ConfigurationBuilder().AddJsonFile(Path.Combine(AppContext.BaseDirectory, "appsettings.json")).Build().Get<WebAppSetting>();
+        setting.GeneralSettings.BaseAPIUrl = api.BaseUrl;
+        // bUnit's authorization placeholders would stand in front of the client's own.
+        Services.RemoveAll<IAuthorizationService>();
+        Services.RemoveAll<IAuthorizationPolicyProvider>();
+        Services.AddClientServices(setting);
+    }
+
+    /// <summary>Signs in through the client's own AccountService and ILoginService.</summary>
+    protected async Task SignInAsync(string userName, string password)
+    {
+        var token = await Services.GetRequiredService<AccountService>().LoginAsync(new UserAccount { UserName = userName, Password = password });
+        await Services.GetRequiredService<ILoginService>().Login(token);
+    }
+}
