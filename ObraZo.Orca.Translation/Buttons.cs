@@ -3,7 +3,7 @@ namespace ObraZo.Orca.Translation
     /// <summary>
     /// Button captions, one property per key.
     /// </summary>
-    public static class Buttons
+    public static partial class Buttons
     {
         public static string Bookmark => "Bookmark";
         public static string Delete => "Delete";

@@ -3,7 +3,7 @@ namespace ObraZo.Orca.Translation
     /// <summary>
     /// Words and short labels shown across the portal, one property per key.
     /// </summary>
-    public static class DataDictionary
+    public static partial class DataDictionary
     {
         public static string AdminUniversityRequest => "University requests";
         public static string AllRightsReserved => "All rights reserved";

@@ -4,7 +4,7 @@ namespace ObraZo.Orca.Translation
     /// Sentences shown to the user (toasts, hints, validation), one property per key. Keys with
     /// placeholders are format strings.
     /// </summary>
-    public static class SystemMessages
+    public static partial class SystemMessages
     {
         #region Titles
 

@@ -8,6 +8,7 @@ using ObraZo.Orca.Client.Services.AuthProviders;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
+using Tewr.Blazor.FileReader;
 
 var builder = WebAssemblyHostBuilder.CreateDefault(args);
 builder.RootComponents.Add<App>("#app");
@@ -46,5 +47,6 @@ public static class ClientServices
         }
 
         // Other services the pages inject are registered here.
+        services.AddFileReaderService();
     }
 }

@@ -21,6 +21,13 @@ public static class SkinHelper
 
     public static string GetDefaultThemeName() => GetDefaultTheme().GetThemeClassByThemeType();
 
+    /// <summary>
+    /// The theme a settings value names, e.g. "Primary" or "primary"; the default theme for a
+    /// name that is none.
+    /// </summary>
+    public static ThemeTypeEnum GetThemeTypeByThemeName(string themeName)
+        => Enum.TryParse<ThemeTypeEnum>(themeName, true, out var theme) ? theme : GetDefaultTheme();
+
     #endregion
 
     #region Button themes

@@ -43,6 +43,12 @@ public static class OrcaApiHost
         var api = app.MapGroup("api");
         api.MapAccounts();
         api.MapPortal();
+        api.MapLookups();
+        api.MapFeedback();
+        api.MapGallery();
+        api.MapContent();
+        api.MapWorkFlow();
+        api.MapInternship();
         api.MapResources();
         return app;
     }

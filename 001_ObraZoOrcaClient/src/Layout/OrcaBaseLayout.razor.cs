@@ -181,6 +181,9 @@ public class OrcaBaseLayout : LayoutComponentBase
         builder.OpenElement(27, "footer");
         builder.AddAttribute(28, "class", "footer");
         builder.AddMarkupContent(29, "<div class=\"my-5 py-5\">\n&nbsp;\n</div>\n<hr>\n");
+        builder.OpenRegion(57);
+        RenderPortalLinks(builder);
+        builder.CloseRegion();
         builder.OpenElement(30, "nav");
         builder.OpenElement(31, "div");
         builder.AddAttribute(32, "class", "txt-sm cbg-light-o50 round-small shadow py-1");
@@ -332,6 +335,34 @@ public class OrcaBaseLayout : LayoutComponentBase
         builder.CloseElement();
         builder.CloseElement();
         builder.CloseElement();
+        builder.CloseElement();
+    }
+
+    /// <summary>
+    /// The active portal links, each with its logo when it has one.
+    /// </summary>
+    private void RenderPortalLinks(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "nav");
+        builder.AddAttribute(1, "class", "portal-links mb-3");
+        foreach (var link in portalLink?.Where(x => x.IsActive) ?? Enumerable.Empty<PortalLinkViewModel>())
+        {
+            builder.OpenElement(2, "a");
+            builder.AddAttribute(3, "href", link.Url);
+            builder.AddAttribute(4, "target", "_blank");
+            builder.AddAttribute(5, "class", "d-inline-block mx-3");
+            if (link.LogoAttachment?.Data != null)
+            {
+                builder.OpenElement(6, "img");
+                builder.AddAttribute(7, "src", link.LogoAttachment.Data);
+                builder.AddAttribute(8, "alt", link.Title);
+                builder.AddAttribute(9, "class", "me-1");
+                builder.AddAttribute(10, "style", "height:32px");
+                builder.CloseElement();
+            }
+            builder.AddContent(11, link.Title);
+            builder.CloseElement();
+        }
         builder.CloseElement();
     }
 

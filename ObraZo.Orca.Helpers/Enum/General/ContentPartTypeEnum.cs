@@ -8,6 +8,7 @@ namespace ObraZo.Orca.Helpers.Enum.General
         AboutUs = 1,
         KnowledgeBase = 2,
         Privacy = 3,
-        Program = 4
+        Program = 4,
+        Terms = 5
     }
 }

@@ -7,7 +7,13 @@ namespace ObraZo.Orca.ViewModels.Auth.General
     {
         #region Properties
 
+        public string UserName { get; set; }
+
         public string Email { get; set; }
+
+        public bool EmailConfirmed { get; set; }
+
+        public string MobileNo { get; set; }
 
         #endregion
     }

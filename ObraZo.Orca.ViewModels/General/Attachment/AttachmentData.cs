@@ -10,7 +10,10 @@ namespace ObraZo.Orca.ViewModels.General.Attachment
     {
         #region Properties
 
-        public Guid Id { get; set; }
+        /// <summary>
+        /// A new attachment gets its own id, so the empty slots of a list input tell apart.
+        /// </summary>
+        public Guid Id { get; set; } = Guid.NewGuid();
 
         public string Data { get; set; }
 

@@ -17,10 +17,10 @@ public static class PortalEndpoints
             store.List("PortalLandings").FirstOrDefault(x => OrcaStore.Text(OrcaStore.Get(x, "portallandingType")) == partType.ToString()) is { } item
                 ? Results.Ok(item) : ResourceEndpoints.NotFound());
 
-        // No user id travels: the notifications are those of the token's user.
+        // No user id travels: the notifications are those of the token's user, newest first.
         api.MapGet("usernotifications/getbyuserId", (HttpRequest request, AccountStore accounts, OrcaStore store) =>
             AccountEndpoints.SignedIn(request, accounts, account => ResourceEndpoints.Page(request,
-                store.List("usernotifications").Where(x => OrcaStore.Text(OrcaStore.Get(x, "userId")) == account.Id.ToString()))));
+                store.List("usernotifications").Where(x => OrcaStore.Text(OrcaStore.Get(x, "userId")) == account.Id.ToString()).Reverse())));
 
         api.MapPost("usernotifications/{id}/view", (string id, HttpRequest request, AccountStore accounts, OrcaStore store) =>
             AccountEndpoints.SignedIn(request, accounts, account =>

@@ -59,7 +59,8 @@ public static class ResourceEndpoints
         if (!int.TryParse(request.Query["pageSize"], out var pageSize) || pageSize < 1)
             pageSize = Math.Max(list.Count, 1);
         pageNo = Math.Max(pageNo, 1);
-        request.HttpContext.Response.Headers["totalPages"] = ((list.Count + pageSize - 1) / pageSize).ToString();
-        return Results.Ok(list.Skip((pageNo - 1) * pageSize).Take(pageSize).ToList());
+        // In long: callers ask for a page size of int.MaxValue to get everything in one page.
+        request.HttpContext.Response.Headers["totalPages"] = ((list.Count + (long)pageSize - 1) / pageSize).ToString();
+        return Results.Ok(list.Skip((int)Math.Min(int.MaxValue, (long)(pageNo - 1) * pageSize)).Take(pageSize).ToList());
     }
 }

@@ -1,8 +1,13 @@
 // Stand-in of the portal Web API, which the first commit does not hold: its accounts and tokens.
+using System.Collections.Concurrent;
 using System.Security.Claims;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using ObraZo.Orca.Helpers.Enum.Auth;
+using ObraZo.Orca.Helpers.Enum.General;
+using ObraZo.Orca.ViewModels.Auth.General;
+using ObraZo.Orca.ViewModels.General.Attachment;
 
 namespace OrcaApi.Store;
 
@@ -15,9 +20,48 @@ public class Account
     public string LastName { get; set; } = "";
     public string Email { get; set; } = "";
     public bool EmailConfirmed { get; set; }
+    public bool EmailConfirmationSent { get; set; }
+    /// <summary>
+    /// The mobile number.
+    /// </summary>
     public string PhoneNumber { get; set; } = "";
+    public bool MobileConfirmed { get; set; }
     public string ProfilePhoto { get; set; } = "";
     public List<string> Roles { get; set; } = new();
+
+    public string CompanyName { get; set; } = "";
+    public GenderEnum Gender { get; set; }
+    public string DateOfBirthPersian { get; set; } = "";
+    public Guid? CountryId { get; set; }
+    public Guid? ProvinceId { get; set; }
+    public Guid? CityId { get; set; }
+    public EducationLevelEnum EducationLevel { get; set; }
+    public string FieldOfStudy { get; set; } = "";
+    public AttachmentData? PhotoAttachment { get; set; }
+    public EmailNotificationSubscriptionEnum EmailNotificationSubscription { get; set; }
+    public SMSNotificationSubscriptionEnum SMSNotificationSubscription { get; set; }
+    public bool IsPrivate { get; set; }
+    /// <summary>
+    /// Set by staff through a profile work order.
+    /// </summary>
+    public bool IsConfirmed { get; set; }
+    /// <summary>
+    /// The office the user works in.
+    /// </summary>
+    public Guid CategoryId { get; set; }
+    public string Description { get; set; } = "";
+
+    public DateTime CreateDate { get; set; } = DateTime.Now;
+    public DateTime LastUpdate { get; set; } = DateTime.Now;
+    public DateTime? PasswordChangeDate { get; set; }
+    public bool Disabled { get; set; }
+    public DateTime? DisabledDate { get; set; }
+    public bool Deactive { get; set; }
+    public DateTime? DeactiveDate { get; set; }
+    /// <summary>
+    /// The opaque id the unsubscribe links of the user's e-mails carry.
+    /// </summary>
+    public string UnsubscribeId { get; set; } = Guid.NewGuid().ToString("N");
 }
 
 public class AccountStore
@@ -42,10 +86,23 @@ public class AccountStore
     private readonly List<Account> accounts = new()
     {
         new Account { UserName = "admin", Password = "Admin@123", FirstName = "Portal", LastName = "Admin",
-            Email = "admin@example.org", EmailConfirmed = true, Roles = AdminRoles.ToList() },
+            Email = "admin@example.org", EmailConfirmed = true, PhoneNumber = "09120000001", MobileConfirmed = true, Roles = AdminRoles.ToList() },
         new Account { UserName = "member", Password = "Member@123", FirstName = "Portal", LastName = "Member",
-            Email = "member@example.org", EmailConfirmed = true, Roles = new() { "MemberRole" } },
+            Email = "member@example.org", EmailConfirmed = true, PhoneNumber = "09120000002", MobileConfirmed = true, Roles = new() { "MemberRole" } },
     };
+
+    private readonly Dictionary<string, (string Code, DateTime Expires)> codes = new(StringComparer.OrdinalIgnoreCase);
+
+    /// <summary>
+    /// The profile photos users uploaded, by user id.
+    /// </summary>
+    public ConcurrentDictionary<Guid, (byte[] Bytes, string ContentType)> Photos { get; } = new();
+
+    /// <summary>
+    /// The mails and text messages the API would have sent, oldest first; each is also printed on
+    /// the console, as no mail or SMS server is here.
+    /// </summary>
+    public ConcurrentQueue<string> Outbox { get; } = new();
 
     public Account? Find(string? userName)
     {
@@ -58,14 +115,80 @@ public class AccountStore
     }
 
     /// <summary>
-    /// What accounts/info answers: the account without its password.
+    /// The account that signs in with name: its user name, e-mail address or mobile number.
     /// </summary>
-    public static JsonObject Info(Account account)
+    public Account? FindByAny(string? name)
     {
-        var info = JsonSerializer.SerializeToNode(account, JsonSerializerOptions.Web)!.AsObject();
-        info.Remove("password");
-        return info;
+        lock (accounts) return accounts.FirstOrDefault(a => new[] { a.UserName, a.Email, a.PhoneNumber }
+            .Any(x => !string.IsNullOrEmpty(x) && string.Equals(x, name, StringComparison.OrdinalIgnoreCase)));
     }
+
+    public List<Account> All()
+    {
+        lock (accounts) return accounts.ToList();
+    }
+
+    public void Add(Account account)
+    {
+        lock (accounts) accounts.Add(account);
+    }
+
+    /// <summary>
+    /// Changes an account where no other request changes it at the same time.
+    /// </summary>
+    public void Change(Account account, Action<Account> change)
+    {
+        lock (accounts)
+        {
+            change(account);
+            account.LastUpdate = DateTime.Now;
+        }
+    }
+
+    /// <summary>
+    /// The ids of the accounts holding role, e.g. those to notify of work for that role.
+    /// </summary>
+    public List<Guid> InRole(string role)
+    {
+        lock (accounts) return accounts.Where(a => a.Roles.Contains(role)).Select(a => a.Id).ToList();
+    }
+
+    /// <summary>
+    /// A new five-digit code for key (a user name, mobile number or purpose:id), replacing any
+    /// earlier one.
+    /// </summary>
+    public string IssueCode(string key, TimeSpan lifetime)
+    {
+        var code = Random.Shared.Next(10000, 100000).ToString();
+        lock (codes) codes[key] = (code, DateTime.UtcNow.Add(lifetime));
+        return code;
+    }
+
+    /// <summary>
+    /// Whether code is key's live code; a matching code is used up.
+    /// </summary>
+    public bool CheckCode(string key, string? code)
+    {
+        lock (codes)
+        {
+            if (!codes.TryGetValue(key, out var entry) || entry.Expires < DateTime.UtcNow || entry.Code != code?.Trim())
+                return false;
+            codes.Remove(key);
+            return true;
+        }
+    }
+
+    public int RemainingSeconds(string key)
+    {
+        lock (codes)
+            return codes.TryGetValue(key, out var entry) ? Math.Max(0, (int)Math.Ceiling((entry.Expires - DateTime.UtcNow).TotalSeconds)) : 0;
+    }
+
+    /// <summary>
+    /// What accounts/info answers.
+    /// </summary>
+    public static AccountInfo Info(Account account)
+        => new() { UserName = account.UserName, Email = account.Email, EmailConfirmed = account.EmailConfirmed, MobileNo = account.PhoneNumber };
 }
 
 /// <summary>
@@ -113,7 +236,9 @@ public static class StandInToken
         {
             var claims = JsonNode.Parse(Decode(parts[1]))!.AsObject();
             if (DateTimeOffset.FromUnixTimeSeconds(claims["exp"]!.GetValue<long>()) < DateTimeOffset.UtcNow) return null;
-            return Guid.TryParse(claims[ClaimTypes.NameIdentifier]?.GetValue<string>(), out var id) ? accounts.Find(id) : null;
+            // A disabled or deactivated account is signed out with its next request.
+            return Guid.TryParse(claims[ClaimTypes.NameIdentifier]?.GetValue<string>(), out var id) && accounts.Find(id) is { Disabled: false, Deactive: false } account
+                ? account : null;
         }
         catch (Exception e) when (e is FormatException or JsonException or InvalidOperationException)
         {

@@ -7,7 +7,6 @@ using ObraZo.Orca.Client.Services.Common;
 using ObraZo.Orca.Client.Services.Security;
 using ObraZo.Orca.ViewModels.Common.UserNotification;
 using ObraZo.Orca.ViewModels.General.AppInfo;
-using ObraZo.Orca.ViewModels.Security.Role;
 using ObraZo.Orca.ViewModels.Security.UserLoginInfo;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -11,7 +11,6 @@ using ObraZo.Orca.Helpers.Enum.Auth;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Components.Container;
 using ObraZo.Orca.ViewModels.Common.UserNotification;
-using ObraZo.Orca.ViewModels.Security.Role;
 using ObraZo.Orca.ViewModels.Security.UserLoginInfo;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -2,7 +2,6 @@ using ObraZo.Orca.Client.Infrastructure;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Infrastructure.Toast;
 using ObraZo.Orca.Helpers.DTO;
-using ObraZo.Orca.Helpers.General;
 using ObraZo.Orca.ViewModels.Auth.General;
 using Microsoft.AspNetCore.Components;
 using System.Net.Http.Json;

@@ -2,7 +2,7 @@ using ObraZo.Orca.Client.Component.Auth.Role;
 using ObraZo.Orca.Client.Component.Core.Waiting;
 using ObraZo.Orca.Client.Services.Auth;
 using ObraZo.Orca.Client.Services.Lookup;
-using ObraZo.Orca.Helpers.Enum;
+using ObraZo.Orca.Assistant;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.Skin;
@@ -322,7 +322,7 @@ public class CustomerMembershipInfoViewData1 : ComponentBase
                     panel.AddMarkupContent(62, "\r\n");
                     panel.OpenElement(63, "div");
                     panel.AddAttribute(64, "class", "col-6");
-                    panel.AddContent(65, EnumConverter.GetDisplayName<GenderEnum>(DataItem.Gender));
+                    panel.AddContent(65, EnumUtility.GetDisplayName<GenderEnum>(DataItem.Gender));
                     panel.CloseElement();
                     panel.CloseElement();
                     panel.AddMarkupContent(66, "\r\n");
@@ -379,7 +379,7 @@ public class CustomerMembershipInfoViewData1 : ComponentBase
                     panel.AddMarkupContent(95, "\r\n");
                     panel.OpenElement(96, "div");
                     panel.AddAttribute(97, "class", "col-6");
-                    panel.AddContent(98, EnumConverter.GetDisplayName<EducationLevelEnum>(DataItem.EducationLevel));
+                    panel.AddContent(98, EnumUtility.GetDisplayName<EducationLevelEnum>(DataItem.EducationLevel));
                     panel.CloseElement();
                     panel.CloseElement();
                     panel.AddMarkupContent(99, "\r\n");

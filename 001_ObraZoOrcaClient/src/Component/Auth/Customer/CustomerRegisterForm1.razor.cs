@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Configuration;
-using Microsoft.Extensions.Localization;
 using Tewr.Blazor.FileReader;
 using Microsoft.AspNetCore.Components.Forms;
 using ObraZo.Orca.Helpers.Enum.General;

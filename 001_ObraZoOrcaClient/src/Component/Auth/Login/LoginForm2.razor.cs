@@ -67,13 +67,14 @@ public partial class LoginForm2
                 // A captcha token is good for one verification only, so refresh it to get a new
                 // token before retrying.
                 await googleReCaptcha.Refresh();
-                SigninButton.StopProgress(true);
+                // No button before the captcha is passed, yet Enter still submits the form.
+                SigninButton?.StopProgress(true);
             }
     
         }
         else
         {
-            SigninButton.StopProgress(true);
+            SigninButton?.StopProgress(true);
 
         }
     }

@@ -26,7 +26,6 @@ using ObraZo.Orca.ViewModels.Lookup.Country;
 using ObraZo.Orca.ViewModels.Lookup.Province;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Microsoft.Extensions.Localization;
 using System.ComponentModel.DataAnnotations;
 
 namespace ObraZo.Orca.Client.Component.Auth.Membership

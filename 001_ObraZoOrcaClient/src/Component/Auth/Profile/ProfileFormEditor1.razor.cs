@@ -76,8 +76,8 @@ public partial class ProfileFormEditor1 : ComponentBase
     private async Task HandleValidSubmit()
     {
         // The photo is copied only if the attachment control reported a change with a status other
-        // than NONE. Otherwise the profile keeps its existing PhotoAttachment.
-        if (photoAttachment != null && photoAttachment.Status != AttachmentStatusEnum.NONE)
+        // than Unchanged. Otherwise the profile keeps its existing PhotoAttachment.
+        if (photoAttachment != null && photoAttachment.Status != AttachmentStatusEnum.Unchanged)
             DataItem!.PhotoAttachment = photoAttachment;
 
         // The parent receives the same DataItem instance, edited in place.
@@ -290,7 +290,7 @@ public partial class ProfileFormEditor1 : ComponentBase
         builder.AddAttribute(307, "DataItem", DataItem?.PhotoAttachment);
         builder.AddAttribute(308, "SelectMessage", DataDictionary.SelectPhoto);
         builder.AddAttribute(309, "AttachmentSettings", WebAppSetting.ProfileSettings.PhotoAttachment);
-        builder.AddAttribute(310, "AttachmentType", AttachmentFileTypeEnum.IMAGE);
+        builder.AddAttribute(310, "AttachmentType", AttachmentFileTypeEnum.Image);
         builder.AddAttribute(311, "AttachmentItemChanged",
             EventCallback.Factory.Create<AttachmentData>(this, attachment => { photoAttachment = attachment; }));
         // Keying on the attachment instance makes Blazor rebuild the attachment control when the

@@ -1,6 +1,3 @@
-using ObraZo.Orca.Client.Component.Core.General;
-using ObraZo.Orca.Helpers.General.DataStr;
-using ObraZo.Orca.Helpers.General.Helpers;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Common.Skin;
@@ -63,8 +60,8 @@ public class RoleCheckList2 : ComponentBase
         }
         set
         {
-            // Horizontal overwrites CssClass and ItemCssClass with grid classes; Vertical and
-            // Standard keep whatever is set.
+            // Horizontal overwrites CssClass and ItemCssClass with grid classes; Vertical keeps
+            // whatever is set.
             switch (value)
             {
                 case UIDirectionEnum.Horizontal:
@@ -75,11 +72,6 @@ public class RoleCheckList2 : ComponentBase
                     break;
                 }
                 case UIDirectionEnum.Vertical:
-                {
-                    break;
-                }
-
-                case UIDirectionEnum.Standard:
                 {
                     break;
                 }

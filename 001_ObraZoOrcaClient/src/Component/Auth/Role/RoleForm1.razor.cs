@@ -94,7 +94,7 @@ public partial class RoleForm1 : ComponentBase
     }
 
     /// <summary>
-    /// Sets the mode, then picks the editor item, then notifies the parent. Index clears the editor
+    /// Sets the mode, then picks the editor item, then notifies the parent. None clears the editor
     /// item, insert starts from a new empty role, and edit reuses DataItem.
     /// </summary>
     private async Task ChangeFormMode(FormEditorModeEnum newMode)
@@ -103,13 +103,13 @@ public partial class RoleForm1 : ComponentBase
 
         switch (newMode)
         {
-            case FormEditorModeEnum.Index:
+            case FormEditorModeEnum.None:
                 EditorDataItem = null;
                 break;
-            case FormEditorModeEnum.InsertMode:
+            case FormEditorModeEnum.Insert:
                 EditorDataItem = new OrcaRoleViewModel();
                 break;
-            case FormEditorModeEnum.EditMode:
+            case FormEditorModeEnum.Edit:
                 EditorDataItem = DataItem;
                 break;
         }

@@ -3,7 +3,6 @@ using ObraZo.Orca.Client.Services.Common;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Helpers.Enum.Common;
 using ObraZo.Orca.UI.Common.EnumDefintion;
-using ObraZo.Orca.ViewModels.Common.Administration;
 using ObraZo.Orca.ViewModels.Common.EmailMessage;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
@@ -13,19 +12,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using ObraZo.Orca.UI.Components.Modal;
 using ObraZo.Orca.UI.Components.Button;
 using ObraZo.Orca.UI.Components.DropDown;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Components.Container;
 using ObraZo.Orca.UI.Components.Input;
 using ObraZo.Orca.Client.Infrastructure.Toast;
-using ObraZo.Orca.Translation.WordTranslation;
 
 namespace ObraZo.Orca.Client.Component.Common.EmailTemplate;
 
 /// <summary>
-/// Code-built form component for one e-mail template. View mode shows DataItem read-only, while Add
+/// Code-built form component for one e-mail template. View mode shows DataItem read-only, while Insert
 /// and Edit modes work on a separate EditorDataItem that is handed out only through OnValidSubmit.
 /// </summary>
 public class EmailTemplateForm1 : ComponentBase
@@ -69,7 +66,7 @@ public class EmailTemplateForm1 : ComponentBase
         }
     }
 
-    [Parameter] public FormEditorModeEnum FormMode { get; set; }
+    [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
     [Parameter] public EventCallback<FormEditorModeEnum> OnModeChanged { get; set; }
     [Parameter] public EventCallback<Guid> OnItemDeleting { get; set; }
     [Parameter] public EventCallback<EmailTemplateViewModel> DataItemChanged { get; set; }
@@ -90,7 +87,7 @@ public class EmailTemplateForm1 : ComponentBase
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         // This runs after every render, not only the first, because editor inputs appear only
-        // after a switch to Add or Edit. They must be picked up by the script at that point.
+        // after a switch to Insert or Edit. They must be picked up by the script at that point.
         await JSRuntime.InvokeVoidAsync("initRequired");
     }
 
@@ -163,7 +160,7 @@ public class EmailTemplateForm1 : ComponentBase
                 EditorDataItem = null;
                 break;
             // New
-            case FormEditorModeEnum.Add:
+            case FormEditorModeEnum.Insert:
                 {
                     // A new template starts with an empty account id and the default language from
                     // the application settings. The user is not asked for either field.
@@ -182,6 +179,9 @@ public class EmailTemplateForm1 : ComponentBase
                 }
         }
 
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
 

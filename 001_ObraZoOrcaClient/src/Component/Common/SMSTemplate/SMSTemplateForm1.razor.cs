@@ -24,7 +24,7 @@ namespace ObraZo.Orca.Client.Component.Common.SMSTemplate
         #region Parameters
         [Parameter] public string IndexNavigateUrl { get; set; } = "";
         [Parameter] public SMSTemplateViewModel? DataItem { get; set; }
-        [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.Show;
+        [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
         [Parameter] public EventCallback<FormEditorModeEnum> OnModeChanged { get; set; }
         [Parameter] public EventCallback<Guid> OnItemDeleting { get; set; }
         [Parameter] public EventCallback<SMSTemplateViewModel> DataItemChanged { get; set; }
@@ -85,8 +85,8 @@ namespace ObraZo.Orca.Client.Component.Common.SMSTemplate
             FormMode = newMode;
             switch (newMode)
             {
-                case FormEditorModeEnum.Show:
-                    // Show mode drops the editor copy, so cancelling an edit discards unsaved
+                case FormEditorModeEnum.View:
+                    // View mode drops the editor copy, so cancelling an edit discards unsaved
                     // changes.
                     EditorDataItem = null;
                     break;
@@ -106,6 +106,9 @@ namespace ObraZo.Orca.Client.Component.Common.SMSTemplate
                     break;
 
             }
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode);
         }
 

@@ -50,7 +50,7 @@ public class AttachmentPreviewItem : ComponentBase
         if (!slimPropertySet)
         {
             var attachmentView = WebAppSetting.GeneralAttachment.AttachmentView;
-            if (attachmentView != EnumDefintion.AttachmentViewEnum.None)
+            if (attachmentView != EnumDefintion.AttachmentViewEnum.Normal)
             {
                 if (attachmentView == EnumDefintion.AttachmentViewEnum.Slim)
                 {

@@ -127,7 +127,7 @@ namespace ObraZo.Orca.Client.Component.Core.Attachment
             if (string.IsNullOrEmpty(LoadingBgCssClass))
             {
                 var themeType = SkinHelper.GetThemeTypeByThemeName(WebAppSetting.SkinSettings.ProgressDefaultTheme);
-                progressClass = $"bg-{themeType}";
+                progressClass = $"bg-{themeType.GetThemeClassByThemeType()}";
             }
 
             // Data starting with UrlBasePath is a stored file shown by URL, so imageUrl is set and

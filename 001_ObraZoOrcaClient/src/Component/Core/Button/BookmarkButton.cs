@@ -88,7 +88,7 @@ public class BookmarkButton : ComponentBase
 
         if (IconOnly)
         {
-            Size = SizeEnum.small;
+            Size = SizeEnum.Small;
             text = "";
             FullWidth = false;
         }
@@ -155,7 +155,7 @@ public class BookmarkButton : ComponentBase
     {
         __builder.OpenComponent<AvButton>(0);
         __builder.AddAttribute(1, "Text", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(text));
-        __builder.AddAttribute(2, "Type", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<ObraZo.Orca.UI.Components.Button.ButtonTypeEnum>(ObraZo.Orca.UI.Components.Button.ButtonTypeEnum.button));
+        __builder.AddAttribute(2, "Type", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<ObraZo.Orca.UI.Common.Skin.ButtonTypeEnum>(ObraZo.Orca.UI.Common.Skin.ButtonTypeEnum.Button));
         __builder.AddAttribute(3, "Theme", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<ObraZo.Orca.UI.Common.Skin.ThemeTypeEnum?>(Theme));
         __builder.AddAttribute(4, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<ObraZo.Orca.UI.Common.Skin.SizeEnum>(Size));
         __builder.AddAttribute(5, "FullWidth", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(FullWidth));

@@ -7,6 +7,7 @@ using ObraZo.Orca.Client.Infrastructure.Constant;
 using ObraZo.Orca.Helpers.Enum.Custom;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Translation;
+using ObraZo.Orca.UI.Common.Skin;
 using ObraZo.Orca.UI.Components.Alert;
 using ObraZo.Orca.UI.Components.Button;
 using ObraZo.Orca.UI.Components.Container;
@@ -200,6 +201,22 @@ public class InternDetail1:ComponentBase
         {
             builder.OpenElement(50, "div");
             builder.AddAttribute(51, "class", "box-command");
+            // Only an intern not checked yet is accepted or rejected; the page opens its dialog.
+            if (DataItem.Status == InternStatusEnum.DontChecked)
+            {
+                builder.OpenComponent<AvButton>(54);
+                builder.AddAttribute(55, "Text", Buttons.Accept);
+                builder.AddAttribute(56, "Theme", (ThemeTypeEnum?)ThemeTypeEnum.Primary);
+                builder.AddAttribute(57, "IconCssClass", "bi-check");
+                builder.AddAttribute(58, "OnClick", EventCallback.Factory.Create<EventArgs>(this, Confirm));
+                builder.CloseComponent();
+                builder.OpenComponent<AvButton>(59);
+                builder.AddAttribute(60, "Text", Buttons.Reject);
+                builder.AddAttribute(61, "Theme", (ThemeTypeEnum?)ThemeTypeEnum.Danger);
+                builder.AddAttribute(62, "IconCssClass", "bi-x");
+                builder.AddAttribute(63, "OnClick", EventCallback.Factory.Create<EventArgs>(this, Reject));
+                builder.CloseComponent();
+            }
             if (ShowCancelButton)
             {
                 builder.OpenComponent<AvCancelButton>(52);

@@ -1,18 +1,9 @@
 using ObraZo.Orca.Assistant;
-using ObraZo.Orca.Client.Component.Custom.Intern.Editor;
-using ObraZo.Orca.Client.Component.UI.Validation;
-using ObraZo.Orca.Client.Extensions;
-using ObraZo.Orca.Client.Infrastructure.Authentication;
-using ObraZo.Orca.Client.Infrastructure.Localization;
-using ObraZo.Orca.Client.Infrastructure.Services.Authorization;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Infrastructure.Toast;
 using ObraZo.Orca.Client.Services.Custom;
 using ObraZo.Orca.Client.Services.General;
-using ObraZo.Orca.Client.Services.Internship;
-using ObraZo.Orca.Client.Services.Internship.Editor;
 using ObraZo.Orca.Helpers.Enum.Custom;
-using ObraZo.Orca.Helpers.Enum.DefintionEntity;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
@@ -25,7 +16,6 @@ using ObraZo.Orca.UI.Components.Input;
 using ObraZo.Orca.ViewModels.Base;
 using ObraZo.Orca.ViewModels.Custom.Intern;
 using ObraZo.Orca.ViewModels.Custom.Quota;
-using ObraZo.Orca.ViewModels.Custom.Settlement;
 using ObraZo.Orca.ViewModels.General.Attachment;
 using ObraZo.Orca.ViewModels.General.Category;
 using Microsoft.AspNetCore.Components;
@@ -218,8 +208,8 @@ public class InternForm1 : ComponentBase
                 // handlers use. This lets the dropdowns show the saved office, field of study,
                 // quota and unit without the user having to pick them again.
                 fieldOfStudies = await CategoryService.GetConfirmedQuotaSubCategoriesAsync(EditorDataItem.OfficeId);
-                quotasOfUniversity = await QuotaService.GetUniversityQuotas(EditorDataItem.FieldOfStudyId, EditorDataItem.OfficeId, QuotaStatusEnum.Active);
-                unitsRequest = await CategoryService.GetSubCategoriesByPartTypeAsync(EditorDataItem.OfficeId, CategoryItemPartTypeEnum.IndustrialUnit);
+                quotasOfUniversity = await QuotaService.GetUniversityQuotas(EditorDataItem.FieldOfStudyId, EditorDataItem.OfficeId, QuotaStatusEnum.Approve);
+                unitsRequest = await CategoryService.GetSubCategoriesByPartTypeAsync(EditorDataItem.OfficeId, CategoryItemPartTypeEnum.Unit);
                 break;
         }
         // The parent is notified only after the lists are loaded, so it sees the new mode with the
@@ -246,7 +236,7 @@ public class InternForm1 : ComponentBase
     {
         EditorDataItem.FieldOfStudyId = e;
         // Quotas are filtered by field of study and office, and only active ones are returned.
-        quotasOfUniversity = await QuotaService.GetUniversityQuotas(e, officeId, QuotaStatusEnum.Active);
+        quotasOfUniversity = await QuotaService.GetUniversityQuotas(e, officeId, QuotaStatusEnum.Approve);
     }
 
     protected async Task HandleQuotaChanged(Guid e)
@@ -254,7 +244,7 @@ public class InternForm1 : ComponentBase
         EditorDataItem.QuotaId = e;
         // The units depend only on the office. The quota id is not passed, so choosing another
         // quota reloads the same list.
-        unitsRequest = await CategoryService.GetSubCategoriesByPartTypeAsync(EditorDataItem.OfficeId, CategoryItemPartTypeEnum.IndustrialUnit);
+        unitsRequest = await CategoryService.GetSubCategoriesByPartTypeAsync(EditorDataItem.OfficeId, CategoryItemPartTypeEnum.Unit);
     }
 
     protected async Task HandleUnitsRequestChanged(Guid e)
@@ -399,9 +389,9 @@ public class InternForm1 : ComponentBase
 
         builder.OpenElement(47, "div");
         builder.AddAttribute(48, "class", "box-command");
-        // Edit and delete are offered only while the application is Registered. Cancel is always
+        // Edit and delete are offered only while the application is not checked yet. Cancel is always
         // available.
-        if (DataItem.Status == InternStatusEnum.Registered)
+        if (DataItem.Status == InternStatusEnum.DontChecked)
         {
             builder.OpenComponent<AvEditButton>(49);
             builder.AddAttribute(50, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => HandleChangeMode(FormEditorModeEnum.Edit)));

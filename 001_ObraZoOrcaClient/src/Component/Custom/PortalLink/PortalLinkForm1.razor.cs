@@ -79,7 +79,7 @@ public class PortalLinkForm1 : ComponentBase
         // The picker's result is copied onto the model only when it differs from Idle, so opening
         // and saving without touching the logo keeps the existing LogoAttachment. This runs before
         // validation so the attachment is part of what gets validated and submitted.
-        if (logoAttachment != null && logoAttachment.Status != AttachmentStatusEnum.Idle)
+        if (logoAttachment != null && logoAttachment.Status != AttachmentStatusEnum.Unchanged)
         {
             EditorDataItem.LogoAttachment = logoAttachment;
         }
@@ -141,6 +141,9 @@ public class PortalLinkForm1 : ComponentBase
                 break;
         }
 
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
 

@@ -8,13 +8,9 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Routing;
 using ObraZo.Orca.Helpers.Enum.Custom;
-using System.Net.Http.Json;
 using ObraZo.Orca.Helpers.Enum.General;
-using ObraZo.Orca.Helpers.Enum.Page;
 using ObraZo.Orca.ViewModels.General.Category;
 using ObraZo.Orca.ViewModels.Custom.ChangeQuotaRequest;
-using ObraZo.Orca.Client.Services.Management;
-using ObraZo.Orca.UI.Components.Helpers;
 
 namespace ObraZo.Orca.Client.Component.Custom.Quota;
 
@@ -121,7 +117,7 @@ public partial class QuotaForm1
 
 		switch (newMode)
 		{
-			case FormEditorModeEnum.List:
+			case FormEditorModeEnum.None:
 				EditorDataItem = null;
 				break;
 
@@ -134,12 +130,12 @@ public partial class QuotaForm1
 				break;
 
 			case FormEditorModeEnum.Edit:
-				// Clone so edits stay off the shown QuoteDataItem; Cancel returns to List without
+				// Clone so edits stay off the shown QuoteDataItem; Cancel returns to None without
 				// touching the original. Assumes QuoteDataItem is set before entering Edit,
 				// otherwise this throws.
 				EditorDataItem = QuoteDataItem.Clone();
 				editContext = new(EditorDataItem);
-				OfficeList = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.JobOffering);
+				OfficeList = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.Office);
 				// Field-of-study choices depend on the office, so they are reloaded for the cloned
 				// item's OfficeId after the office list.
 				fieldOfStudies = await CategoryService.GetSubCategoriesByPartTypeAsync(EditorDataItem.OfficeId, CategoryItemPartTypeEnum.FieldOfStudy);
@@ -184,7 +180,7 @@ public partial class QuotaForm1
 	{
 		return status switch
 		{
-			QuotaStatusEnum.Request => cssBadge = "badge rounded-pill text-bg-warning",
+			QuotaStatusEnum.DontChecked => cssBadge = "badge rounded-pill text-bg-warning",
 			QuotaStatusEnum.Approve => cssBadge = "badge rounded-pill text-bg-success",
 			QuotaStatusEnum.Reject => cssBadge = "badge rounded-pill text-bg-danger",
 			_ => cssBadge,

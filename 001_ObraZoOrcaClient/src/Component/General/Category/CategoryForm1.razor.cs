@@ -5,7 +5,6 @@ using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Infrastructure.Toast;
 using ObraZo.Orca.Helpers.Enum.General;
-using ObraZo.Orca.Helpers.General;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.Button;
 using ObraZo.Orca.UI.Components.ColorPicker;
@@ -172,7 +171,7 @@ public class CategoryForm1 : ComponentBase
         FormMode = newMode;
         switch (newMode)
         {
-            case FormEditorModeEnum.Delete:
+            case FormEditorModeEnum.None:
                 this.EditorDataItem = null;
                 break;
             case FormEditorModeEnum.Insert:
@@ -185,12 +184,12 @@ public class CategoryForm1 : ComponentBase
                     }
                 }
                 break;
-            case FormEditorModeEnum.Update:
+            case FormEditorModeEnum.Edit:
                 this.EditorDataItem = this.DataItem.Clone();
                 await HandlePartTypeChanged(EditorDataItem.PartType);
                 break;
         }
-        if (newMode is FormEditorModeEnum.Update or FormEditorModeEnum.Insert)
+        if (newMode is FormEditorModeEnum.Edit or FormEditorModeEnum.Insert)
         {
             LanguageList = await this.LanguageService.GetAsync();
             RootCategories = await CategoryService.GetRootCategoriesAsync(selectedPartType);
@@ -208,6 +207,9 @@ public class CategoryForm1 : ComponentBase
             }
         }
 
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
 
@@ -225,7 +227,7 @@ public class CategoryForm1 : ComponentBase
             return;
         }
 
-        if (FormMode == FormEditorModeEnum.Delete)
+        if (FormMode == FormEditorModeEnum.None)
         {
             builder.OpenComponent<AvContainer>(0);
             builder.AddAttribute(1, "ChildContent", (RenderFragment)RenderDetails);
@@ -314,7 +316,7 @@ public class CategoryForm1 : ComponentBase
         builder.OpenElement(40, "div");
         builder.AddAttribute(41, "class", "box-command");
         builder.OpenComponent<AvEditButton>(42);
-        builder.AddAttribute(43, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => HandleChangeMode(FormEditorModeEnum.Update)));
+        builder.AddAttribute(43, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => HandleChangeMode(FormEditorModeEnum.Edit)));
         builder.CloseComponent();
         builder.OpenComponent<AvDeleteButton>(44);
         builder.AddAttribute(45, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => DeleteData(DataItem.Id)));
@@ -340,7 +342,7 @@ public class CategoryForm1 : ComponentBase
         builder.AddAttribute(1, "class", "brand-color-set1 p-1");
         builder.OpenElement(2, "h3");
         builder.AddAttribute(3, "class", "h4");
-        builder.AddContent(4, FormMode == FormEditorModeEnum.Update ? DataDictionary.ComponentModeEdit : DataDictionary.ComponentModeInsert);
+        builder.AddContent(4, FormMode == FormEditorModeEnum.Edit ? DataDictionary.ComponentModeEdit : DataDictionary.ComponentModeInsert);
         builder.CloseElement();
         builder.CloseElement();
 
@@ -617,7 +619,7 @@ public class CategoryForm1 : ComponentBase
         builder.AddAttribute(152, "SaveMode", FormMode);
         builder.CloseComponent();
         builder.OpenComponent<AvCancelButton>(153);
-        builder.AddAttribute(154, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => ChangeMode(FormEditorModeEnum.Delete)));
+        builder.AddAttribute(154, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => ChangeMode(FormEditorModeEnum.None)));
         builder.CloseComponent();
         builder.CloseElement();
 

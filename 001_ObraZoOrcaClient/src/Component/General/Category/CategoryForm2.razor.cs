@@ -152,7 +152,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
                 IList<AttachmentData> newAttachments = new List<AttachmentData>();
                 foreach (var attachment in photoAttachments)
                 {
-                    if (attachment.Status != AttachmentStatusEnum.none)
+                    if (attachment.Status != AttachmentStatusEnum.Unchanged)
                     {
                         newAttachments.Add(attachment);
                     }
@@ -222,17 +222,20 @@ namespace ObraZo.Orca.Client.Component.General.Category
                     }
                     break;
 
-                case FormEditorModeEnum.Update:
+                case FormEditorModeEnum.Edit:
                     this.EditorDataItem = (CategoryViewModel)this.DataItem.Clone();
                     await this.HandlePartTypeChanged(this.EditorDataItem!.PartType);
                     break;
             }
 
-            if ((newMode == FormEditorModeEnum.Insert || newMode == FormEditorModeEnum.Update) && this.FormMode == FormEditorModeEnum.Insert)
+            if ((newMode == FormEditorModeEnum.Insert || newMode == FormEditorModeEnum.Edit) && this.FormMode == FormEditorModeEnum.Insert)
             {
-                this.EditorDataItem.AttachmentPartType = AttachmentPartTypeEnum.category;
+                this.EditorDataItem.AttachmentPartType = AttachmentPartTypeEnum.Category;
             }
 
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await this.OnModeChanged.InvokeAsync(newMode);
         }
 
@@ -324,7 +327,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
             builder.OpenElement(32, "div");
             builder.AddAttribute(33, "class", "box-command");
             builder.OpenComponent<AvEditButton>(34);
-            builder.AddAttribute(35, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => HandleChangeMode(FormEditorModeEnum.Update)));
+            builder.AddAttribute(35, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => HandleChangeMode(FormEditorModeEnum.Edit)));
             builder.CloseComponent();
             builder.OpenComponent<AvDeleteButton>(36);
             builder.AddAttribute(37, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => DeleteData(((ViewModelSecuredWUser)DataItem).Id)));
@@ -354,7 +357,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
             builder.AddAttribute(1, "class", "brand-color-set1 p-1");
             builder.OpenElement(2, "h3");
             builder.AddAttribute(3, "class", "h4");
-            builder.AddContent(4, FormMode == FormEditorModeEnum.Update ? DataDictionary.ComponentModeEdit : DataDictionary.ComponentModeInsert);
+            builder.AddContent(4, FormMode == FormEditorModeEnum.Edit ? DataDictionary.ComponentModeEdit : DataDictionary.ComponentModeInsert);
             builder.CloseElement();
             builder.CloseElement();
 
@@ -436,7 +439,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
                 builder.AddAttribute(51, "Label", DataDictionary.PhotoAttachmentLabel);
                 builder.AddAttribute(52, "SelectMessage", DataDictionary.SelectPhoto);
                 builder.AddAttribute(53, "AttachmentSettings", WebAppSetting.CategorySettings.PhotoAttachment);
-                builder.AddAttribute(54, "AttachmentType", AttachmentFileTypeEnum.image);
+                builder.AddAttribute(54, "AttachmentType", AttachmentFileTypeEnum.Image);
                 builder.AddAttribute(55, "AttachmentListChanged", EventCallback.Factory.Create<List<AttachmentData>>(this, list =>
                 {
                     photoAttachments = list;

@@ -5,7 +5,6 @@ using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
-using ObraZo.Orca.UI.Components.Block;
 using ObraZo.Orca.ViewModels.General.Attachment;
 using ObraZo.Orca.ViewModels.General.Category;
 using ObraZo.Orca.ViewModels.General.Language;
@@ -72,6 +71,8 @@ public partial class CategoryForm3
     public async Task ChangeMode(FormEditorModeEnum newMode)
     {
         await ChangeFormMode(newMode);
+        // A page calling this may pass the same parameters again, which renders nothing by itself.
+        StateHasChanged();
     }
 
     protected async Task ResetDataItem()
@@ -98,7 +99,7 @@ public partial class CategoryForm3
             IList<AttachmentData> submitList = new List<AttachmentData>();
             foreach (var photo in photoAttachments)
             {
-                if (photo.Status != AttachmentStatusEnum.Saved)
+                if (photo.Status != AttachmentStatusEnum.Unchanged)
                 {
                     submitList.Add(photo);
                 }
@@ -131,7 +132,7 @@ public partial class CategoryForm3
         EditorDataItem.PartType = selectedPartType;
 
         RootCategories = await CategoryService.GetRootCategoriesAsync(selectedPartType);
-        if (FormMode == FormEditorModeEnum.Add)
+        if (FormMode == FormEditorModeEnum.Insert)
         {
             selectedParentId = Guid.Empty;
         }
@@ -154,13 +155,13 @@ public partial class CategoryForm3
                 selectedParentId = (Guid)EditorDataItem.ParentID;
                 EditorDataItem = null;
                 break;
-            case FormEditorModeEnum.Add:
+            case FormEditorModeEnum.Insert:
                 EditorDataItem = new CategoryViewModel();
                 EditorDataItem.PartType = selectedPartType = PartType;
                 if (ParentId != Guid.Empty)
                     EditorDataItem.ParentID = ParentId;
                 LanguageList = await LanguageService.GetAsync();
-                await HandlePartTypeChanged(CategoryPartTypeEnum.UNIT);
+                await HandlePartTypeChanged(CategoryPartTypeEnum.OfficeUnit);
                 break;
             case FormEditorModeEnum.Edit:
                 EditorDataItem = DataItem.Clone();
@@ -171,7 +172,7 @@ public partial class CategoryForm3
         switch (newMode)
         {
             case FormEditorModeEnum.Edit:
-            case FormEditorModeEnum.Add:
+            case FormEditorModeEnum.Insert:
                 LanguageList = await LanguageService.GetAsync();
 
                 if (DataItem != null)
@@ -182,11 +183,14 @@ public partial class CategoryForm3
                 if (EditorDataItem.ParentID == null)
                     EditorDataItem.ParentID = Guid.Empty;
 
-                if (FormMode == FormEditorModeEnum.Add)
+                if (FormMode == FormEditorModeEnum.Insert)
                     EditorDataItem.AttachmentPartType = AttachmentPartTypeEnum.Category;
                 break;
         }
 
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
 }

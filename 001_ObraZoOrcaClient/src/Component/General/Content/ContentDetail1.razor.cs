@@ -27,7 +27,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
         private ContentViewModel dataItem;
         /// <summary>
         /// Setting the item works out the like, rating and comment part types from the content's
-        /// PartType. A feature is forced off when its type maps to Non, even if the parent enabled
+        /// PartType. A feature is forced off when its type maps to None, even if the parent enabled
         /// it.
         /// </summary>
         [Parameter]
@@ -43,21 +43,21 @@ namespace ObraZo.Orca.Client.Component.General.Content
 
                     // This only ever clears the flag; it never sets it true, so a feature that was
                     // turned off stays off until the parent supplies the parameter again.
-                    if (freeLikePartType == FreeLikePartTypeEnum.Non)
+                    if (freeLikePartType == FreeLikePartTypeEnum.None)
                     {
                         EnableFreeLike = false;
                     }
 
                     freeRatingPartType = EnumConverter.ContentPartTypeToFreeRatingPartType(dataItem.PartType);
 
-                    if (freeRatingPartType == FreeRatingPartTypeEnum.Non)
+                    if (freeRatingPartType == FreeRatingPartTypeEnum.None)
                     {
                         EnableFreeRating = false;
                     }
 
                     freeCommentPartType = EnumConverter.ContentPartTypeToFreeCommentPartType(dataItem.PartType);
 
-                    if (freeCommentPartType == FreeCommentPartTypeEnum.Non)
+                    if (freeCommentPartType == FreeCommentPartTypeEnum.None)
                     {
                         EnableFreeComment = false;
                     }
@@ -70,7 +70,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
         }
 
         /// <summary>
-        /// These flags are only honoured when the matching part type is not Non; see the DataItem
+        /// These flags are only honoured when the matching part type is not None; see the DataItem
         /// setter.
         /// </summary>
         [Parameter] public bool EnableFreeComment { get; set; }

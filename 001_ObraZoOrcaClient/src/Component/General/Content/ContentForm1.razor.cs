@@ -188,7 +188,7 @@ public partial class ContentForm1 : ComponentBase
             case FormEditorModeEnum.None:
                 EditorDataItem = null;
                 break;
-            case FormEditorModeEnum.Add:
+            case FormEditorModeEnum.Insert:
                 EditorDataItem = new ContentViewModel();
                 editContext = new EditContext(EditorDataItem);
                 break;
@@ -198,6 +198,9 @@ public partial class ContentForm1 : ComponentBase
                 break;
         }
 
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
     #endregion

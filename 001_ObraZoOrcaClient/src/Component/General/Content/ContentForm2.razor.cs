@@ -113,7 +113,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
                 IList<AttachmentData> photos = new List<AttachmentData>();
                 foreach (AttachmentData item in photoAttachments)
                 {
-                    if (item.Status != AttachmentStatusEnum.Unchange)
+                    if (item.Status != AttachmentStatusEnum.Unchanged)
                     {
                         photos.Add(item);
                     }
@@ -134,7 +134,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
                 IList<AttachmentData> files = new List<AttachmentData>();
                 foreach (AttachmentData item in fileAttachments)
                 {
-                    if (item.Status != AttachmentStatusEnum.Unchange)
+                    if (item.Status != AttachmentStatusEnum.Unchanged)
                     {
                         files.Add(item);
                     }
@@ -152,7 +152,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
 
             if (coverAttachment is not null)
             {
-                if(coverAttachment.Status != AttachmentStatusEnum.Unchange)
+                if(coverAttachment.Status != AttachmentStatusEnum.Unchanged)
                 {
                     EditorDataItem.CoverAttachment = coverAttachment;
                 }
@@ -160,7 +160,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
 
             if (mediaAttachment is not null)
             {
-                if (mediaAttachment.Status != AttachmentStatusEnum.Unchange)
+                if (mediaAttachment.Status != AttachmentStatusEnum.Unchanged)
                 {
                     EditorDataItem.MediaAttachment = mediaAttachment;
                 }
@@ -224,6 +224,9 @@ namespace ObraZo.Orca.Client.Component.General.Content
                 default:
                     break;
             }
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode); 
         }
         #endregion

@@ -86,7 +86,7 @@ public class ContentForm3 : ComponentBase
             // Check and fill photoAttachments in EditorDataItem
             IList<AttachmentData> photoAttachmentsTemp = new List<AttachmentData>();
             foreach (var attachment in photoAttachments)
-                if (attachment.Status != AttachmentStatusEnum.Default)
+                if (attachment.Status != AttachmentStatusEnum.Unchanged)
                     photoAttachmentsTemp.Add(attachment);
 
             EditorDataItem.PhotoAttachments = null;
@@ -101,7 +101,7 @@ public class ContentForm3 : ComponentBase
             // Check and fill fileAttachments in EditorDataItem
             IList<AttachmentData> fileAttachmentsTemp = new List<AttachmentData>();
             foreach (var attachment in fileAttachments)
-                if (attachment.Status != AttachmentStatusEnum.Default)
+                if (attachment.Status != AttachmentStatusEnum.Unchanged)
                     fileAttachmentsTemp.Add(attachment);
 
             EditorDataItem.FileAttachments = null;
@@ -111,10 +111,10 @@ public class ContentForm3 : ComponentBase
                 EditorDataItem.FileAttachments.Add(attachment);
         }
 
-        if (coverAttachment != null && coverAttachment.Status != AttachmentStatusEnum.Default)
+        if (coverAttachment != null && coverAttachment.Status != AttachmentStatusEnum.Unchanged)
             EditorDataItem.CoverAttachment = coverAttachment;
 
-        if (mediaAttachment != null && mediaAttachment.Status != AttachmentStatusEnum.Default)
+        if (mediaAttachment != null && mediaAttachment.Status != AttachmentStatusEnum.Unchanged)
             EditorDataItem.MediaAttachment = mediaAttachment;
 
 
@@ -149,7 +149,7 @@ public class ContentForm3 : ComponentBase
         FormMode = newMode;
         switch (newMode)
         {
-            case FormEditorModeEnum.Empty:
+            case FormEditorModeEnum.None:
                 EditorDataItem = null;
                 break;
             case FormEditorModeEnum.Insert:
@@ -164,6 +164,9 @@ public class ContentForm3 : ComponentBase
                 break;
         }
 
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
 
@@ -181,7 +184,7 @@ public class ContentForm3 : ComponentBase
         if (DataItem == null && EditorDataItem == null)
             return;
 
-        if (FormMode == FormEditorModeEnum.Empty)
+        if (FormMode == FormEditorModeEnum.None)
         {
             builder.OpenComponent<AvContainer>(4);
             builder.AddAttribute(5, "ChildContent", (RenderFragment)BuildViewContent);
@@ -519,7 +522,7 @@ public class ContentForm3 : ComponentBase
         builder.AddAttribute(102, "Label", DataDictionary.PhotoAttachmentLabel);
         builder.AddAttribute(103, "SelectMessage", DataDictionary.SelectPhoto);
         builder.AddAttribute(104, "AttachmentSettings", (IMultipleAttachmentSettings)WebAppSetting.ContentSettings.PhotoAttachment);
-        builder.AddAttribute(105, "AttachmentType", AttachmentFileTypeEnum.Photo);
+        builder.AddAttribute(105, "AttachmentType", AttachmentFileTypeEnum.Image);
         builder.AddAttribute(106, "AttachmentListChanged", EventCallback.Factory.Create<List<AttachmentData>>(this, items => { photoAttachments = items; }));
         builder.SetKey(EditorDataItem?.PhotoAttachments);
         builder.CloseComponent();
@@ -596,7 +599,7 @@ public class ContentForm3 : ComponentBase
         builder.AddAttribute(152, "SaveMode", FormMode);
         builder.CloseComponent();
         builder.OpenComponent<AvCancelButton>(153);
-        builder.AddAttribute(154, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => ChangeMode(FormEditorModeEnum.Empty)));
+        builder.AddAttribute(154, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => ChangeMode(FormEditorModeEnum.None)));
         builder.CloseComponent();
         builder.CloseElement();
 

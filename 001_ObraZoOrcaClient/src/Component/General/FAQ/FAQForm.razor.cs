@@ -54,7 +54,7 @@ namespace ObraZo.Orca.Client.Component.General.FAQ
             await base.OnInitializedAsync();
 
             LanguageList = await LanguageService.GetAsync();
-            CategoryList = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.FAQInBaze);
+            CategoryList = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.Faq);
         }
 
         protected async Task ResetDataItem()
@@ -89,7 +89,7 @@ namespace ObraZo.Orca.Client.Component.General.FAQ
             FormMode = newMode;
             switch (newMode)
             {
-                case FormEditorModeEnum.Add:
+                case FormEditorModeEnum.Insert:
                     EditorDataItem = new FAQViewModel();
                     break;
                 case FormEditorModeEnum.Edit:
@@ -100,6 +100,9 @@ namespace ObraZo.Orca.Client.Component.General.FAQ
                     break;
             }
 
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode);
         }
     }

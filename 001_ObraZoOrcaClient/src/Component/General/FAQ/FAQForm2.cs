@@ -14,7 +14,6 @@ using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.ViewModels.General.Category;
-using ObraZo.Orca.Helpers.Enum.Generic;
 
 namespace ObraZo.Orca.Client.Component.General.FAQ;
 public class FAQForm2: ComponentBase
@@ -156,6 +155,9 @@ public class FAQForm2: ComponentBase
 
                 break;
         }
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
 
     }

@@ -23,7 +23,7 @@ public partial class FileManagerForm1
 
     [Inject] private IToastService ToastService { get; set; } = null!;
 
-    [Parameter] public FormEditorModeEnum FormMode { get; set; }
+    [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
 
     [Parameter] public FileManagerViewModel? DataItem { get; set; }
 
@@ -67,7 +67,7 @@ public partial class FileManagerForm1
 
     protected async Task HandleSubmit()
     {
-        if (fileAttachment is not null && fileAttachment.Status != AttachmentStatusEnum.None)
+        if (fileAttachment is not null && fileAttachment.Status != AttachmentStatusEnum.Unchanged)
         {
             editorDataItem.FileAttachment = fileAttachment;
 
@@ -96,9 +96,11 @@ public partial class FileManagerForm1
     private async Task ChangeFormMode(FormEditorModeEnum newMode)
     {
         FormMode = newMode;
+        // A file picked for the previous item must not be saved onto the next one.
+        fileAttachment = null!;
         switch (newMode)
         {
-            case FormEditorModeEnum.None:
+            case FormEditorModeEnum.View:
                 editorDataItem = null!;
                 break;
             case FormEditorModeEnum.Insert:
@@ -112,6 +114,11 @@ public partial class FileManagerForm1
                 break;
         }
 
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself to open the editor. Leaving it waits for the
+        // parent's render, which passes the saved item (the submitted one has no category yet).
+        if (editorDataItem is not null)
+            StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
 }

@@ -69,7 +69,7 @@ public class FreeCommentRegister1 : ComponentBase
     /// <summary>
     /// متغیر
     /// </summary>
-    [Parameter] public FormEditorModeEnum FormMode { set; get; }
+    [Parameter] public FormEditorModeEnum FormMode { set; get; } = FormEditorModeEnum.Insert;
 
     /// <summary>
     /// متغیر

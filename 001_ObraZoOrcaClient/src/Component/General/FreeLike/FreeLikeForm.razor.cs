@@ -70,7 +70,7 @@ namespace ObraZo.Orca.Client.Component.General.FreeLike
             // Icon-only buttons always use medium size and never stretch, whatever the caller
             // passed.
             if(IconOnly) {
-                Size = SizeEnum.Md;
+                Size = SizeEnum.Medium;
                 FullWidth = false;
             }
             await CheckLike();

@@ -81,8 +81,8 @@ public class GuestMessageForm1 : ComponentBase
                 break;
 
 
-            case FormEditorModeEnum.New:
-                // New starts from an empty model, so the message details rendered from it have no
+            case FormEditorModeEnum.Insert:
+                // Insert starts from an empty model, so the message details rendered from it have no
                 // values.
                 EditorDataItem = new();
                 break;

@@ -50,6 +50,10 @@ namespace ObraZo.Orca.Client.Component.General.GuestMessage
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            // The reply page renders before its message has loaded.
+            if (DataItem == null)
+                return;
+
             builder.OpenComponent<EditForm>(0);
             builder.AddAttribute(1, "Model", (object)DataItem);
             builder.AddAttribute(2, "enctype", "multipart/form-data");
@@ -114,9 +118,8 @@ namespace ObraZo.Orca.Client.Component.General.GuestMessage
             // The save mode is passed through as a boxed enum, and the button picks its own
             // behaviour from it.
             builder.AddAttribute(177, "SaveMode", (object)FormMode);
-            // The save button calls the same handler directly with EventArgs instead of going
-            // through the form submit.
-            builder.AddAttribute(178, "OnClick", EventCallback.Factory.Create<EventArgs>(this, HandleValidSubmit));
+            // The save button is a submit button, so saving goes through the form's
+            // OnValidSubmit only; a click handler as well would save twice.
             builder.CloseComponent();
             builder.OpenComponent<AvCancelLinkButton>(180);
             // Cancel only navigates to IndexNavigateUrl. Nothing is saved, and the default empty

@@ -5,6 +5,7 @@ using ObraZo.Orca.Client.Infrastructure.Toast;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Translation;
+using ObraZo.Orca.UI.Common.Skin;
 using ObraZo.Orca.UI.Components.Button;
 using ObraZo.Orca.UI.Components.Captcha;
 using ObraZo.Orca.UI.Components.DropDown;
@@ -41,7 +42,7 @@ public class GuestMessageSectionFormEditor1 : ComponentBase
     {
         await base.OnInitializedAsync();
         categoryList = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum
-            .ContactUsSectionFormEditor1SubjectDropDown);
+            .GuestMessage);
     }
 
     /// <summary>
@@ -209,9 +210,11 @@ public class GuestMessageSectionFormEditor1 : ComponentBase
             builder.AddAttribute(53, "class", "box-command");
             builder.OpenComponent<AvButton>(54);
             builder.AddAttribute(55, "Text", Buttons.Send);
-            builder.AddAttribute(56, "IconCssClass", "bi-cloud-arrow-up");
-            builder.AddAttribute(57, "AutoShowProgress", true);
-            builder.AddComponentReferenceCapture(58, reference => SendButton = (AvButton)reference);
+            // A submit button: sending goes through the form's validation and OnValidSubmit.
+            builder.AddAttribute(56, "Type", ButtonTypeEnum.Submit);
+            builder.AddAttribute(57, "IconCssClass", "bi-cloud-arrow-up");
+            builder.AddAttribute(58, "AutoShowProgress", true);
+            builder.AddComponentReferenceCapture(59, reference => SendButton = (AvButton)reference);
             builder.CloseComponent();
             builder.CloseElement();
         }

@@ -81,11 +81,14 @@ namespace ObraZo.Orca.Client.Component.General.Language
                     EditorDataItem = new LanguageViewModel();
                     break;
 
-                case FormEditorModeEnum.Update:
+                case FormEditorModeEnum.Edit:
                     EditorDataItem = DataItem!;
                     break;
             }
 
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode);
         }
     }

@@ -1,7 +1,6 @@
 using ObraZo.Orca.Assistant;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Infrastructure.Toast;
-using ObraZo.Orca.Client.Pages.General.EmployeeSpecialAccess;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Translation;
@@ -27,7 +26,7 @@ namespace ObraZo.Orca.Client.Component.General.PhotoGallery
         IToastService ToastService { get; set; }
 
         [Parameter]
-        public FormEditorModeEnum FormMode { get; set; }
+        public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
 
         [Parameter]
         public PhotoGalleryViewModel DataItem { get; set; }
@@ -50,11 +49,11 @@ namespace ObraZo.Orca.Client.Component.General.PhotoGallery
         IList<AttachmentData> photoAttachments { get; set; }
         AttachmentData coverAttachment { get; set; }
 
-        protected override async Task OnParametersSetAsync()
+        protected override async Task OnInitializedAsync()
         {
-            // Reloads the root photo categories on every parameter change, so the dropdown follows
-            // the service's current list.
-            categoryList = await CategoryService.GetRootCategoriesAsync((CategoryPartTypeEnum)PartTypeViewModel.Photo);
+            // Loaded once: a new list instance puts the dropdown back on its placeholder, so
+            // reloading it on each parameter change hid the chosen category.
+            categoryList = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.Photo);
         }
 
         protected async Task ResetDataItem()
@@ -80,13 +79,13 @@ namespace ObraZo.Orca.Client.Component.General.PhotoGallery
                 IList<AttachmentData> DeleteList = new List<AttachmentData>();
                 foreach (AttachmentData photoAttachment in photoAttachments)
                 {
-                    if (photoAttachment.Status != AttachmentStatusEnum.Original)
+                    if (photoAttachment.Status != AttachmentStatusEnum.Unchanged)
                     {
                         DeleteList.Add(photoAttachment);
                     }
                 }
 
-                // Only photos whose status is not Original are sent; when none changed, the list
+                // Only photos whose status is not Unchanged are sent; when none changed, the list
                 // becomes null rather than empty.
                 EditorDataItem.PhotoAttachments = null;
                 if (DeleteList.Count > 0)
@@ -102,7 +101,7 @@ namespace ObraZo.Orca.Client.Component.General.PhotoGallery
             }
 
             // An unchanged cover leaves the editor item's existing cover value in place.
-            if (coverAttachment != null && coverAttachment.Status != AttachmentStatusEnum.Original)
+            if (coverAttachment != null && coverAttachment.Status != AttachmentStatusEnum.Unchanged)
             {
                 EditorDataItem.CoverAttachment = coverAttachment;
             }
@@ -124,7 +123,7 @@ namespace ObraZo.Orca.Client.Component.General.PhotoGallery
         protected void HandleCoverAttachmentChanged(AttachmentData e)
         {
             coverAttachment = e;
-            if (coverAttachment != null && coverAttachment.Status != AttachmentStatusEnum.Original)
+            if (coverAttachment != null && coverAttachment.Status != AttachmentStatusEnum.Unchanged)
             {
                 EditorDataItem.CoverAttachment = coverAttachment;
             }
@@ -148,6 +147,9 @@ namespace ObraZo.Orca.Client.Component.General.PhotoGallery
 
             // Mode and editor item are settled before the parent is notified.
             FormMode = newMode;
+            // Files picked for the previous item must not be saved onto the next one.
+            coverAttachment = null;
+            photoAttachments = null;
             switch (newMode)
             {
                 case FormEditorModeEnum.View:
@@ -155,7 +157,7 @@ namespace ObraZo.Orca.Client.Component.General.PhotoGallery
                         EditorDataItem = null;
                         break;
                     }
-                case FormEditorModeEnum.Create:
+                case FormEditorModeEnum.Insert:
                     {
                         EditorDataItem = new PhotoGalleryViewModel();
                         // Each new model instance gets its own EditContext, since the EditForm
@@ -174,6 +176,9 @@ namespace ObraZo.Orca.Client.Component.General.PhotoGallery
                     }
             }
 
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode);
         }
     }

@@ -71,7 +71,7 @@ namespace ObraZo.Orca.Client.Component.General.PortalLanding
             // An attachment whose status is still Unknown was never changed in the picker, so the
             // item keeps its current photo. The new one is copied in before validating so that any
             // rule on PhotoAttachment sees it.
-            if (backgroundAttachment != null && backgroundAttachment.Status != AttachmentStatusEnum.Unknown)
+            if (backgroundAttachment != null && backgroundAttachment.Status != AttachmentStatusEnum.Unchanged)
                 EditorDataItem.PhotoAttachment = backgroundAttachment;
 
             if (editContext.Validate())
@@ -119,6 +119,9 @@ namespace ObraZo.Orca.Client.Component.General.PortalLanding
                 default: break;
             }
             // The parent is told only after the editor item and context are in place.
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode);
         }
         #endregion

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using ObraZo.Orca.Client.Component.Core.Attachment;
-using ObraZo.Orca.Client.Component.Core.Lookup;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Infrastructure.Toast;
 using ObraZo.Orca.Helpers.Enum.General;
@@ -69,7 +68,7 @@ namespace ObraZo.Orca.Client.Component.General.SlideShow
 
             // Only a picked photo with a status other than None replaces the copy's attachment, so
             // a save without a new pick keeps the photo the copy already had.
-            if (PhotoAttachment != null && PhotoAttachment.Status != AttachmentStatusEnum.None)
+            if (PhotoAttachment != null && PhotoAttachment.Status != AttachmentStatusEnum.Unchanged)
             {
                 EditorDataItem.PhotoAttachment = PhotoAttachment;
             }
@@ -124,6 +123,9 @@ namespace ObraZo.Orca.Client.Component.General.SlideShow
                 default:
                     break;
             }
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode);
         }
     }

@@ -39,7 +39,7 @@ public partial class VideoGalleryForm1 : ComponentBase
     #endregion
     #region Properties
     [Parameter]
-    public FormEditorModeEnum FormMode { get; set; }
+    public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
 
 
     [Parameter]
@@ -175,9 +175,12 @@ public partial class VideoGalleryForm1 : ComponentBase
     private async Task ChangeFormMode(FormEditorModeEnum newMode)
     {
         FormMode = newMode;
+        // Files picked for the previous item must not be saved onto the next one.
+        videoAttachment = null;
+        coverAttachment = null;
         switch (newMode)
         {
-            case FormEditorModeEnum.Read:
+            case FormEditorModeEnum.View:
                 // Leaving edit drops the working copy, so the read view always shows DataItem and
                 // unsaved changes are discarded.
                 EditorDataItem = null;
@@ -195,6 +198,9 @@ public partial class VideoGalleryForm1 : ComponentBase
                 break;
 
         }
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
     private void SetUploaderStatus()

@@ -17,7 +17,7 @@ public partial class CityForm1 : ComponentBase
 
     [Parameter] public string selectedValue { get; set; }
 
-    [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.List;
+    [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.None;
     [Parameter] public CityViewModel DataItem { get; set; }
     [Parameter] public CityViewModel EditorDataItem { get; set; }
 
@@ -80,8 +80,8 @@ public partial class CityForm1 : ComponentBase
         FormMode = newMode;
         switch (newMode)
         {
-            case FormEditorModeEnum.List:
-                // List mode shows DataItem, so the editor copy is dropped.
+            case FormEditorModeEnum.None:
+                // None shows DataItem, so the editor copy is dropped.
                 EditorDataItem = null;
                 break;
             case FormEditorModeEnum.Insert:
@@ -94,6 +94,9 @@ public partial class CityForm1 : ComponentBase
                 break;
         }
 
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
 

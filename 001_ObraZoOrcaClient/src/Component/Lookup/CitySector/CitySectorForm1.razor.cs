@@ -26,7 +26,7 @@ public partial class CitySectorForm1
     [Inject] public CountryService CountryService { get; set; }
 
     [Parameter] public CitySectorViewModel DataItem { get; set; }
-    [Parameter] public FormEditorModeEnum FormMode { get; set; }
+    [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
     [Parameter] public EventCallback<FormEditorModeEnum> OnModeChanged { get; set; }
     [Parameter] public EventCallback<Guid> OnItemDeleting { get; set; }
     [Parameter] public EventCallback<CitySectorViewModel> DataItemChanged { get; set; }
@@ -106,8 +106,8 @@ public partial class CitySectorForm1
 
         switch (newMode)
         {
-            case FormEditorModeEnum.Info:
-                // Info mode drops the editor copy; the markup then renders DataItem alone, so it
+            case FormEditorModeEnum.View:
+                // View mode drops the editor copy; the markup then renders DataItem alone, so it
                 // must be set.
                 EditorDataItem = null!;
                 break;
@@ -117,13 +117,16 @@ public partial class CitySectorForm1
                 // off the new model.
                 editContext = new EditContext(EditorDataItem);
                 break;
-            case FormEditorModeEnum.Update:
-                // Update edits a clone of DataItem, so cancelling back to Info leaves the bound
+            case FormEditorModeEnum.Edit:
+                // Edit works on a clone of DataItem, so cancelling back to View leaves the bound
                 // DataItem unchanged. DataItem must be non-null here or Clone throws.
                 EditorDataItem = DataItem.Clone();
                 editContext = new EditContext(EditorDataItem);
                 break;
         }
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
     #endregion

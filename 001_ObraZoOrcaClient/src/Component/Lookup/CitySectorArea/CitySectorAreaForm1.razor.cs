@@ -2,7 +2,6 @@ using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Infrastructure.Toast;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Client.Services.Lookup;
-using ObraZo.Orca.Client.Shared;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.ViewModels.Lookup.City;
@@ -87,7 +86,7 @@ namespace ObraZo.Orca.Client.Component.Lookup.CitySectorArea
         private async Task HandleSubmit()
         {
             // Validates against the EditContext built in ChangeFormMode, so submitting before
-            // entering Insert or Update mode would fail on a null context.
+            // entering Insert or Edit mode would fail on a null context.
             bool isValid = editContext.Validate();
             if (isValid)
                 await OnValidSubmit.InvokeAsync(EditorDataItem);
@@ -110,7 +109,7 @@ namespace ObraZo.Orca.Client.Component.Lookup.CitySectorArea
             FormMode = newMode;
             switch (newMode)
             {
-                case FormEditorModeEnum.Hide:
+                case FormEditorModeEnum.None:
                     EditorDataItem = null;
 
                     break;
@@ -118,13 +117,16 @@ namespace ObraZo.Orca.Client.Component.Lookup.CitySectorArea
                     EditorDataItem = new CitySectorAreaViewModel();
                     editContext = new EditContext(EditorDataItem);
                     break;
-                case FormEditorModeEnum.Update:
-                    // Edits a clone so that cancelling leaves DataItem untouched. Update mode
+                case FormEditorModeEnum.Edit:
+                    // Edits a clone so that cancelling leaves DataItem untouched. Edit mode
                     // requires DataItem to be non-null.
                     EditorDataItem = DataItem.Clone();
                     editContext = new EditContext(EditorDataItem);
                     break;
             }
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             // The parent learns of the new mode only after the editor state is rebuilt.
             await OnModeChanged.InvokeAsync(newMode);
         }

@@ -1,10 +1,8 @@
 #region Using
 
-using ObraZo.Orca.Client.Infrastructure.Exceptions;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Client.Services.Lookup;
-using ObraZo.Orca.Ioc;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.Button;
@@ -29,7 +27,7 @@ public partial class CountryForm1 : ComponentBase
 
 
     [Parameter] public CountryViewModel DataItem { get; set; }
-    [Parameter] public FormEditorModeEnum FormMode { get; set; }
+    [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
     [Parameter] public EventCallback<FormEditorModeEnum> OnModeChanged { get; set; }
     [Parameter] public EventCallback<Guid> OnItemDeleting { get; set; }
     [Parameter] public EventCallback<CountryViewModel> DataItemChanged { get; set; }
@@ -91,13 +89,13 @@ public partial class CountryForm1 : ComponentBase
         FormMode = newMode;
         switch (newMode)
         {
-            case FormEditorModeEnum.Details:
+            case FormEditorModeEnum.View:
                 // Dropping the editor copy leaves the form visible only while DataItem is set, and
                 // the details view reads DataItem only.
                 EditorDataItem = null;
                 break;
 
-            case FormEditorModeEnum.New:
+            case FormEditorModeEnum.Insert:
                 EditorDataItem = new CountryViewModel();
                 // Rebuild the EditContext whenever EditorDataItem is replaced, or validation would
                 // track the old object.
@@ -112,6 +110,9 @@ public partial class CountryForm1 : ComponentBase
                 editContext = new EditContext(EditorDataItem);
                 break;
         }
+        // Called by the parent through a reference: the parent's re-render passes no changed
+        // parameter, so the form redraws itself for the new mode.
+        StateHasChanged();
         await OnModeChanged.InvokeAsync(newMode);
     }
 

@@ -3,7 +3,6 @@ using ObraZo.Orca.Client.Services.Lookup;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
-using ObraZo.Orca.ViewModels.Base;
 using ObraZo.Orca.ViewModels.Lookup.Province;
 using ObraZo.Orca.ViewModels.Lookup.Country;
 using Microsoft.AspNetCore.Components;
@@ -36,7 +35,7 @@ namespace ObraZo.Orca.Client.Component.Lookup.Province
         public ProvinceViewModel? DataItem { get; set; }
 
         [Parameter]
-        public FormEditorModeEnum FormMode { get; set; }
+        public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
 
         [Parameter]
         public EventCallback<FormEditorModeEnum> OnModeChanged { get; set; }
@@ -139,6 +138,9 @@ namespace ObraZo.Orca.Client.Component.Lookup.Province
                     }
             }
 
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode);
         }      
     }

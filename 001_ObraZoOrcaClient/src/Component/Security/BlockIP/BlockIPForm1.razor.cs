@@ -17,7 +17,7 @@ using ObraZo.Orca.UI.Components.Button;
 namespace ObraZo.Orca.Client.Component.Security.BlockIP
 {
     /// <summary>
-    /// Shows one blocked IP range read-only in List mode, or an EditForm over a working copy in
+    /// Shows one blocked IP range read-only in View mode, or an EditForm over a working copy in
     /// Insert and Edit modes. Nothing renders while both DataItem and EditorDataItem are null.
     /// </summary>
     public class BlockIPForm1 : ComponentBase
@@ -34,7 +34,7 @@ namespace ObraZo.Orca.Client.Component.Security.BlockIP
 
         #region parameters
 
-        [Parameter] public FormEditorModeEnum FormMode { get; set; }
+        [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
         [Parameter] public BlockIPViewModel DataItem { get; set; }
         [Parameter] public EventCallback<FormEditorModeEnum> OnModeChanged { get; set; }
         [Parameter] public EventCallback<Guid> OnItemDeleting { get; set; }
@@ -46,7 +46,7 @@ namespace ObraZo.Orca.Client.Component.Security.BlockIP
         #region properties
 
         /// <summary>
-        /// Working copy bound to the editor. It is null in List mode, a new model in Insert mode,
+        /// Working copy bound to the editor. It is null in View mode, a new model in Insert mode,
         /// and a clone of DataItem in Edit mode, so typing never touches DataItem until the parent
         /// handles OnValidSubmit.
         /// </summary>
@@ -113,7 +113,7 @@ namespace ObraZo.Orca.Client.Component.Security.BlockIP
             FormMode = newMode;
             switch (newMode)
             {
-                case FormEditorModeEnum.List:
+                case FormEditorModeEnum.View:
                     EditorDataItem = null;
                     break;
                 case FormEditorModeEnum.Insert:
@@ -130,6 +130,9 @@ namespace ObraZo.Orca.Client.Component.Security.BlockIP
             }
             // Raised after EditorDataItem is set, so a parent that re-renders in response sees the
             // prepared working copy.
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode);
 
 
@@ -150,9 +153,9 @@ namespace ObraZo.Orca.Client.Component.Security.BlockIP
             if (DataItem == null && EditorDataItem == null)
                 return;
 
-            // List mode reads DataItem directly. It relies on DataItem being non-null whenever
-            // FormMode is List and EditorDataItem is null.
-            if (FormMode == FormEditorModeEnum.List)
+            // View mode reads DataItem directly. It relies on DataItem being non-null whenever
+            // FormMode is View and EditorDataItem is null.
+            if (FormMode == FormEditorModeEnum.View)
             {
                 builder.OpenComponent<AvContainer>(0);
                 builder.AddAttribute(1, "ChildContent", (RenderFragment)(view =>
@@ -382,9 +385,10 @@ namespace ObraZo.Orca.Client.Component.Security.BlockIP
                     editor.AddMarkupContent(129, "\r\n");
                     // The dropdown lists BlockedReasonEnum with byte as its underlying type.
                     // DataBound also writes to the working copy, so the dropdown's initial
-                    // selection can fill in BlockedReason.
+                    // selection can fill in a BlockedReason not chosen yet; an edited range
+                    // keeps its own.
                     editor.OpenComponent<AvEnumDropdown<BlockedReasonEnum, byte>>(130);
-                    editor.AddAttribute(131, "DataBound", EventCallback.Factory.Create<BlockedReasonEnum>(this, reason => { EditorDataItem.BlockedReason = reason; }));
+                    editor.AddAttribute(131, "DataBound", EventCallback.Factory.Create<BlockedReasonEnum>(this, reason => { if (EditorDataItem.BlockedReason == 0) EditorDataItem.BlockedReason = reason; }));
                     editor.AddAttribute(132, "SelectedValue", EditorDataItem.BlockedReason);
                     editor.AddAttribute(133, "SelectedValueChanged", EventCallback.Factory.Create<BlockedReasonEnum>(this, value => { EditorDataItem.BlockedReason = value; }));
                     editor.CloseComponent();
@@ -436,9 +440,9 @@ namespace ObraZo.Orca.Client.Component.Security.BlockIP
                     editor.CloseComponent();
                     editor.AddMarkupContent(160, "\r\n");
                     editor.OpenComponent<AvCancelButton>(161);
-                    // Cancel goes back to List and drops EditorDataItem without saving. DataItem
+                    // Cancel goes back to View and drops EditorDataItem without saving. DataItem
                     // was never changed, because Edit worked on a clone.
-                    editor.AddAttribute(162, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => ChangeMode(FormEditorModeEnum.List)));
+                    editor.AddAttribute(162, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => ChangeMode(FormEditorModeEnum.View)));
                     editor.CloseComponent();
                     editor.CloseElement();
 

@@ -28,7 +28,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.Process
 
         private IList<CategoryViewModel> categories;
 
-        [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.Read;
+        [Parameter] public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
         [Parameter] public ProcessViewModel DataItem { get; set; }
         private ProcessViewModel EditorDataItem { get; set; } = null;
         [Parameter] public EventCallback<FormEditorModeEnum> OnModeChanged { get; set; }
@@ -103,7 +103,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.Process
 
             switch (newMode)
             {
-                case FormEditorModeEnum.Read:
+                case FormEditorModeEnum.View:
                     // With no editor item, the view renders only while DataItem is set; setting
                     // DataItem to null as well hides the whole form.
                     EditorDataItem = null;
@@ -124,6 +124,9 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.Process
                     break;
             }
 
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             // The parent hears of the change only after EditorDataItem is set for the new mode.
             await this.OnModeChanged.InvokeAsync(newMode);
         }

@@ -29,7 +29,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.ProcessActor
 
 
         [Parameter]
-        public FormEditorModeEnum FormMode { get; set; }
+        public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
 
         [Parameter]
         public ProcessActorViewModel DataItem { get; set; }
@@ -116,7 +116,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.ProcessActor
             FormMode = newMode;
             switch (newMode)
             {
-                case FormEditorModeEnum.Hide:
+                case FormEditorModeEnum.View:
                     EditorDataItem = null;
                     break;
                 case FormEditorModeEnum.Insert:
@@ -128,6 +128,9 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.ProcessActor
                     EditorDataItem = DataItem.Clone();
                     break;
             }
+            // Called by the parent through a reference: the parent's re-render passes no changed
+            // parameter, so the form redraws itself for the new mode.
+            StateHasChanged();
             await OnModeChanged.InvokeAsync(newMode);
         }
     }

@@ -4,7 +4,6 @@ using ObraZo.Orca.ViewModels.Base;
 using ObraZo.Orca.Helpers.Utility.Auth;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
-using ObraZo.Orca.ViewModels.WorkFlow.ProcessTask;
 using System.Security.Claims;
 using ObraZo.Orca.Helpers.Enum.Auth;
 using ObraZo.Orca.Helpers.Enum;
@@ -35,7 +34,7 @@ public partial class WorkOrderHistoryList2
 			var authState = await AuthenticationState;
 			var user = authState.User;
 			if (user.Identity.IsAuthenticated)
-				currentUserRoleType = user.Claims.GetUserRoleType();
+				currentUserRoleType = user.Claims.GetRoleTypeByClaims();
 		}
 	}
 

@@ -259,9 +259,9 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
                 IList<ViewModels.General.Attachment.AttachmentData> filteredAttachments = new List<ViewModels.General.Attachment.AttachmentData>();
                 foreach (var fileAttachment in fileAttachments)
                 {
-                    // Entries still in the New status are left out. When nothing remains,
+                    // Entries still Unchanged (no file picked) are left out. When nothing remains,
                     // FileAttachments stays null rather than an empty list.
-                    if (fileAttachment.Status != Helpers.Enum.General.AttachmentStatusEnum.New)
+                    if (fileAttachment.Status != Helpers.Enum.General.AttachmentStatusEnum.Unchanged)
                     {
                         filteredAttachments.Add(fileAttachment);
                     }
@@ -390,9 +390,9 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
                         if (attachmentRequiredCount > 0)
                         {
                             // When attachments are required, at least one entry must be in a
-                            // status other than New. For example, two entries that are both New
-                            // fail this check.
-                            attachmentValidation = fileAttachments.Any(a => a.Status != Helpers.Enum.General.AttachmentStatusEnum.New);
+                            // status other than Unchanged. For example, two entries that are both
+                            // Unchanged fail this check.
+                            attachmentValidation = fileAttachments.Any(a => a.Status != Helpers.Enum.General.AttachmentStatusEnum.Unchanged);
 
                         }
                     }
@@ -414,7 +414,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
                     {
                         if (attachmentRequiredCount > 0)
                         {
-                            attachmentValidation = fileAttachments.Any(a => a.Status != Helpers.Enum.General.AttachmentStatusEnum.New);
+                            attachmentValidation = fileAttachments.Any(a => a.Status != Helpers.Enum.General.AttachmentStatusEnum.Unchanged);
                         }
                     }
                     else
@@ -442,7 +442,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
                 IList<ViewModels.General.Attachment.AttachmentData> filteredAttachments = new List<ViewModels.General.Attachment.AttachmentData>();
                 foreach (var fileAttachment in fileAttachments)
                 {
-                    if (fileAttachment.Status != Helpers.Enum.General.AttachmentStatusEnum.New)
+                    if (fileAttachment.Status != Helpers.Enum.General.AttachmentStatusEnum.Unchanged)
                     {
                         filteredAttachments.Add(fileAttachment);
                     }

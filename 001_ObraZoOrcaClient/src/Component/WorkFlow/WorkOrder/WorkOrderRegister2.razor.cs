@@ -218,7 +218,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
                     // Keeps every attachment that is new or deleted, plus server-read ones whose
                     // Data is filled in. Server-read entries with empty Data are dropped, so
                     // unchanged files are not sent again.
-                    if (attachmentData.Status != AttachmentStatusEnum.ReadFromServer ||
+                    if (attachmentData.Status != AttachmentStatusEnum.Unchanged ||
                         !string.IsNullOrEmpty(attachmentData.Data))
                     {
                         list.Add(attachmentData);

@@ -1,4 +1,3 @@
-using ObraZo.Orca.Client.Infrastructure.InteropServices;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Infrastructure.Toast;
 using ObraZo.Orca.Client.Layout;

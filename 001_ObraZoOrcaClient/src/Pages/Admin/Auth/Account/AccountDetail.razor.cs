@@ -48,7 +48,8 @@ public class AccountDetail : AdminPage
 
 	private async Task SendEmail()
 	{
-		await Task.Run(() => ToastService.ShowInfo(SystemMessages.Message3018));
+		if (await AccountService.SendEmailConfirmationCode())
+			ToastService.ShowInfo(SystemMessages.Message3018);
 	}
 
 	private async Task GetaccountInfo()

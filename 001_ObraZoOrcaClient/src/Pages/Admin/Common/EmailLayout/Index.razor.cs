@@ -90,7 +90,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Common.EmailLayout
 
         protected async Task NewItem()
         {
-            await FullForm.ChangeMode(FormEditorModeEnum.Create);
+            await FullForm.ChangeMode(FormEditorModeEnum.Insert);
             selectedIndex = -1;
         }
 
@@ -151,14 +151,14 @@ namespace ObraZo.Orca.Client.Pages.Admin.Common.EmailLayout
             selectedDataItem = e;
 
             // formMode is kept in step by the form's OnModeChanged callback. Any mode other than
-            // Create is submitted as an edit.
-            if (formMode == FormEditorModeEnum.Create)
+            // Insert is submitted as an edit.
+            if (formMode == FormEditorModeEnum.Insert)
             {
                 // A null result counts as failure. The form then stays in its current mode and the
                 // list is not reloaded.
                 if (await EmailLayoutService.InsertAsync(selectedDataItem) != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }
@@ -166,7 +166,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Common.EmailLayout
             {
                 if (await EmailLayoutService.EditAsync(selectedDataItem) != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }

@@ -79,8 +79,8 @@ public class Index:AdminPage
     protected async Task NewItem()
     {
         // Unlike EditItem, SelectedDataItem is left as is; the form is relied on to start a blank
-        // item in New mode.
-        await FullForm!.ChangeMode(FormEditorModeEnum.New);
+        // item in Insert mode.
+        await FullForm!.ChangeMode(FormEditorModeEnum.Insert);
 		selectedIndex = -1;		
     }
 
@@ -125,12 +125,12 @@ public class Index:AdminPage
     protected async Task Submit(EmailTemplateViewModel e)
     {
         SelectedDataItem = e;
-        // Any mode other than New, including ListView or the default value, is treated as an edit.
-        if (formMode == FormEditorModeEnum.New)
+        // Any mode other than Insert, including View or the default value, is treated as an edit.
+        if (formMode == FormEditorModeEnum.Insert)
         {
             if (await EmailTemplatetService.InsertAsync(SelectedDataItem) != null)
             {
-                await FullForm!.ChangeMode(FormEditorModeEnum.ListView);
+                await FullForm!.ChangeMode(FormEditorModeEnum.View);
                 await GetEmailLayouts();
             }
         }
@@ -138,7 +138,7 @@ public class Index:AdminPage
         {
             if (await EmailTemplatetService.EditAsync(SelectedDataItem) != null)
             {
-                await FullForm!.ChangeMode(FormEditorModeEnum.ListView);
+                await FullForm!.ChangeMode(FormEditorModeEnum.View);
                 await GetEmailLayouts();
             }
         }

@@ -4,16 +4,10 @@ using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.ViewModels.Common.SMSTemplate;
 using ObraZo.Orca.Client.Services.Common;
-using ObraZo.Orca.ViewModels.Common.Province;
-using ObraZo.Orca.ViewModels.Common.City;
-using ObraZo.Orca.Helpers.DTO.User;
-using ObraZo.Orca.ViewModels.Common.NumberDictionary;
 using System.Linq.Expressions;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Component.Common.SMSTemplate;
 using Microsoft.AspNetCore.Components;
-using ObraZo.Orca.Client.Component.Common.CountryAccess;
-using ObraZo.Orca.UI.Common.Extensions.Mapper;
 using ObraZo.Orca.UI.Components.Dialog;
 using ObraZo.Orca.Client.Component.Core.Waiting;
 
@@ -84,7 +78,7 @@ public partial class Index : AdminPage
 
     protected async Task NewItem()
     {
-        await FullForm.ChangeMode(FormEditorModeEnum.New);
+        await FullForm.ChangeMode(FormEditorModeEnum.Insert);
         selectedIndex = -1;
     }
 
@@ -137,8 +131,8 @@ public partial class Index : AdminPage
     {
         SelectedDataItem = e;
         // formMode is set only through the form's OnModeChanged callback, so anything other than
-        // New, including View, is submitted as an edit.
-        if (formMode == FormEditorModeEnum.New)
+        // Insert, including View, is submitted as an edit.
+        if (formMode == FormEditorModeEnum.Insert)
         {
             // A null result from the service counts as failure and leaves the form in its current
             // mode for another try.

@@ -13,8 +13,6 @@ using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.Button;
 using ObraZo.Orca.UI.Components.Dialog;
-using ObraZo.Orca.UI.Components.FormItem;
-using ObraZo.Orca.UI.Components.Grid;
 using ObraZo.Orca.UI.Components.Pagination;
 using ObraZo.Orca.UI.Components.Table;
 using ObraZo.Orca.ViewModels.Configuration.BlockedWord;
@@ -157,7 +155,7 @@ public class Index : AdminPage
             // no reload happens.
             if (await BlockedWordService.InsertAsync(SelectedDataItem) != null)
             {
-                await FullForm.ChangeMode(FormEditorModeEnum.ShowDetail);
+                await FullForm.ChangeMode(FormEditorModeEnum.View);
                 await GetBlockedWords();
             }
         }
@@ -165,7 +163,7 @@ public class Index : AdminPage
         {
             if (await BlockedWordService.EditAsync(SelectedDataItem) != null)
             {
-                await FullForm.ChangeMode(FormEditorModeEnum.ShowDetail);
+                await FullForm.ChangeMode(FormEditorModeEnum.View);
                 await GetBlockedWords();
             }
         }

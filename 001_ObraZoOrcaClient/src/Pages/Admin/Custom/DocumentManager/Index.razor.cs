@@ -1,13 +1,10 @@
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum;
-using ObraZo.Orca.Helpers.Enum.Arm;
 using ObraZo.Orca.Helpers.Enum.Custom;
 using ObraZo.Orca.Helpers.Infrastructure.Attributes;
 using ObraZo.Orca.Helpers.Utility;
 using ObraZo.Orca.UI.Common.EnumDefintion;
-using ObraZo.Orca.ViewModels.Arm.AmsFarePlanSell;
 using ObraZo.Orca.ViewModels.Custom.DocumentManager;
-using ObraZo.Orca.ViewModels.Default.File;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
@@ -32,7 +29,7 @@ public class Index : Infrastructure.PageBase.AdminPage
 	private int selectedIndex = -1;
 	private Pagination pagination = new();
 	private DocumentManagerViewModel? SelectedDataItem { get; set; } = null;
-	private FormEditorModeEnum formMode = FormEditorModeEnum.Normal;
+	private FormEditorModeEnum formMode = FormEditorModeEnum.None;
 	private Component.Custom.DocumentManager.DocumentManagerForm1 FullForm = default!;
 	private DocumentManagerEnum selecetedTypeEnum = DocumentManagerEnum.Default;
 	private bool ListDataBound = false;
@@ -59,6 +56,10 @@ public class Index : Infrastructure.PageBase.AdminPage
 	/// </summary>
 	protected async Task DocumentDataBound(DocumentManagerEnum e)
 	{
+		// The dropdown is built anew whenever the form closes and reports its first type again;
+		// the type already listed stays.
+		if (ListDataBound)
+			return;
 		selecetedTypeEnum = e;
 		await GetData();
 		ListDataBound = true;
@@ -98,7 +99,7 @@ public class Index : Infrastructure.PageBase.AdminPage
 		// This requests a render so the form receives the fetched item as DataItem before it is
 		// switched to update mode.
 		StateHasChanged();
-		await FullForm.ChangeMode(FormEditorModeEnum.Update);
+		await FullForm.ChangeMode(FormEditorModeEnum.Edit);
 	}
 	protected async Task DeleteItem(Guid Id)
 	{
@@ -139,7 +140,7 @@ public class Index : Infrastructure.PageBase.AdminPage
 			// is not reloaded.
 			if (SelectedDataItem is not null)
 			{
-				await FullForm!.ChangeMode(FormEditorModeEnum.Normal);
+				await FullForm!.ChangeMode(FormEditorModeEnum.None);
 				await GetData();
 			}
 
@@ -150,7 +151,7 @@ public class Index : Infrastructure.PageBase.AdminPage
 
 			if (SelectedDataItem is not null)
 			{
-				await FullForm!.ChangeMode(FormEditorModeEnum.Normal);
+				await FullForm!.ChangeMode(FormEditorModeEnum.None);
 				await GetData();
 			}
 		}
@@ -230,7 +231,7 @@ public class Index : Infrastructure.PageBase.AdminPage
 			header.AddAttribute(24, "class", "col-12 col-sm-6 col-md-8 col-lg-9");
 			// While the form is inserting or updating, the type is shown read-only, so the filter
 			// cannot change mid-edit.
-			if (formMode == FormEditorModeEnum.Normal)
+			if (formMode == FormEditorModeEnum.None)
 			{
 				header.OpenComponent<UI.Components.DropDown.AvEnumDropdown<DocumentManagerEnum, byte>>(25);
 				header.AddAttribute(26, "RemoveValue", (byte?)0);

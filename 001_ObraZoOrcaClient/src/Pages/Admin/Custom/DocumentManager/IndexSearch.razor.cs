@@ -1,7 +1,5 @@
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Services.Custom;
-using ObraZo.Orca.Client.Services.Custom.GeneralUtility;
-using ObraZo.Orca.Client.Services.Utility;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.Custom;
 using ObraZo.Orca.ViewModels.Custom.DocumentManager;

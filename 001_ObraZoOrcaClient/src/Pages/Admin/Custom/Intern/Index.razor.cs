@@ -126,7 +126,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.Intern
             var dto = new InternConfirmationDto
             {
                 InternId = selectedDataItem.Id,
-                InternStatus = InternStatusEnum.INTERNSHIP_STATUS_ACCEPTED,
+                InternStatus = InternStatusEnum.InInternProcess,
                 UnitRequestedId = unitRequestedId,
                 ActivityDesc = activityDesc,
                 ManagerName = managerName
@@ -208,7 +208,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.Intern
                     selectedDataItem.Quota = quota;
                 }
                 unitsRequest = await CategoryService
-                        .GetSubCategoriesByPartTypeAsync(selectedDataItem.OfficeId, CategoryItemPartTypeEnum.INDUSTRIAL_UNITS);
+                        .GetSubCategoriesByPartTypeAsync(selectedDataItem.OfficeId, CategoryItemPartTypeEnum.Unit);
 
                 unitRequestedId = selectedDataItem.UnitRequestedId;
             }
@@ -348,19 +348,19 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.Intern
                             // Statuses without a case here render an empty cell.
                             switch (intern.Status)
                             {
-                                case InternStatusEnum.INTERNSHIP_STATUS_COMPLETED:
+                                case InternStatusEnum.CompletionOfInternship:
                                     AddBadge(cell, 72, "badge text-bg-success", DataDictionary.CompletionOfInternship);
                                     break;
-                                case InternStatusEnum.INTERNSHIP_STATUS_REJECTED:
+                                case InternStatusEnum.Reject:
                                     AddBadge(cell, 75, "badge text-bg-danger", DataDictionary.Reject);
                                     break;
-                                case InternStatusEnum.INTERNSHIP_STATUS_CLOSED:
+                                case InternStatusEnum.Closed:
                                     AddBadge(cell, 78, "badge text-bg-danger", DataDictionary.Closed);
                                     break;
-                                case InternStatusEnum.INTERNSHIP_STATUS_NOT_CHECKED:
+                                case InternStatusEnum.DontChecked:
                                     AddBadge(cell, 81, "badge text-bg-warning", DataDictionary.DontChecked);
                                     break;
-                                case InternStatusEnum.INTERNSHIP_STATUS_ACCEPTED:
+                                case InternStatusEnum.InInternProcess:
                                     AddBadge(cell, 84, "badge text-bg-info", DataDictionary.InInternProcess);
                                     break;
                             }

@@ -2,7 +2,6 @@ using ObraZo.Orca.Client.Component.Core.Waiting;
 using ObraZo.Orca.Client.Component.Core.PageHeader;
 using ObraZo.Orca.Client.Component.Custom.Intern;
 using ObraZo.Orca.Client.Component.WorkFlow.WorkOrder;
-using ObraZo.Orca.Client.Infrastructure;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Layout;
@@ -217,7 +216,7 @@ public class InternArchive : AdminPage
 
           // The action header has no text; it lines up with the view-button column in each row.
           headerBuilder.OpenComponent<AvTableHead>(60);
-          headerBuilder.AddAttribute(61, "ColumnType", ColumnTypeEnum.Action);
+          headerBuilder.AddAttribute(61, "ColumnType", ColumnTypeEnum.OneButton);
           headerBuilder.CloseComponent();
         }));
         builder.AddAttribute(62, "ItemTemplate", (RenderFragment<InternViewModel>)(intern => itemBuilder =>
@@ -250,7 +249,7 @@ public class InternArchive : AdminPage
 
           itemBuilder.OpenComponent<AvTableCol>(81);
           itemBuilder.AddAttribute(82, "CssClass", "center");
-          itemBuilder.AddAttribute(83, "ColumnType", ColumnTypeEnum.Badge);
+          itemBuilder.AddAttribute(83, "ColumnType", ColumnTypeEnum.Status);
           itemBuilder.AddAttribute(84, "ChildContent", (RenderFragment)(statusBuilder =>
           {
             // A status not listed here renders an empty badge cell.
@@ -291,7 +290,7 @@ public class InternArchive : AdminPage
           itemBuilder.CloseComponent();
 
           itemBuilder.OpenComponent<AvTableCol>(101);
-          itemBuilder.AddAttribute(102, "ColumnType", ColumnTypeEnum.Action);
+          itemBuilder.AddAttribute(102, "ColumnType", ColumnTypeEnum.OneButton);
           itemBuilder.AddAttribute(103, "ChildContent", (RenderFragment)(buttonBuilder =>
           {
             buttonBuilder.OpenComponent<AvViewButton>(104);

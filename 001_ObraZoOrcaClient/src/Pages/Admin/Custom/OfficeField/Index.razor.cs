@@ -136,7 +136,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeField
                 // A null result leaves the form in its current mode and the list unchanged.
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.ReadOnly);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }
@@ -146,7 +146,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeField
 
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.ReadOnly);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }
@@ -159,7 +159,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeField
         #region Method
         async Task GetParentCategories()
         {
-            ParentCategories = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.OfficeField);
+            ParentCategories = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.Office);
             // This requires at least one root category. An empty list makes this index throw
             // before the list is ever loaded.
             selectedParentId = ParentCategories[0].Id;
@@ -270,7 +270,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeField
 
                         itemBuilder.OpenComponent<AvTableCol>(43);
                         itemBuilder.AddAttribute(44, "CssClass", "center");
-                        itemBuilder.AddAttribute(45, "ColumnType", ColumnTypeEnum.Custom);
+                        itemBuilder.AddAttribute(45, "ColumnType", ColumnTypeEnum.Status);
                         itemBuilder.AddAttribute(46, "ChildContent", (RenderFragment)(colBuilder =>
                         {
                             colBuilder.OpenComponent<AvBooleanView>(47);

@@ -145,7 +145,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeUnit
                 // list is not reloaded.
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Empty);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }
@@ -154,7 +154,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeUnit
                 SelectedDataItem = await CategoryService.EditAsync(e);
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Empty);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }
@@ -168,7 +168,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeUnit
         int selectedIndex = -1;
         async Task GetParentCategories()
         {
-            ParentCategories = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.OfficeUnit);
+            ParentCategories = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.Office);
             // At least one root office-unit category must exist, or this index throws. Every call,
             // including the one after each submit, resets the form's parent to the first root.
             selectedParentId = ParentCategories[0].Id;
@@ -277,7 +277,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeUnit
                         rowBuilder.AddMarkupContent(47, "\r\n                        ");
                         rowBuilder.OpenComponent<AvTableCol>(48);
                         rowBuilder.AddAttribute(49, "CssClass", "center");
-                        rowBuilder.AddAttribute(50, "ColumnType", ColumnTypeEnum.Custom);
+                        rowBuilder.AddAttribute(50, "ColumnType", ColumnTypeEnum.Status);
                         rowBuilder.AddAttribute(51, "ChildContent", (RenderFragment)(cellBuilder =>
                         {
                             cellBuilder.OpenComponent<AvBooleanView>(52);

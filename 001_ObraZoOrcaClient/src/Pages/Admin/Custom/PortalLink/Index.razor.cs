@@ -1,9 +1,7 @@
 using ObraZo.Orca.Client.Component.Core.NoData;
 using ObraZo.Orca.Client.Component.Core.PageHeader;
 using ObraZo.Orca.Client.Component.Core.Waiting;
-using ObraZo.Orca.Client.Component.Custom.Billing;
 using ObraZo.Orca.Client.Component.Custom.PortalLink;
-using ObraZo.Orca.Client.Component.Custom.UserProfile;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Layout;
 using ObraZo.Orca.Client.Services.Custom;
@@ -11,19 +9,10 @@ using ObraZo.Orca.Helpers.Infrastructure.Attributes;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.Alert;
-using ObraZo.Orca.UI.Components.Badge;
 using ObraZo.Orca.UI.Components.Button;
-using ObraZo.Orca.UI.Components.Check;
 using ObraZo.Orca.UI.Components.Dialog;
-using ObraZo.Orca.UI.Components.Grid;
-using ObraZo.Orca.UI.Components.Loader;
-using ObraZo.Orca.UI.Components.Modal;
 using ObraZo.Orca.UI.Components.Table;
-using ObraZo.Orca.UI.Components.Text;
-using ObraZo.Orca.ViewModels.Custom.Billing;
-using ObraZo.Orca.ViewModels.Custom.File;
 using ObraZo.Orca.ViewModels.Custom.PortalLink;
-using ObraZo.Orca.ViewModels.Custom.UserProfile;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
@@ -117,7 +106,7 @@ public class Index : AdminPage
         // data, so nothing is lost and the list is not reloaded.
         if (selectedDataItem != null)
         {
-            await FullForm.ChangeMode(FormEditorModeEnum.List);
+            await FullForm.ChangeMode(FormEditorModeEnum.None);
             await GetDataList();
         }
     }

@@ -305,15 +305,15 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.Quota
         // Any status other than the three handled here renders an empty cell.
         private static void RenderQuotaStatus(RenderTreeBuilder builder, QuotaStatusEnum status)
         {
-            if (status == QuotaStatusEnum.Confirmed)
+            if (status == QuotaStatusEnum.Approve)
             {
                 AddBadge(builder, 0, "badge text-bg-success", Translation.EnumDescription.Confirm);
             }
-            else if (status == QuotaStatusEnum.Rejected)
+            else if (status == QuotaStatusEnum.Reject)
             {
                 AddBadge(builder, 3, "badge text-bg-danger", Translation.EnumDescription.Reject);
             }
-            else if (status == QuotaStatusEnum.NotChecked)
+            else if (status == QuotaStatusEnum.DontChecked)
             {
                 AddBadge(builder, 6, "badge text-bg-warning", Translation.EnumDescription.DontChecked);
             }

@@ -7,8 +7,6 @@ using System.Threading.Tasks;
 using ObraZo.Orca.ViewModels.Custom.University;
 using ObraZo.Orca.Client.Component.Core.NoData;
 using ObraZo.Orca.UI.Components.Pagination;
-using ObraZo.Orca.Client.Infrastructure.Helper;
-using ObraZo.Orca.Client.Infrastructure.Helper.Interface;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Client.Infrastructure.Setting;

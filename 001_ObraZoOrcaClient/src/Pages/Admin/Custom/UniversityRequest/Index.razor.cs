@@ -1,9 +1,7 @@
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Services.Custom;
-using ObraZo.Orca.Client.Utility;
 using ObraZo.Orca.Helpers.DTO;
-using ObraZo.Orca.Helpers.General;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.Dialog;
 using ObraZo.Orca.ViewModels.Custom.UniversityRequest;

@@ -3,8 +3,6 @@ using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.ViewModels.General.Content;
 using ObraZo.Orca.Helpers.Enum.General;
-using ObraZo.Orca.Client.Infrastructure.Helper;
-using ObraZo.Orca.Client.Infrastructure.Helper.Interface;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Helpers.Infrastructure.Attributes;
 using ObraZo.Orca.UI.Common.EnumDefintion;
@@ -124,7 +122,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.AboutUs
                 // resubmit.
                 if (selectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.View);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetDataList();
                 }
             }
@@ -133,7 +131,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.AboutUs
                 selectedDataItem = await ContentService.EditAsync(e);
                 if (selectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.View);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetDataList();
                 }
             }

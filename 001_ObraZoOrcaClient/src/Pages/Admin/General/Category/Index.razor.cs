@@ -33,7 +33,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
     /// page never queries with an undefined part type.
     /// </summary>
     [Route("/admin/category")]
-    [Roles(true, nameof(RoleEnum.CategoryRole))]
+    [Roles(true, "CategoryRole")]
     [Layout(typeof(AdminLayout))]
     public class Index : AdminPage
     {
@@ -218,7 +218,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
                     // After a successful insert or edit, the form goes back to show mode and the
                     // list is refreshed. A null result leaves the form in its current mode so the
                     // user can retry.
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetData();
                 }
                 
@@ -229,7 +229,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
                 var res = await CategoryService.EditAsync(e);
                 if (res is not null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetData();
                 }
                
@@ -252,7 +252,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
         private async Task GetData()
         {
 
-            if (selectedPartType != CategoryPartTypeEnum.Undefined)
+            if (selectedPartType != CategoryPartTypeEnum.None)
             {
 
 

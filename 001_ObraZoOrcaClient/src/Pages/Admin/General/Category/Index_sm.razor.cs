@@ -78,7 +78,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
         // Add mode starts without a selected row, so the index is reset to -1.
         protected async Task NewItem()
         {
-            await FullForm.ChangeMode(FormEditorModeEnum.Add);
+            await FullForm.ChangeMode(FormEditorModeEnum.Insert);
             selectedIndex = -1;
         }
         protected async Task EditItem(Guid Id)
@@ -140,12 +140,12 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
         {
             // On success in either branch, the form returns to viewer mode and the list is
             // reloaded. On a null result, the form stays in its current mode.
-            if (formMode == FormEditorModeEnum.Add)
+            if (formMode == FormEditorModeEnum.Insert)
             {
                 var entry = await CategoryService.InsertAsync(e);
                 if (entry is not null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Viewer);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetData();
                 }
             }
@@ -154,7 +154,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
                 var entry = await CategoryService.EditAsync(e);
                 if (entry is not null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Viewer);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetData();
                 }
             }
@@ -167,7 +167,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
             // While the part type is still Unknown, no request is sent and DataItems stays as set
             // in OnInitializedAsync. The page therefore starts with an empty list until the
             // dropdown reports its bound value.
-            if (selectedPartType != Helpers.Enum.General.CategoryPartTypeEnum.Unknown)
+            if (selectedPartType != Helpers.Enum.General.CategoryPartTypeEnum.None)
             {
                 var response = new PaginatedResponse<IList<CategoryViewModel>>();
                 response = await CategoryService.GetRootCategoriesPaginatedAsync(pagination, selectedPartType);

@@ -69,7 +69,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FAQ
         {
             // The form raises OnModeChanged, which sets formMode; Submit relies on that value to
             // choose between insert and edit.
-            await FullForm.ChangeMode(FormEditorModeEnum.New);
+            await FullForm.ChangeMode(FormEditorModeEnum.Insert);
             selectedIndex = -1;
         }
         protected async Task EditItem(Guid Id)
@@ -121,7 +121,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FAQ
         /// </summary>
         protected async Task Submit(FAQViewModel e)
         {
-            if (this.formMode == FormEditorModeEnum.New)
+            if (this.formMode == FormEditorModeEnum.Insert)
             {
                 this.SelectedDataItem = await FaqService.InsertAsync(e);
                 // A null result means the save failed; the form then stays in its current mode so

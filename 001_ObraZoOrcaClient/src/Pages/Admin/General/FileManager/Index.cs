@@ -6,7 +6,6 @@ using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Layout;
 using ObraZo.Orca.Client.Services.General;
-using ObraZo.Orca.Helpers.Config;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Helpers.Infrastructure.Attributes;
@@ -107,7 +106,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 
 		protected async Task NewItem()
 		{
-			await FullForm.ChangeMode(FormEditorModeEnum.NewModal);
+			await FullForm.ChangeMode(FormEditorModeEnum.Insert);
 			selectedIndex = -1;
 		}
 
@@ -157,15 +156,15 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 			SelectedDataItem = e;
 
 			// formMode is only set through the form's OnModeChanged callback; any mode other than
-			// NewModal is submitted as an edit.
-			if (formMode == FormEditorModeEnum.NewModal)
+			// Insert is submitted as an edit.
+			if (formMode == FormEditorModeEnum.Insert)
 			{
 				SelectedDataItem = await FileManagerService.InsertAsync(SelectedDataItem);
 				// A null result counts as failure: SelectedDataItem is left null and the form
 				// keeps its current mode.
 				if (SelectedDataItem != null)
 				{
-					await FullForm.ChangeMode(FormEditorModeEnum.Show);
+					await FullForm.ChangeMode(FormEditorModeEnum.View);
 					await GetDataList();
 				}
 			}
@@ -174,7 +173,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 				SelectedDataItem = await FileManagerService.EditAsync(SelectedDataItem);
 				if (SelectedDataItem != null)
 				{
-					await FullForm.ChangeMode(FormEditorModeEnum.Show);
+					await FullForm.ChangeMode(FormEditorModeEnum.View);
 					await GetDataList();
 				}
 			}

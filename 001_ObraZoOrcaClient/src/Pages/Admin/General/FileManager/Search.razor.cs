@@ -42,7 +42,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
-            categoryList = await this.CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.File);
+            categoryList = await this.CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.FileManager);
         }
         protected async Task DataBound()
         {

@@ -4,14 +4,12 @@ using System.Threading.Tasks;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Helpers.Infrastructure.Attributes;
-using ObraZo.Orca.Helpers.Infrastructure.Exceptions;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Layout;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.UI.Components.Dialog;
 using ObraZo.Orca.ViewModels.General.FreeComment;
-using ObraZo.Orca.UI.Components.Form;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
@@ -55,7 +53,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             pagination.PageNo = 1;
             pagination.PageSize = WebAppSetting.GeneralSettings.DefaultPageSize;
 
-            await GetDataList().ConfigureAwait(false);
+            await GetDataList();
 
         }
 
@@ -64,14 +62,14 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             commentEnum = e;
             // The open item is dropped because it may not match the new filter.
             selectedDataItem = null;
-            await GetDataList().ConfigureAwait(false);
+            await GetDataList();
         }
 
         protected async Task FilterStatusChanged(FreeCommentConfirmStatus e)
         {
             stausEnum = e;
             selectedDataItem = null;
-            await GetDataList().ConfigureAwait(false);
+            await GetDataList();
         }
         protected async Task HandleConfirmation(bool isConfirmed)
         {
@@ -80,14 +78,14 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             // Throws if no comment is open; the response form only raises confirmation for the
             // item it shows, which is selectedDataItem.
             confix.Id = selectedDataItem.Id;
-            var res = await FreeCommentService.ConfirmCommentAsync(confix).ConfigureAwait(false);
+            var res = await FreeCommentService.ConfirmCommentAsync(confix);
             if (res)
             {
                 ToastService.ShowSuccess(Translation.SystemMessages.Message4005, Translation.SystemMessages.Message4005Title);
                 selectedDataItem = null;
                 // Clearing the open item closes the response form after approval or rejection.
                 selectedIndex = -1;
-                await GetDataList().ConfigureAwait(false);
+                await GetDataList();
             }
             else
             {
@@ -99,16 +97,16 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
 
         protected async Task EditItem(Guid Id)
         {
-            selectedDataItem = await FreeCommentService.GetByIdAsync(Id).ConfigureAwait(false);
+            selectedDataItem = await FreeCommentService.GetByIdAsync(Id);
             StateHasChanged();
         }
         protected async Task DeleteItemConfirmed()
         {
-            if (await FreeCommentService.DeleteAsync(selectedIdToDelete).ConfigureAwait(false))
+            if (await FreeCommentService.DeleteAsync(selectedIdToDelete))
             {
                 // The list reloads before the open item is cleared, so a deleted comment stays in
                 // the form until the new list arrives.
-                await GetDataList().ConfigureAwait(false);
+                await GetDataList();
                 selectedDataItem = null;
                 selectedIndex = -1;
             }
@@ -121,13 +119,13 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
         {
             // Kept in a field because the dialog's confirm callback carries no id.
             selectedIdToDelete = Id;
-            await DeleteConfirmation.Show().ConfigureAwait(false);
+            await DeleteConfirmation.Show();
         }
 
         protected async Task FreeCommentListPageChanged(int newPageIndex)
         {
             pagination.PageNo = newPageIndex;
-            await GetDataList().ConfigureAwait(false);
+            await GetDataList();
         }
         protected async Task Submit(FreeCommentViewModel e)
         {
@@ -135,13 +133,13 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             // the server result replaces the open item so the form shows what was saved.
             if (selectedDataItem.Replies?.Count > 0)
             {
-                selectedDataItem = await FreeCommentService.EditAsync(e).ConfigureAwait(false);
-                await this.GetDataList().ConfigureAwait(false);
+                selectedDataItem = await FreeCommentService.EditAsync(e);
+                await this.GetDataList();
             }
             else
             {
-                selectedDataItem = await FreeCommentService.InsertReplyAsync(e).ConfigureAwait(false);
-                await this.GetDataList().ConfigureAwait(false);
+                selectedDataItem = await FreeCommentService.InsertReplyAsync(e);
+                await this.GetDataList();
             }
         }
         private async Task GetDataList()
@@ -149,7 +147,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             var desrPaginationResult = new PaginatedResponse<List<FreeCommentViewModel>>();
             // Filters start at the enums' default values until a dropdown changes them, and are
             // sent on every load along with the current page.
-            desrPaginationResult = await FreeCommentService.GetPaginatedAsync(pagination, stausEnum, commentEnum).ConfigureAwait(false);
+            desrPaginationResult = await FreeCommentService.GetPaginatedAsync(pagination, stausEnum, commentEnum);
             // On a null response the previous list and page count stay on screen, so the table
             // still shows the previous results rather than the waiting view.
             if (desrPaginationResult != null)

@@ -134,7 +134,7 @@ public class Index : AdminPage
             // list is not reloaded.
             if (selectedDataItem is not null)
             {
-                await FullForm.ChangeMode(FormEditorModeEnum.Saved);
+                await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetDataList();
             }
         }
@@ -143,7 +143,7 @@ public class Index : AdminPage
             selectedDataItem = await ContentService.EditAsync(e);
             if (selectedDataItem is not null)
             {
-                await FullForm.ChangeMode(FormEditorModeEnum.Saved);
+                await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetDataList();
             }
         }

@@ -130,7 +130,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Language
                 // values.
                 if (await LanguageService!.InsertAsync(SelectedDataItem) != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetAllItems();
                 }
             }
@@ -138,7 +138,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Language
             {
                 if (await LanguageService!.EditAsync(SelectedDataItem) != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetAllItems();
                 }
             }

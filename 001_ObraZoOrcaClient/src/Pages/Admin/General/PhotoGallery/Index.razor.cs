@@ -123,7 +123,7 @@ public class Index : AdminPage
             // overwrites the selected item with null.
             if (this.SelectedDataItem != null)
             {
-                await this.FullForm.ChangeMode(FormEditorModeEnum.None);
+                await this.FullForm.ChangeMode(FormEditorModeEnum.View);
                 await this.GetData();
             }
         }
@@ -132,7 +132,7 @@ public class Index : AdminPage
             this.SelectedDataItem = await this.PhotoGalleryService.EditAsync(e);
             if (this.SelectedDataItem != null)
             {
-                await this.FullForm.ChangeMode(FormEditorModeEnum.None);
+                await this.FullForm.ChangeMode(FormEditorModeEnum.View);
                 await this.GetData();
             }
         }
@@ -163,8 +163,8 @@ public class Index : AdminPage
         builder.AddAttribute(1, "class", "container-lg pos-relative");
 
         builder.OpenComponent<AdminPageHeaderDefault>(2);
-        builder.AddAttribute(3, "PageDescription", DataDictionary.PhotoGallery);
-        builder.AddAttribute(4, "PageTitle", DataDictionary.PhotoGalleryDesc);
+        builder.AddAttribute(3, "PageDescription", DataDictionary.PhotoGalleryDesc);
+        builder.AddAttribute(4, "PageTitle", DataDictionary.PhotoGallery);
         builder.CloseComponent();
 
         // Also rendered unconditionally; FullForm is only assigned after the first render, and

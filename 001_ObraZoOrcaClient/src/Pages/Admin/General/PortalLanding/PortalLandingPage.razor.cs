@@ -80,7 +80,7 @@ public class PortalLandingPage : AdminPage
 
 	protected async Task NewItem()
 	{
-		await FullForm.ChangeMode(FormEditorModeEnum.New);
+		await FullForm.ChangeMode(FormEditorModeEnum.Insert);
 		selectedIndex = -1;
 	}
 
@@ -131,19 +131,19 @@ public class PortalLandingPage : AdminPage
 	{
 		SelectedDataItem = e;
 		// Any mode other than New is saved through EditAsync.
-		if (formMode == FormEditorModeEnum.New)
+		if (formMode == FormEditorModeEnum.Insert)
 		{
 			// A null result counts as failure. The form then keeps its mode and the list is not
 			// reloaded.
 			if ((await PortalLandingService.InsertAsync(SelectedDataItem)) != null)
 			{
-				await FullForm.ChangeMode(FormEditorModeEnum.Show);
+				await FullForm.ChangeMode(FormEditorModeEnum.None);
 				await GetData();
 			}
 		}
 		else if ((await PortalLandingService.EditAsync(SelectedDataItem)) != null)
 		{
-			await FullForm.ChangeMode(FormEditorModeEnum.Show);
+			await FullForm.ChangeMode(FormEditorModeEnum.None);
 			await GetData();
 		}
 	}

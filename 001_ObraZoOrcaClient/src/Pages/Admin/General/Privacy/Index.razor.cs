@@ -37,7 +37,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Privacy
         private int contentTotalPages = 0;
 
         private ContentPartTypeEnum PartType = ContentPartTypeEnum.Privacy;
-        private FormEditorModeEnum formMode = FormEditorModeEnum.Display;
+        private FormEditorModeEnum formMode = FormEditorModeEnum.None;
 
         private ContentForm1 FullForm;
         private AvConfirmationDialog DeleteConfirmation;
@@ -75,7 +75,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Privacy
         {
             // The form reports the mode back through OnModeChanged, which sets formMode; Submit
             // relies on that to choose between insert and edit.
-            await FullForm.ChangeMode(FormEditorModeEnum.Create);
+            await FullForm.ChangeMode(FormEditorModeEnum.Insert);
             selectedIndex = -1;
         }
 
@@ -116,14 +116,14 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Privacy
 
         protected async Task Submit(ContentViewModel e)
         {
-            if (formMode == FormEditorModeEnum.Create)
+            if (formMode == FormEditorModeEnum.Insert)
             {
                 // A null result keeps the form in its current mode so the entered values are not
                 // lost; the list is refreshed only after a save succeeds.
                 selectedDataItem = await ContentService.InsertAsync(e);
                 if (selectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Display);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetDataList();
                 }
             }
@@ -132,7 +132,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Privacy
                 selectedDataItem = await ContentService.EditAsync(e);
                 if (selectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Display);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetDataList();
                 }
             }

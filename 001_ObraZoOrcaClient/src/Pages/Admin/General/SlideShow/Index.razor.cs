@@ -61,7 +61,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.SlideShow
         }
         protected async Task NewItem()
         {
-            await FullForm.ChangeMode(FormEditorModeEnum.New);
+            await FullForm.ChangeMode(FormEditorModeEnum.Insert);
             selectedIndex = -1;
         }
         protected async Task EditItem(Guid Id)
@@ -103,7 +103,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.SlideShow
             {
                 // formMode is set only through the form's OnModeChanged callback. Any mode other
                 // than New is saved with EditAsync.
-                if (formMode == FormEditorModeEnum.New)
+                if (formMode == FormEditorModeEnum.Insert)
                 {
                     SelectedDataItem = await SlideShowService.InsertAsync(e);
                     // A null result leaves the form in its current mode, so the entered values

@@ -2,11 +2,9 @@ using ObraZo.Orca.Client.Component.Core.NoData;
 using ObraZo.Orca.Client.Component.Core.PageHeader;
 using ObraZo.Orca.Client.Component.Core.Waiting;
 using ObraZo.Orca.Client.Component.General.VideoGallery;
-using ObraZo.Orca.Client.Component.ViewerAndMenu.Menu;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Layout;
 using ObraZo.Orca.Client.Services.General;
-using ObraZo.Orca.Client.Services.Log;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Infrastructure.Attributes;
 using ObraZo.Orca.UI.Common.EnumDefintion;
@@ -16,7 +14,6 @@ using ObraZo.Orca.UI.Components.Pagination;
 using ObraZo.Orca.UI.Components.Table;
 using ObraZo.Orca.UI.Components.Viewer;
 using ObraZo.Orca.ViewModels.General.VideoGallery;
-using ObraZo.Orca.ViewModels.Log;
 using Microsoft.AspNetCore.Components;
 
 namespace ObraZo.Orca.Client.Pages.Admin.General.VideoGallery
@@ -135,7 +132,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.VideoGallery
                 // another try.
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.None);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }
@@ -144,7 +141,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.VideoGallery
                 SelectedDataItem = await VideoGalleryService.EditAsync(e);
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.None);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }

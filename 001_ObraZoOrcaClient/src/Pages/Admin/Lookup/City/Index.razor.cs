@@ -4,13 +4,10 @@ using System.Threading.Tasks;
 
 using ObraZo.Orca.Client.Component.Core.PageHeader;
 using ObraZo.Orca.Client.Component.Lookup.City;
-using ObraZo.Orca.Client.Infrastructure.Identity;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.UI.Components.Dialog;
 
-using ObraZo.Orca.Helpers.General;
 using ObraZo.Orca.Helpers.DTO;
-using ObraZo.Orca.Helpers.Exceptions;
 
 using ObraZo.Orca.ViewModels.Lookup.City;
 using ObraZo.Orca.UI.Common.EnumDefintion;
@@ -81,7 +78,7 @@ public partial class Index : AdminPage
    {
       SelectedDataItem =await CityService.GetByIdAsync(Id);
       StateHasChanged();
-      await FullForm.ChangeMode(FormEditorModeEnum.Update);
+      await FullForm.ChangeMode(FormEditorModeEnum.Edit);
    }
    
    protected async Task DeleteItem(Guid Id)
@@ -107,14 +104,16 @@ public partial class Index : AdminPage
          // A null result counts as a failed save, and the form stays in its current mode.
          if (await CityService.InsertAsync(SelectedDataItem) != null)
          {
-            await FullForm.ChangeMode(FormEditorModeEnum.Show);
+            await FullForm.ChangeMode(FormEditorModeEnum.None);
+            await GetDataList();
          }
       }
       else
       {
          if (await  CityService.EditAsync(SelectedDataItem) != null)
          {
-            await FullForm.ChangeMode(FormEditorModeEnum.Show);
+            await FullForm.ChangeMode(FormEditorModeEnum.None);
+            await GetDataList();
          }
       }
    }
@@ -124,6 +123,7 @@ public partial class Index : AdminPage
       // If the delete fails, the selection is kept. The dialog closes either way.
       if (await CityService.DeleteAsync(selectedIdToDelete))
       {
+         await GetDataList();
          SelectedDataItem = null;
          selectedIndex = -1;
       }

@@ -2,13 +2,10 @@ using ObraZo.Orca.Client.Component.Core.PageHeader;
 using ObraZo.Orca.Client.Component.Lookup.CitySector;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Infrastructure.Setting;
-using ObraZo.Orca.Client.Interface.AppState;
 using ObraZo.Orca.Client.Layout;
 using ObraZo.Orca.Client.Services.Lookup;
-using ObraZo.Orca.Helpers.Constants.Enums.General;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Infrastructure.Attributes;
-using ObraZo.Orca.Helpers.Infrastructure.Object;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.Button;
@@ -74,7 +71,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.CitySector
 
         protected async Task NewItem()
         {
-            await FullForm.ChangeMode(FormEditorModeEnum.New);
+            await FullForm.ChangeMode(FormEditorModeEnum.Insert);
             selectedIndex = -1;
         }
 
@@ -125,15 +122,15 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.CitySector
 
         protected async Task Submit(CitySectorViewModel e)
         {
-            // Any mode other than New is sent as an edit. A null result means the save failed: the
+            // Any mode other than Insert is sent as an edit. A null result means the save failed: the
             // form keeps its mode and the list is not reloaded, but SelectedDataItem is still
             // overwritten with null.
-            if (formMode == FormEditorModeEnum.New)
+            if (formMode == FormEditorModeEnum.Insert)
             {
                 SelectedDataItem = await CitySectorService.InsertAsync(e);
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.ReadOnly);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }
@@ -142,7 +139,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.CitySector
                 SelectedDataItem = await CitySectorService.EditAsync(e);
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.ReadOnly);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }

@@ -72,7 +72,7 @@ public partial class Index : AdminPage
 
     protected async Task NewItem()
     {
-        await FullForm.ChangeMode(FormEditorModeEnum.New);
+        await FullForm.ChangeMode(FormEditorModeEnum.Insert);
         this.selectedIndex = -1;
     }
 
@@ -118,15 +118,15 @@ public partial class Index : AdminPage
     protected async Task Submit(CitySectorAreaViewModel e)
     {
         // formMode is only updated through the form's OnModeChanged callback; any mode other than
-        // New is submitted as an edit.
-        if (formMode == FormEditorModeEnum.New)
+        // Insert is submitted as an edit.
+        if (formMode == FormEditorModeEnum.Insert)
         {
             SelectedDataItem = await CitySectorAreaService.InsertAsync(e);
             // A null result means the save did not succeed, so the form stays open with the
             // entered values and the list is not reloaded.
             if (this.SelectedDataItem != null)
             {
-                await FullForm.ChangeMode(FormEditorModeEnum.List);
+                await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetDataList();
             }
         }
@@ -135,7 +135,7 @@ public partial class Index : AdminPage
             SelectedDataItem = await CitySectorAreaService.EditAsync(e);
             if (this.SelectedDataItem != null)
             {
-                await FullForm.ChangeMode(FormEditorModeEnum.List);
+                await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetDataList();
             }
         }

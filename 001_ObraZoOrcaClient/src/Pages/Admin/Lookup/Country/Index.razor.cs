@@ -1,4 +1,3 @@
-using ObraZo.Orca.Client.Common;
 using ObraZo.Orca.Helpers.Infrastructure.Attributes;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Layout;
@@ -75,7 +74,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Country
 
         protected async Task NewItem()
         {
-            await FullForm.ChangeMode(FormEditorModeEnum.AddNew);
+            await FullForm.ChangeMode(FormEditorModeEnum.Insert);
             selectedIndex = -1;
         }
 
@@ -138,7 +137,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Country
         {
             // Both branches treat a null service result as failure. In that case the form keeps
             // its current mode and the list is not reloaded.
-            if(formMode == FormEditorModeEnum.AddNew)
+            if(formMode == FormEditorModeEnum.Insert)
             {
                 SelectedDataItem = await CountryService.InsertAsync(e);
 
@@ -147,7 +146,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Country
                     
                     // On success the form switches to show-only before the list reload, so it
                     // displays the saved item.
-                    await FullForm.ChangeMode(FormEditorModeEnum.ShowOnly);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                     
                 }
@@ -159,7 +158,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Country
                 if (SelectedDataItem != null)
                 {
 
-                    await FullForm.ChangeMode(FormEditorModeEnum.ShowOnly);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
 
                 }

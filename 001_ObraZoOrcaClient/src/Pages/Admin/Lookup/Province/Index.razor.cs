@@ -94,9 +94,9 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Province
         {
             SelectedDataItem = await ProvinceService.GetByIdAsync(Id);
             // Render first so the form receives the fetched item through its DataItem binding
-            // before it switches to Update mode.
+            // before it switches to Edit mode.
             StateHasChanged();
-            await FullForm.ChangeMode(FormEditorModeEnum.Update);
+            await FullForm.ChangeMode(FormEditorModeEnum.Edit);
         }
         protected async Task DeleteItem(Guid Id)
         {
@@ -140,7 +140,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Province
                 SelectedDataItem = await ProvinceService.InsertAsync(e);
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.None);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }
@@ -149,7 +149,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Province
                 SelectedDataItem = await ProvinceService.EditAsync(e);
                 if (SelectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.None);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }

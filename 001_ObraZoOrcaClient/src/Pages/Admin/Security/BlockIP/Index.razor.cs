@@ -77,7 +77,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Security.BlockIP
 
         protected async Task NewItem()
         {
-            await FullForm.ChangeMode(FormEditorModeEnum.Add);
+            await FullForm.ChangeMode(FormEditorModeEnum.Insert);
 
             selectedIndex = -1;
         }
@@ -131,14 +131,14 @@ namespace ObraZo.Orca.Client.Pages.Admin.Security.BlockIP
 
         protected async Task Submit(BlockIPViewModel e)
         {
-            // Any mode other than Add is sent to EditAsync.
-            if (formMode == FormEditorModeEnum.Add)
+            // Any mode other than Insert is sent to EditAsync.
+            if (formMode == FormEditorModeEnum.Insert)
             {
                 SelectedDataItem = await BlockIPService.InsertAsync(e);
                 if (SelectedDataItem != null)
                 {
                     // The form switches to View and the list reloads only on a non-null result.
-                    // Otherwise the form stays in Add or Edit mode with its input intact.
+                    // Otherwise the form stays in Insert or Edit mode with its input intact.
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }

@@ -36,7 +36,7 @@ public partial class RoleManager : AdminPage
     /// Kept in step with the form through its OnModeChanged callback; Submit relies on it to choose
     /// between insert and edit.
     /// </summary>
-    private FormEditorModeEnum formMode = FormEditorModeEnum.Browse;
+    private FormEditorModeEnum formMode = FormEditorModeEnum.None;
     private RoleForm1 FullForm = default!;
 
     protected override async Task OnInitializedAsync()
@@ -61,14 +61,14 @@ public partial class RoleManager : AdminPage
     protected async Task ShowItem(Guid Id)
     {
         SelectedDataItem = await RoleService.GetByIdAsync(Id);
-        await FullForm.ChangeMode(FormEditorModeEnum.Browse);
+        await FullForm.ChangeMode(FormEditorModeEnum.None);
         StateHasChanged();
     }
 
     protected async Task NewItem()
     {
         SelectedDataItem = new OrcaRoleViewModel();
-        await FullForm.ChangeMode(FormEditorModeEnum.Create);
+        await FullForm.ChangeMode(FormEditorModeEnum.Insert);
         selectedIndex = -1;
         StateHasChanged();
     }
@@ -115,17 +115,17 @@ public partial class RoleManager : AdminPage
     }
 
     /// <summary>
-    /// Inserts when the form last reported Create mode, otherwise edits. The form returns to Browse
+    /// Inserts when the form last reported Insert mode, otherwise edits. The form returns to None
     /// and the list reloads only when the service returns a non-null result.
     /// </summary>
     protected async Task Submit(OrcaRoleViewModel e)
     {
         SelectedDataItem = e;
-        if (formMode == FormEditorModeEnum.Create)
+        if (formMode == FormEditorModeEnum.Insert)
         {
             if (await RoleService.InsertAsync(SelectedDataItem) != null)
             {
-                await FullForm.ChangeMode(FormEditorModeEnum.Browse);
+                await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetRoles();
             }
         }
@@ -133,7 +133,7 @@ public partial class RoleManager : AdminPage
         {
             if (await RoleService.EditAsync(SelectedDataItem) != null)
             {
-                await FullForm.ChangeMode(FormEditorModeEnum.Browse);
+                await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetRoles();
             }
         }

@@ -143,7 +143,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.Process
                 // reloaded.
                 if (selectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }
@@ -152,7 +152,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.Process
                 selectedDataItem = await ProcessService.EditAsync(e);
                 if (selectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }

@@ -6,18 +6,11 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Infrastructure.Attributes;
-using ObraZo.Orca.Helpers.Infrastructure.Extensions;
-using ObraZo.Orca.Client.Infrastructure.Cache;
-using ObraZo.Orca.Client.Infrastructure.Settings;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Component.WorkFlow.ProcessActor;
 using ObraZo.Orca.Client.Infrastructure.Setting;
-using ObraZo.Orca.Client.Services.Aaa.Action;
 using ObraZo.Orca.Client.Services.WorkFlow.ProcessActor;
-using ObraZo.Orca.Translation.Text;
 using ObraZo.Orca.UI.Common.EnumDefintion;
-using ObraZo.Orca.UI.Components.Base;
-using ObraZo.Orca.ViewModels.Aaa.Action;
 using ObraZo.Orca.ViewModels.WorkFlow.ProcessActor;
 
 
@@ -66,7 +59,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.ProcessActor
         protected async Task NewItem()
         {
         
-            await FullForm.ChangeMode(FormEditorModeEnum.New);
+            await FullForm.ChangeMode(FormEditorModeEnum.Insert);
             selectedIndex = -1;
         }
         protected async Task EditItem(Guid Id)
@@ -121,15 +114,15 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.ProcessActor
         protected async Task Submit(ProcessActorViewModel e)
         {
             // formMode is kept in step by the form's OnModeChanged callback, so any mode other
-            // than New is treated as an edit.
-            if (formMode == FormEditorModeEnum.New)
+            // than Insert is treated as an edit.
+            if (formMode == FormEditorModeEnum.Insert)
             {
                 selectedDataItem = await ProcessActorService.InsertAsync(e);
                 // A null result leaves the form in its current mode and the list unreloaded, so
                 // the user can correct and resubmit.
                 if (selectedDataItem is not null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }
@@ -138,7 +131,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.ProcessActor
                 selectedDataItem = await ProcessActorService.EditAsync(e);
                 if (selectedDataItem is not null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.Show);
+                    await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }

@@ -145,7 +145,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
                     // the new process task, instead of the old instance keeping its state.
                     if (showWorkOrder)
                     {
-                        selectedStatus = WorkOrderStatusEnum.Draft;
+                        selectedStatus = WorkOrderStatusEnum.Accept;
                         showWorkOrder = false;
                         StateHasChanged();
                     }
@@ -187,7 +187,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
         {
             allowAction = (InternActionsEnum)WorkOrderRegister.GetStepAction();
 
-            selectedStatus = WorkOrderStatusEnum.Draft;
+            selectedStatus = WorkOrderStatusEnum.Accept;
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
                 WorkOrderViewModel workOrderDataToSave = WorkOrderRegister.GetData();
                 
                 // staffconfirn or block the internPerson
-                if (workOrderDataToSave.Status == WorkOrderStatusEnum.Block)
+                if (workOrderDataToSave.Status == WorkOrderStatusEnum.Reject)
                 {
                     workOrderDataToSave.EndPointUserId = currentWorkOrder.StartPointUserId;
                     workOrderDataToSave.Status = WorkOrderStatusEnum.Done;
@@ -257,7 +257,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
         }
 
         /// <summary>
-        /// Passes the order to the next step. For a Draft status, the step's action (choose unit or
+        /// Passes the order to the next step. For an Accept status, the step's action (choose unit or
         /// evaluate) runs first. Any validation failure in that action returns before a work order
         /// is written.
         /// </summary>
@@ -277,9 +277,9 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
             {
                 WorkOrderViewModel workOrderDataToSave = WorkOrderRegister.GetData();
 
-                // Only a Draft status runs the step action. A return or confirm status goes
+                // Only an Accept status runs the step action. A return or confirm status goes
                 // straight to creating the next work order.
-                if (workOrderDataToSave.Status == WorkOrderStatusEnum.Draft) // ignore when send for return or confirm also check if there is not intern evaluateResult data 
+                if (workOrderDataToSave.Status == WorkOrderStatusEnum.Accept) // ignore when send for return or confirm also check if there is not intern evaluateResult data 
                 {
                     allowAction = (InternActionsEnum)workOrderDataToSave.ProcessTask.ActionType;
 
@@ -585,9 +585,9 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
             form.AddComponentReferenceCapture(6, value => WorkOrderRegister = (WorkOrderRegister)value);
             form.CloseComponent();
 
-            // The unit and evaluation inputs appear only while the register's status is Draft.
+            // The unit and evaluation inputs appear only while the register's status is Accept.
             // Choosing another status hides them.
-            if (selectedStatus == WorkOrderStatusEnum.Draft)
+            if (selectedStatus == WorkOrderStatusEnum.Accept)
             {
                 if (allowAction == InternActionsEnum.ChooseUnit && unitsRequest is not null)
                 {
@@ -719,9 +719,9 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
             form.AddAttribute(81, "OnClick", EventCallback.Factory.Create<EventArgs>(this, SubmitWorkOrder));
             form.CloseComponent();
 
-            // The Close button appears only when Block is chosen and the next process task permits
+            // The Close button appears only when Reject is chosen and the next process task permits
             // blocking. It opens the confirmation dialog rather than closing the order directly.
-            if (selectedStatus == WorkOrderStatusEnum.Block && nextProcessTask.IsEnableBlock)
+            if (selectedStatus == WorkOrderStatusEnum.Reject && nextProcessTask.IsEnableBlock)
             {
                 form.OpenComponent<AvButton>(82);
                 form.AddAttribute(83, "Type", ButtonTypeEnum.Button);

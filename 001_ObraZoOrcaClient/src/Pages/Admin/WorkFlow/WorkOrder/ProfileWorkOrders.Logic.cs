@@ -117,7 +117,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
             allowAction = (GeneralProfileActionsEnum)WorkOrderRegister.GetStepAction();
         }
         /// <summary>
-        /// Closes the current order by inserting a follow-up order. A Rejected status also
+        /// Closes the current order by inserting a follow-up order. A Reject status also
         /// unconfirms the user's profile first.
         /// </summary>
         protected async Task CloseWorkOrder()
@@ -128,9 +128,9 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
             {
                 var workOrderData = WorkOrderRegister.GetData();
 
-                // Only a Rejected status unconfirms the profile before the order is closed. For
+                // Only a Reject status unconfirms the profile before the order is closed. For
                 // any other status, result stays true and the new order is inserted directly.
-                if (workOrderData.Status == WorkOrderStatusEnum.Rejected)
+                if (workOrderData.Status == WorkOrderStatusEnum.Reject)
                 {
 
                     // EndPointUserId is set only on this path. Submitting does not set it.
@@ -198,7 +198,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
             {
                 var workOrderData = WorkOrderRegister.GetData();
                 bool result = true;
-                if (workOrderData.Status == WorkOrderStatusEnum.Approved)
+                if (workOrderData.Status == WorkOrderStatusEnum.Accept)
                 {
                     // allowAction is replaced by the action type of the task picked in the
                     // register. Only OneWayConfirm confirms the profile here. Other approved
@@ -217,7 +217,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
 
                 }
 
-                else if (workOrderData.Status == WorkOrderStatusEnum.Rejected || workOrderData.Status == WorkOrderStatusEnum.Expired)
+                else if (workOrderData.Status == WorkOrderStatusEnum.Reject || workOrderData.Status == WorkOrderStatusEnum.Expired)
                 {
 
                     Confirmation confirmation = new Confirmation()
@@ -365,10 +365,10 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
                             panel.AddAttribute(44, "IconCssClass", "bi-save-fill");
                             panel.AddAttribute(45, "OnClick", EventCallback.Factory.Create<EventArgs>(this, SubmitWorkOrder));
                             panel.CloseComponent();
-                            // The Close button appears only after the register reports Rejected
+                            // The Close button appears only after the register reports Reject
                             // through OnStatusChanged. selectedStatus is not reset when another
                             // order is opened.
-                            if (selectedStatus == WorkOrderStatusEnum.Rejected)
+                            if (selectedStatus == WorkOrderStatusEnum.Reject)
                             {
                                 panel.OpenComponent<AvButton>(46);
                                 panel.AddAttribute(47, "Type", ButtonTypeEnum.Button);

@@ -11,7 +11,6 @@ using ObraZo.Orca.ViewModels.Custom.Intern;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using ObraZo.Orca.Client.Infrastructure.Setting;
-using ObraZo.Orca.Client.Pages.Member.Custom.Quota;
 using ObraZo.Orca.Helpers.Enum.Custom;
 using ObraZo.Orca.ViewModels.Custom.Quota;
 using ObraZo.Orca.UI.Components.Table;
@@ -96,15 +95,15 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
             this.pagination.PageNo = 1;
             this.pagination.PageSize = WebAppSetting.GeneralSettings.DefaultPageSize;
 
-            officeList = await CategoryService.GetConfirmedQuotaRootCategoriesAsync(Helpers.Enum.General.CategoryPartTypeEnum.MemberType);
+            officeList = await CategoryService.GetConfirmedQuotaRootCategoriesAsync(Helpers.Enum.General.CategoryPartTypeEnum.Office);
 
-            // A registered-status quota query decides the warning; if the call returns null the
+            // An approved-quota query decides the warning; if the call returns null the
             // flag stays false, so the warning stays hidden and New stays enabled when the lookup
             // fails.
-            var myQuota = await QuotaService.GetMyQuotasAsync(new(), QuotaStatusEnum.Registered);
+            var myQuota = await QuotaService.GetMyQuotasAsync(new(), QuotaStatusEnum.Approve);
             if (myQuota != null)
             {
-                // Only an empty list counts as no quota; any registered quota, whatever its
+                // Only an empty list counts as no quota; any approved quota, whatever its
                 // capacity, keeps the New button enabled.
                 memberHasNoQuota = myQuota.Data.Count == 0;
             }
@@ -168,9 +167,9 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
 
             }
             // The enriched item is pushed to the form first so its DataItem parameter holds the
-            // names and quota before the form switches to Update mode.
+            // names and quota before the form switches to Edit mode.
             StateHasChanged();
-            await FullForm.ChangeMode(FormEditorModeEnum.Update);
+            await FullForm.ChangeMode(FormEditorModeEnum.Edit);
         }
 
         protected async Task DeleteItem(Guid Id)
@@ -259,7 +258,7 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
                         var quota = await QuotaService.GetByIdAsync(selectedDataItem.QuotaId);
                         selectedDataItem.Quota = quota;
                     }
-                    await FullForm.ChangeMode(FormEditorModeEnum.View);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
 
 
                     await GetData();
@@ -272,7 +271,7 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
                 selectedDataItem = await InternService.EditAsync(selectedDataItem);
                 if (selectedDataItem != null)
                 {
-                    await FullForm.ChangeMode(FormEditorModeEnum.View);
+                    await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetData();
                 }
             }
@@ -375,7 +374,7 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
                 {
                     header.OpenComponent<AvNewButton>(35);
                     header.AddAttribute(36, "OnClick", EventCallback.Factory.Create<EventArgs>(this, NewItem));
-                    // New requests are blocked while the member has no registered quota, matching
+                    // New requests are blocked while the member has no approved quota, matching
                     // the warning shown above.
                     header.AddAttribute(37, "Disabled", memberHasNoQuota);
                     header.CloseComponent();
@@ -414,7 +413,7 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
                         head.AddAttribute(55, "Text", DataDictionary.AcceptanceStatus);
                         head.CloseComponent();
                         head.OpenComponent<AvTableHead>(56);
-                        head.AddAttribute(57, "ColumnType", ColumnTypeEnum.Buttons);
+                        head.AddAttribute(57, "ColumnType", ColumnTypeEnum.ThreeButton);
                         head.CloseComponent();
                     }));
                     builder.AddAttribute(58, "ItemTemplate", (RenderFragment<InternViewModel>)(intern => row =>
@@ -437,13 +436,13 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
 
                         row.OpenComponent<AvTableCol>(69);
                         row.AddAttribute(70, "CssClass", "center");
-                        row.AddAttribute(71, "ColumnType", ColumnTypeEnum.Text);
+                        row.AddAttribute(71, "ColumnType", ColumnTypeEnum.Status);
                         row.AddAttribute(72, "ChildContent", (RenderFragment)(status =>
                         {
                             // Statuses not listed here render an empty cell rather than a badge.
                             switch (intern.Status)
                             {
-                                case InternStatusEnum.Complete:
+                                case InternStatusEnum.CompletionOfInternship:
                                     status.OpenElement(73, "span");
                                     status.AddAttribute(74, "class", "badge text-bg-success");
                                     status.AddContent(75, DataDictionary.CompletionOfInternship);
@@ -461,13 +460,13 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
                                     status.AddContent(81, DataDictionary.Closed);
                                     status.CloseElement();
                                     break;
-                                case InternStatusEnum.Pending:
+                                case InternStatusEnum.DontChecked:
                                     status.OpenElement(82, "span");
                                     status.AddAttribute(83, "class", "badge text-bg-warning");
                                     status.AddContent(84, DataDictionary.DontChecked);
                                     status.CloseElement();
                                     break;
-                                case InternStatusEnum.InProgress:
+                                case InternStatusEnum.InInternProcess:
                                     status.OpenElement(85, "span");
                                     status.AddAttribute(86, "class", "badge text-bg-info");
                                     status.AddContent(87, DataDictionary.InInternProcess);
@@ -481,7 +480,7 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
                         row.CloseComponent();
 
                         row.OpenComponent<AvTableCol>(88);
-                        row.AddAttribute(89, "ColumnType", ColumnTypeEnum.Buttons);
+                        row.AddAttribute(89, "ColumnType", ColumnTypeEnum.ThreeButton);
                         row.AddAttribute(90, "ChildContent", (RenderFragment)(buttons =>
                         {
                             buttons.OpenComponent<AvViewButton>(91);

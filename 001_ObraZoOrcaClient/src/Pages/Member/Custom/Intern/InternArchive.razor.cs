@@ -281,7 +281,7 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
             builder.CloseComponent();
 
             builder.OpenComponent<AvTableHead>(12);
-            builder.AddAttribute(13, "ColumnType", ColumnTypeEnum.Action);
+            builder.AddAttribute(13, "ColumnType", ColumnTypeEnum.OneButton);
             builder.CloseComponent();
         }
 
@@ -314,7 +314,7 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
             builder.CloseComponent();
 
             builder.OpenComponent<AvTableCol>(14);
-            builder.AddAttribute(15, "ColumnType", ColumnTypeEnum.Action);
+            builder.AddAttribute(15, "ColumnType", ColumnTypeEnum.OneButton);
             builder.AddAttribute(16, "ChildContent", (RenderFragment)(buttonBuilder =>
             {
                 buttonBuilder.OpenComponent<AvViewButton>(0);

@@ -8,9 +8,7 @@ using ObraZo.Orca.UI.Components.Table;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Common.Skin;
 using ObraZo.Orca.UI.Components.Dialog;
-using ObraZo.Orca.UI.Components.Form;
 using ObraZo.Orca.UI.Components.Input;
-using ObraZo.Orca.UI.Components.RegEx;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using ObraZo.Orca.Client.Infrastructure.Setting;
@@ -79,7 +77,7 @@ public class Index : MemberPage
         pagination.PageSize = WebAppSetting.GeneralSettings.DefaultPageSize;                    
         // The office list is loaded once here and passed to the form on every render; it is not
         // refreshed by GetData.
-        officeList = await CategoryService.GetRootCategoriesAsync(Helpers.Enum.General.CategoryPartTypeEnum.InternOfficeQuery);
+        officeList = await CategoryService.GetRootCategoriesAsync(Helpers.Enum.General.CategoryPartTypeEnum.Office);
         await GetData();
 
     }
@@ -87,7 +85,7 @@ public class Index : MemberPage
     {
         // ChangeMode is awaited before selectedIndex is reset; FullForm is null until the first
         // render captures the reference.
-        await FullForm.ChangeMode(FormEditorModeEnum.New);
+        await FullForm.ChangeMode(FormEditorModeEnum.Insert);
         
         selectedIndex = -1;
 
@@ -203,7 +201,7 @@ public class Index : MemberPage
         PaginatedResponse<IList<QuotaRichViewModel>> result = new PaginatedResponse<IList<QuotaRichViewModel>>();
         // All statuses are requested for the current page only; pagination carries the page number
         // and size.
-        result = await QuotaService.GetMyQuotasAsync(pagination, QuotaStatusEnum.All);
+        result = await QuotaService.GetMyQuotasAsync(pagination, QuotaStatusEnum.NotDefine);
         if (result != null)
         {
             DataItems = result.Data;
@@ -223,12 +221,12 @@ public class Index : MemberPage
         // This throws if university has not been loaded yet.
         SelectedDataItem.UniversityId = university.Id;
 
-        if (formMode == FormEditorModeEnum.New)
+        if (formMode == FormEditorModeEnum.Insert)
         {
             SelectedDataItem = await QuotaService.InsertAsync(SelectedDataItem);
             if (SelectedDataItem != null)
             {
-                await FullForm.ChangeMode(FormEditorModeEnum.Display);
+                await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetData();
             }
         }
@@ -237,7 +235,7 @@ public class Index : MemberPage
             SelectedDataItem = await QuotaService.EditAsync(SelectedDataItem);
             if (SelectedDataItem != null)
             {                
-                await FullForm.ChangeMode(FormEditorModeEnum.Display);                
+                await FullForm.ChangeMode(FormEditorModeEnum.None);                
                 await GetData();
             }
         }
@@ -375,7 +373,7 @@ public class Index : MemberPage
         header.CloseComponent();
 
         header.OpenComponent<AvTableHead>(45);
-        header.AddAttribute(46, "ColumnType", ColumnTypeEnum.Command);
+        header.AddAttribute(46, "ColumnType", ColumnTypeEnum.TwoButton);
         header.CloseComponent();
     }
 
@@ -428,7 +426,7 @@ public class Index : MemberPage
             // Statuses other than these three leave the status cell empty.
             switch (quota.Status)
             {
-                case QuotaStatusEnum.Confirm:
+                case QuotaStatusEnum.Approve:
                     cell.OpenElement(74, "span");
                     cell.AddAttribute(75, "class", "badge text-bg-success");
                     cell.AddContent(76, EnumDescription.Confirm);
@@ -451,7 +449,7 @@ public class Index : MemberPage
         row.CloseComponent();
 
         row.OpenComponent<AvTableCol>(84);
-        row.AddAttribute(85, "ColumnType", ColumnTypeEnum.Command);
+        row.AddAttribute(85, "ColumnType", ColumnTypeEnum.TwoButton);
         row.AddAttribute(86, "TextAlign", (TextAlignEnum?)TextAlignEnum.End);
         row.AddAttribute(87, "ChildContent", new RenderFragment(cell =>
         {

@@ -10,7 +10,6 @@ using ObraZo.Orca.Client.Services.Custom;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Infrastructure.Attributes;
-using ObraZo.Orca.Helpers.Infrastructure.Exceptions;
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.Button;
 using ObraZo.Orca.UI.Components.Dialog;

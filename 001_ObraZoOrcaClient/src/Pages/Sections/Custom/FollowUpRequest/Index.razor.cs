@@ -235,7 +235,7 @@ namespace ObraZo.Orca.Client.Pages.Sections.Custom.FollowUpRequest
                 content.OpenComponent<AvInputNumber<int>>(70);
                 content.AddAttribute(71, "CssClass", "form-control ltrtext");
                 // Limits the code to 6 digits as typed. Zero is still rejected at submit.
-                content.AddAttribute(72, "MaxLength", 6);
+                content.AddAttribute(72, "MaxLength", (byte)6);
                 content.AddAttribute(73, "IsRequired", true);
                 content.AddAttribute(74, "Value", followup.FollowUpCode);
                 // This only stores the value. Validation runs again only on the next click.

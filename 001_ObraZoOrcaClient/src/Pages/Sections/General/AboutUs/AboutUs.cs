@@ -20,7 +20,7 @@ public partial class AboutUs : GuestPage
     /// <summary>
     /// Only content of this part type is requested.
     /// </summary>
-    private ContentPartTypeEnum PartType = ContentPartTypeEnum.BasePartT0003;
+    private ContentPartTypeEnum PartType = ContentPartTypeEnum.AboutUs;
     private Pagination pagination = new Pagination();
 
     protected override async Task OnInitializedAsync()

@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Client.Component.Core.PageHeader;
 using ObraZo.Orca.Client.Component.General.Content;
+using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.SEO;
 using ObraZo.Orca.Translation;
 

@@ -12,7 +12,7 @@ using ObraZo.Orca.Client.Component.Core.PageHeader;
 using ObraZo.Orca.Client.Component.Core.Waiting;
 using ObraZo.Orca.Client.Component.General.Content;
 using ObraZo.Orca.Translation;
-using SeoContentType = ObraZo.Orca.UI.Components.SEO.ContentTypeEnum;
+using SeoContentType = ObraZo.Orca.UI.Common.EnumDefintion.ContentTypeEnum;
 using AvSEOContent = ObraZo.Orca.UI.Components.SEO.AvSEOContent;
 
 namespace ObraZo.Orca.Client.Pages.Sections.General.KnowledgeBase;

@@ -8,6 +8,7 @@ using ObraZo.Orca.Client.Component.Core.PageHeader;
 using ObraZo.Orca.Client.Component.Core.Waiting;
 using ObraZo.Orca.Client.Component.General.PhotoGallery;
 using ObraZo.Orca.UI.Components.Pagination;
+using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.SEO;
 using ObraZo.Orca.Translation;
 

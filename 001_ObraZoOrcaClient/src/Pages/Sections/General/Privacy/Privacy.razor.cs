@@ -7,6 +7,7 @@ using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Translation;
+using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.SEO;
 using ObraZo.Orca.ViewModels.General.Content;
 using Microsoft.AspNetCore.Components;
@@ -33,10 +34,9 @@ namespace ObraZo.Orca.Client.Pages.Sections.General.Privacy
         private ContentService ContentService { get; set; }
 
         /// <summary>
-        /// The only difference in logic from the terms page. The enum member name is used as it
-        /// stands.
+        /// The only difference in logic from the terms page.
         /// </summary>
-        ContentPartTypeEnum PartType = ContentPartTypeEnum.PrivcyPolicy;
+        ContentPartTypeEnum PartType = ContentPartTypeEnum.Privacy;
         /// <summary>
         /// A default Pagination lets the service pick the page and size, so content beyond the
         /// first page is never requested.

@@ -7,6 +7,7 @@ using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Translation;
+using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.SEO;
 using ObraZo.Orca.ViewModels.General.Content;
 using Microsoft.AspNetCore.Components;

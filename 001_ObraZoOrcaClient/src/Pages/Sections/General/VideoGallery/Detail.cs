@@ -4,6 +4,7 @@ using ObraZo.Orca.Client.Component.General.VideoGallery;
 using ObraZo.Orca.Client.Infrastructure.PageBase;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Translation;
+using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.UI.Components.SEO;
 using ObraZo.Orca.ViewModels.General.VideoGallery;
 using Microsoft.AspNetCore.Components;
