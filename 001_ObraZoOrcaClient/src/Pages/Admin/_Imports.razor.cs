@@ -1,6 +1,4 @@
 using ObraZo.Orca.Client.Layout;
-using ObraZo.Orca.Client.Models.Security;
-using ObraZo.Orca.Client.OrcaUi.Pages.Security;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.ViewModels.Security.UserLoginInfo;
 using Microsoft.AspNetCore.Components;
