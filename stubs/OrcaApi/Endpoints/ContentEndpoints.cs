@@ -22,9 +22,12 @@ public static class ContentEndpoints
 
     public static void MapContent(this IEndpointRouteBuilder api)
     {
-        // The portal's default language: a category saved without one is answered in it.
+        // The portal's default language, under the id that the client's appsettings.json names
+        // (GeneralSettings.DefaultLanguageId), as a deployment's settings would. A category saved
+        // without a language is answered in it.
         api.ServiceProvider.GetRequiredService<OrcaStore>().Add("languages", new JsonObject
         {
+            ["id"] = "c3f2e5d4-7d80-4b92-acb3-2d4e5f607182",
             ["name"] = "English",
             ["nativeName"] = "English",
             ["iSO6391Code"] = "en",

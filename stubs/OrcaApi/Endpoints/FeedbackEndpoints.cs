@@ -5,6 +5,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.ViewModels.Common.EmailMessage;
@@ -72,6 +73,8 @@ public static class FeedbackEndpoints
                 return BadBody();
             if (Invalid<FreeCommentViewModel>(model) is { } invalid)
                 return invalid;
+            if (BlockedWords(store, model, "comment") is { } blocked)
+                return blocked;
             model.Remove("replies");
             model["parentID"] = null;
             model["confirmStatus"] = (int)FreeCommentConfirmStatus.WaitToConfrim;
@@ -262,6 +265,8 @@ public static class FeedbackEndpoints
             var message = new JsonObject();
             foreach (var key in new[] { "categoryId", "messageSubject", "messageBody", "personalName", "mobileNo", "emailAddress" })
                 message[key] = OrcaStore.Get(model, key)?.DeepClone();
+            if (BlockedWords(store, message, "messageSubject", "messageBody") is { } blocked)
+                return blocked;
             message["isShowable"] = false;
             message["isConfirmed"] = false;
             Stamp(message, "create");
@@ -380,6 +385,32 @@ public static class FeedbackEndpoints
         var errors = new List<ValidationResult>();
         return Validator.TryValidateObject(item, new ValidationContext(item), errors, true) ? null
             : Results.Text(string.Join(" ", errors.Select(e => $"{string.Join(", ", e.MemberNames)}: {e.ErrorMessage}")), statusCode: 400);
+    }
+
+    /// <summary>
+    /// Applies the stored blocked words to what a visitor wrote, whole words in any case: a word
+    /// marked blocked refuses the text with a 400, a word with an alternative is replaced by it.
+    /// </summary>
+    private static IResult? BlockedWords(OrcaStore store, JsonObject model, params string[] fields)
+    {
+        foreach (var blockedWord in store.List("blockedWords"))
+        {
+            var word = OrcaStore.Text(OrcaStore.Get(blockedWord, "word"));
+            if (string.IsNullOrWhiteSpace(word))
+                continue;
+            var pattern = new Regex($@"\b{Regex.Escape(word.Trim())}\b", RegexOptions.IgnoreCase);
+            var alternative = OrcaStore.Text(OrcaStore.Get(blockedWord, "alternativeWord"));
+            foreach (var field in fields)
+            {
+                if (OrcaStore.Text(OrcaStore.Get(model, field)) is not { } text || !pattern.IsMatch(text))
+                    continue;
+                if (Is(blockedWord, "isBlockedWord", true))
+                    return Results.Text($"\"{word.Trim()}\" may not be used here; please reword your text.", statusCode: 400);
+                if (!string.IsNullOrEmpty(alternative))
+                    model[field] = pattern.Replace(text, alternative.Replace("$", "$$"));
+            }
+        }
+        return null;
     }
 
     private static IResult BadBody() => Results.Text("The request body must be a JSON object.", statusCode: 400);

@@ -30,6 +30,14 @@ public static class LookupEndpoints
 
     public static void MapLookups(this IEndpointRouteBuilder api)
     {
+        // The deployment's default country and its provinces, under the ids that the client's
+        // appsettings.json names (GeneralSettings.DefaultCountryId and DefaulProvinceId).
+        var store = api.ServiceProvider.GetRequiredService<OrcaStore>();
+        const string countryId = "a1f0c3d2-5b6e-4f70-8a91-0b2c3d4e5f60";
+        store.Add("countries", new JsonObject { ["id"] = countryId, ["name"] = "Iran", ["isActive"] = true });
+        foreach (var (id, name) in new[] { ("b2e1d4c3-6c7f-4a81-9ba2-1c3d4e5f6071", "Tehran"), ("b2e1d4c3-6c7f-4a81-9ba2-1c3d4e5f6072", "Isfahan"), ("b2e1d4c3-6c7f-4a81-9ba2-1c3d4e5f6073", "Fars") })
+            store.Add("provinces", new JsonObject { ["id"] = id, ["countryId"] = countryId, ["name"] = name });
+
         foreach (var level in Levels)
         {
             api.MapGet(level.Resource, (HttpRequest request, OrcaStore store)

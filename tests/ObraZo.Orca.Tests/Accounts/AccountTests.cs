@@ -3,6 +3,7 @@ using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using ObraZo.Orca.Client;
+using ObraZo.Orca.Client.Component.Auth.Membership;
 using ObraZo.Orca.Client.Component.Auth.Profile;
 using ObraZo.Orca.Client.Infrastructure.Auth;
 using ObraZo.Orca.Client.Services.Auth;
@@ -274,10 +275,14 @@ public class AccountTests : ClientTestBase
 
         cut.WaitForAssertion(() => Assert.Equal("Neda", cut.Find("#FirstName").GetAttribute("value")));
         cut.Find("#FieldOfStudy").Input("Industrial design");
+        string isfahan = null;
+        cut.WaitForAssertion(() => isfahan = cut.Find("#Province").QuerySelectorAll("option").Single(o => o.TextContent.Trim() == "Isfahan").GetAttribute("value"));
+        cut.Find("#Province").Change(isfahan);
         cut.Find("form").Submit();
 
         cut.WaitForAssertion(() => Assert.EndsWith("/member/profile", Navigation.Uri));
-        Assert.Equal("Industrial design", (await Service<ProfileService>().GetAsync()).FieldOfStudy);
+        var saved = await Service<ProfileService>().GetAsync();
+        Assert.Equal(("Industrial design", (Guid?)Guid.Parse(isfahan)), (saved.FieldOfStudy, saved.ProvinceId));
     }
 
     [Fact]
@@ -405,7 +410,21 @@ public class AccountTests : ClientTestBase
 
         cut.WaitForAssertion(() => Assert.Contains(DataDictionary.Enable, cut.Find(".box-command").TextContent));
         Assert.False(await CanSignInAsync(email, password));
-        Assert.Contains("This account is disabled.", cut.Markup);
+        cut.WaitForAssertion(() => Assert.Contains("This account is disabled.", cut.Markup));
+    }
+
+    [Fact]
+    public async Task AdminUsers_DeactivatingAUser_ClosesThePanel()
+    {
+        var (email, _) = await NewStaffAsync();
+        await SignInAsync("admin", "Admin@123");
+        var cut = Open("/admin/user");
+
+        cut.WaitForAssertion(() => cut.FindAll("tbody tr").First(r => r.TextContent.Contains(email)).QuerySelector("button[title=View]")!.Click());
+        ClickButton(cut, DataDictionary.Deactivate);
+        cut.WaitForAssertion(() => cut.FindAll(".modal button").First(b => b.TextContent.Contains("Confirm")).Click());
+
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindComponents<MembershipInfoViewData1>()));
     }
 
     [Fact]

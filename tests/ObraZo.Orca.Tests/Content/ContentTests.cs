@@ -176,6 +176,8 @@ public class ContentTests : ClientTestBase
     {
         var name = "Language " + Tag();
         var cut = await OpenAdminAsync("/admin/language");
+        ClickInRow(cut, "English", "View");
+        cut.WaitForAssertion(() => Assert.Contains("en-US", cut.Find(".box-command").ParentElement!.TextContent));
         cut.Find("button[title=New]").Click();
         cut.WaitForAssertion(() => cut.Find("#Name"));
         cut.Find("#Name").Input(name);

@@ -207,6 +207,7 @@ public class FeedbackTests : ClientTestBase
         cut.WaitForAssertion(() => Type(cut, "#AlternativeWord", "s***"));
         cut.Find("form").Submit();
         cut.WaitForAssertion(() => Assert.Contains("s***", cut.Find("table").TextContent));
+        Assert.Equal("No s*** here", (await CommentAsync(Guid.NewGuid(), "No Spamword here")).Comment);
     }
 
     [Fact]
@@ -229,8 +230,9 @@ public class FeedbackTests : ClientTestBase
         await SignInAsync("admin", "Admin@123");
         var cut = Open("/admin/notifications");
         cut.WaitForAssertion(() => Assert.Contains("A guest message arrived", cut.Markup));
-        cut.Find("li.list-group-item").Click();
+        await cut.InvokeAsync(() => cut.Find("li.list-group-item").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains("Reza: Opening times", cut.Find("li.list-group-item").TextContent));
+        Assert.True((await Service<UserNotificationService>().GetByUserIdAsync(new Pagination { PageNo = 1, PageSize = 1 })).Data.Single().IsViewed);
     }
 
     [Fact]
@@ -244,6 +246,8 @@ public class FeedbackTests : ClientTestBase
         await SignInAsync("member", "Member@123");
         var cut = Open("/member/notifications");
         cut.WaitForAssertion(() => Assert.Contains("Your comment was confirmed", cut.Markup));
+        await cut.InvokeAsync(() => cut.Find("li.list-group-item").ClickAsync(new()));
+        Assert.True((await Service<UserNotificationService>().GetByUserIdAsync(new Pagination { PageNo = 1, PageSize = 1 })).Data.Single().IsViewed);
     }
 
     [Fact]

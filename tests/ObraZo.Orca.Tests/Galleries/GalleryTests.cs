@@ -69,6 +69,9 @@ public class GalleryTests : ClientTestBase
 
         cut.WaitForAssertion(() => Assert.Contains("Opening day", cut.Find("table").TextContent));
         Assert.Equal("AbC12", (await Service<VideoGalleryService>().GetAsync()).Single(x => x.Title == "Opening day").WebLink);
+
+        cut.FindAll("tbody tr").First(row => row.TextContent.Contains("Opening day")).QuerySelector("button[title=Edit]")!.Click();
+        cut.WaitForAssertion(() => Assert.Equal("Opening day", cut.Find("input#Title").GetAttribute("value")));
     }
 
     [Fact]

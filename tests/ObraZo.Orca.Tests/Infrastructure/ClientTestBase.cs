@@ -37,6 +37,10 @@ public sealed class OrcaApiFixture : IAsyncLifetime
 /// </summary>
 public abstract class ClientTestBase : BunitContext, IClassFixture<OrcaApiFixture>
 {
+    // The test classes run side by side on a small machine, so a page's round trips to the
+    // stand-in can take longer than bUnit's one-second default wait.
+    static ClientTestBase() => DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+
     protected ClientTestBase(OrcaApiFixture api)
     {
         JSInterop.Mode = JSRuntimeMode.Loose;

@@ -279,6 +279,12 @@ public class InternshipTests : ClientTestBase
         cut.Find("form").Submit();
 
         cut.WaitForAssertion(() => Assert.Contains("Not checked", cut.FindAll("tbody tr").Single(row => row.TextContent.Contains($"Quota {tag}")).TextContent));
+
+        ViewRow(cut, $"Quota {tag}");
+        cut.WaitForAssertion(() => cut.Find("button[title=Edit]").Click());
+        cut.WaitForAssertion(() => cut.Find("#Title").Input($"Changed {tag}"));
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains($"Changed {tag}", cut.Find("tbody").TextContent));
     }
 
     [Fact]
@@ -387,13 +393,20 @@ public class InternshipTests : ClientTestBase
     [Fact]
     public async Task ChangeQuota_Rejected_KeepsTheQuotasCount()
     {
-        var (_, quota, _) = await NewQuotaAsync(Tag(), 2);
+        var tag = Tag();
+        var (_, quota, _) = await NewQuotaAsync(tag, 2);
         var changes = Service<ChangeQuotaRequestService>();
-        var change = await changes.InsertAsync(new ChangeQuotaRequestViewModel { QuotaId = quota.Id, QuotaRequestedCount = 5, Description = "More" });
+        await changes.InsertAsync(new ChangeQuotaRequestViewModel { QuotaId = quota.Id, QuotaRequestedCount = 5, Description = "More" });
         Assert.Null(await changes.InsertAsync(new ChangeQuotaRequestViewModel { QuotaId = quota.Id, QuotaRequestedCount = 6, Description = "Again" }));
 
         await SignInAsync(Admin, AdminPassword);
-        Assert.True(await changes.Reject(change.Id, "Not this year"));
+        var cut = Open("/admin/change-quota");
+        ViewRow(cut, $"Quota {tag}");
+        cut.WaitForAssertion(() => ClickText(cut, "Reject"));
+        cut.Find("#RejectReason").Input("Not this year");
+        ClickText(cut, "Save");
+        cut.WaitForAssertion(() => ClickText(cut, "Confirm"));
+        cut.WaitForAssertion(() => Assert.DoesNotContain(cut.FindAll("button"), b => b.TextContent.Trim() is "Accept" or "Reject"));
         var answered = await changes.GetByQuotaIdAsync(quota.Id);
         Assert.Equal((0, "Not this year"), (answered.QuotaConfirmedCount, answered.ResponseNote));
         Assert.False(string.IsNullOrEmpty(answered.ResponseDatePersian));

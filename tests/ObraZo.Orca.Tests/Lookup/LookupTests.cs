@@ -114,7 +114,6 @@ public class LookupTests : ClientTestBase
     {
         var tag = Tag();
         await AddCountryAsync($"Edit me {tag}");
-        await AddCountryAsync($"Delete me {tag}");
         var cut = await OpenAsync("/admin/location/country");
         GoToLastPage(cut);
 
@@ -124,11 +123,11 @@ public class LookupTests : ClientTestBase
         cut.Find("form").Submit();
         cut.WaitForAssertion(() => Assert.Contains($"Edited {tag}", cut.Find("tbody").TextContent));
 
-        ClickInRow(cut, $"Delete me {tag}", "Delete");
+        ClickInRow(cut, $"Edited {tag}", "Delete");
         cut.WaitForAssertion(() => Assert.Contains("Are you sure you want to delete this item?", cut.Markup));
-        Assert.Contains($"Delete me {tag}", cut.Find("tbody").TextContent);
+        Assert.Contains($"Edited {tag}", cut.Find("tbody").TextContent);
         Click(cut, "Confirm");
-        cut.WaitForAssertion(() => Assert.DoesNotContain($"Delete me {tag}", cut.Markup));
+        cut.WaitForAssertion(() => Assert.DoesNotContain($"Edited {tag}", cut.Markup));
     }
 
     [Fact]
@@ -212,6 +211,13 @@ public class LookupTests : ClientTestBase
 
         cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("tbody tr"), row => row.TextContent.Contains($"Sector {tag}") && row.TextContent.Contains($"Town {tag}")));
         Assert.Single(await Service<CityService>().GetCityCitySectors(city.Id));
+
+        ClickInRow(cut, $"Sector {tag}", "Edit");
+        cut.WaitForAssertion(() => Assert.Equal($"Sector {tag}", cut.Find("#SectorName").GetAttribute("value")));
+        cut.Find("#SectorName").Input($"Renamed {tag}");
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains($"Renamed {tag}", cut.Find("tbody").TextContent));
+        Assert.Equal($"Renamed {tag}", Assert.Single(await Service<CityService>().GetCityCitySectors(city.Id)).SectorName);
     }
 
     [Fact]

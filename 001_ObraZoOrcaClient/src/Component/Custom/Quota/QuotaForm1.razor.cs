@@ -41,6 +41,9 @@ public partial class QuotaForm1
 	public EventCallback<FormEditorModeEnum> OnModeChanged { get; set; }
 
 	[Parameter]
+	public EventCallback<Guid> OnItemEdit { get; set; }
+
+	[Parameter]
 	public EventCallback<Guid> OnItemDeleting { get; set; }
 
 	[Parameter]

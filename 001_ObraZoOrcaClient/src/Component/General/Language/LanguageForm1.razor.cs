@@ -13,7 +13,7 @@ namespace ObraZo.Orca.Client.Component.General.Language
         public LanguageViewModel EditorDataItem { get; set; } = null!;
 
         [Parameter]
-        public FormEditorModeEnum FormMode { get; set; }
+        public FormEditorModeEnum FormMode { get; set; } = FormEditorModeEnum.View;
 
         [Parameter]
         public EventCallback<FormEditorModeEnum> OnModeChanged { get; set; }

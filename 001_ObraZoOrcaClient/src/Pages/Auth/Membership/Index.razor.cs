@@ -56,6 +56,15 @@ namespace ObraZo.Orca.Client.Pages.Auth.Membership
         }
 
         /// <summary>
+        /// A deactivated account closes the detail panel and leaves the list.
+        /// </summary>
+        protected async Task HandleDeactive()
+        {
+            SelectedDataItem = null;
+            await GetAccounts();
+        }
+
+        /// <summary>
         /// Setting SelectedDataItem makes the detail panel render for that user; it stays null
         /// until a row is viewed.
         /// </summary>

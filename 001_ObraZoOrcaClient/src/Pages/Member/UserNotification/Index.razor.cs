@@ -53,6 +53,11 @@ public class Index : MemberPage
         await GetNotifications();
     }
 
+    protected async Task HandleUpdateNotification(UserNotificationViewModel notification)
+    {
+        await UserNotificationService.EditAsync(notification);
+    }
+
     protected async Task NotificationListPageChanged(int newPageIndex)
     {
         // The pager was given CurrentPage in this same numbering, so its value is stored
@@ -102,6 +107,7 @@ public class Index : MemberPage
                     // ToList hands the child its own copy, so changes it makes do not touch the
                     // page's list.
                     content.AddAttribute(7, "DataItems", (IList<UserNotificationViewModel>)DataItems.ToList());
+                    content.AddAttribute(18, "OnUpdateNotification", EventCallback.Factory.Create<UserNotificationViewModel>(this, HandleUpdateNotification));
                     content.AddAttribute(8, "RoleType", CurrentUserRoleType);
                     content.AddAttribute(9, "SeenIconCssClass", "bi-envelope-open text-info");
                     content.AddAttribute(10, "UnSeenIconCssClass", "bi-envelope text-danger");

@@ -57,6 +57,11 @@ public class Index : AdminPage
         await GetNotifications();
     }
 
+    protected async Task HandleUpdateNotification(UserNotificationViewModel notification)
+    {
+        await UserNotificationService.EditAsync(notification);
+    }
+
     protected async Task NotificationListPageChanged(int newPageIndex)
     {
         pagination.PageNo = newPageIndex;
@@ -96,6 +101,7 @@ public class Index : AdminPage
                     content.OpenComponent<NotificationList1>(0);
                     // A fresh copy of the current page is passed on each render.
                     content.AddAttribute(1, "DataItems", (IList<UserNotificationViewModel>)DataItems.ToList());
+                    content.AddAttribute(9, "OnUpdateNotification", EventCallback.Factory.Create<UserNotificationViewModel>(this, HandleUpdateNotification));
                     content.AddAttribute(2, "RoleType", CurrentUserRoleType);
                     content.AddAttribute(3, "SeenIconCssClass", "bi-envelope-open text-info");
                     content.AddAttribute(4, "UnSeenIconCssClass", "bi-envelope text-danger");

@@ -81,8 +81,8 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.ChangeQuotaRequest
         }
         /// <summary>
         /// Runs only from the second, confirmation dialog, so rejecting takes two steps. Both
-        /// dialogs close whatever the result, but unlike approval the list and open request are not
-        /// reloaded.
+        /// dialogs close whatever the result, and the open request and the list are reloaded as
+        /// after approval.
         /// </summary>
         protected async Task HandleReject()
         {
@@ -93,6 +93,8 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.ChangeQuotaRequest
             }
             avRejectModal.Hide();
             avConfirmRejectModal.Hide();
+            selectedDataItem = await ChangeQuotaRequestService.GetByIdAsync(selectedDataItem.Id);
+            await GetData();
         }
 
         protected async Task HandleOpenConfirmModal()

@@ -211,6 +211,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.CitySector
                     // ToList passes the table a new list instance on every render.
                     builder.AddAttribute(20, "DataItems", DataItems.ToList());
                     builder.AddAttribute(21, "OnItemView", EventCallback.Factory.Create<Guid>(this, ShowItem));
+                    builder.AddAttribute(70, "OnItemEdit", EventCallback.Factory.Create<Guid>(this, EditItem));
                     builder.AddAttribute(22, "OnItemDeleting", EventCallback.Factory.Create<Guid>(this, DeleteItem));
                     builder.AddAttribute(23, "HeaderTemplate", (RenderFragment)(head =>
                     {

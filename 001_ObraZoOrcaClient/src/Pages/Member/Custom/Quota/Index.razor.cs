@@ -274,6 +274,7 @@ public class Index : MemberPage
         builder.AddAttribute(10, "IsChangeRequested", isChangeRequested);
         builder.AddAttribute(11, "DataItemChanged", EventCallback.Factory.Create<QuotaViewModel>(this, FormDataItemChanged));
         builder.AddAttribute(12, "OnItemDeleting", EventCallback.Factory.Create<Guid>(this, DeleteItem));
+        builder.AddAttribute(5, "OnItemEdit", EventCallback.Factory.Create<Guid>(this, EditItem));
         builder.AddAttribute(13, "OnModeChanged", EventCallback.Factory.Create<FormEditorModeEnum>(this, (FormEditorModeEnum e) => { formMode = e; }));
         builder.AddAttribute(14, "OnValidSubmit", EventCallback.Factory.Create<QuotaViewModel>(this, Submit));
         builder.AddAttribute(15, "OnOpenChangeQuotaRequestModal", EventCallback.Factory.Create<Guid>(this, HandleOpenChangeQuotaRequestModal));
