@@ -33,7 +33,6 @@ namespace ObraZo.Orca.Translation
         public static string Logo => "Logo";
         public static string MediaAttachmentLabel => "Media picture";
         public static string MediaLabel => "Media picture";
-        public static string MenuPortalContent => "Portal content";
         public static string ParentID => "Parent category";
         public static string PartType => "Part";
         public static string Photo => "Photo";

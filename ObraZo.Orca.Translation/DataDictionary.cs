@@ -37,9 +37,13 @@ namespace ObraZo.Orca.Translation
         public static string LoginDate => "Sign-in time";
         public static string LogoutDate => "Sign-out time";
         public static string ManegerRole => "Role manager";
+        public static string MenuComments => "Comments and messages";
         public static string MenuCommonData => "Common data";
+        public static string MenuGallery => "Galleries";
         public static string MenuInfrastructure => "Infrastructure";
+        public static string MenuPortalItems => "Portal items";
         public static string MenuUsers => "Users";
+        public static string MenuWrites => "Writings";
         public static string NoData => "There is nothing to show.";
         public static string Notifications => "Notifications";
         public static string OfficeField => "Office fields";

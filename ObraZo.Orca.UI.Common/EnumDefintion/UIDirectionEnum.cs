@@ -4,4 +4,5 @@ public enum UIDirectionEnum
 {
     Horizontal,
     Vertical,
+    Standard,
 }

@@ -3,11 +3,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using ObraZo.Orca.Client.Component.Core.Html;
 using ObraZo.Orca.UI.Components.Dialog;
-using ObraZo.Orca.UI.Components.Popup;
-using ObraZo.Orca.Helpers.General.Caching;
-using ObraZo.Orca.Client.Infrastructure.Schema;
 using ObraZo.Orca.Client.Infrastructure.Schema.Manager;
-using ObraZo.Orca.Client.Infrastructure.Defintion.CtrlTree;
 
 namespace ObraZo.Orca.Client.Layout
 {

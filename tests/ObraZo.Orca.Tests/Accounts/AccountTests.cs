@@ -428,6 +428,16 @@ public class AccountTests : ClientTestBase
     }
 
     [Fact]
+    public async Task AdminMenu_ShowsOnlyTheGroupsTheStaffsRolesOpen()
+    {
+        await NewStaffAsync("PhotoGalleryRole");
+        var cut = Open("/admin");
+
+        cut.WaitForAssertion(() => Assert.Equal(new[] { DataDictionary.MenuGallery }, cut.FindAll(".dropdownlink").Select(g => g.TextContent.Trim())));
+        Assert.Contains(cut.FindAll("a"), a => a.GetAttribute("href") == "/admin/photo-gallery");
+    }
+
+    [Fact]
     public async Task RolePage_AddsARole()
     {
         var name = "Role" + Tag();

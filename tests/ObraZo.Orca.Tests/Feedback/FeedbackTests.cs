@@ -64,11 +64,26 @@ public class FeedbackTests : ClientTestBase
         button.Click();
     }
 
+    private sealed class AnsweredAtOnce : DelegatingHandler
+    {
+        public AnsweredAtOnce() : base(new HttpClientHandler()) { }
+
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            var response = base.SendAsync(request, cancellationToken).GetAwaiter().GetResult();
+            response.Content.LoadIntoBufferAsync().GetAwaiter().GetResult();
+            return Task.FromResult(response);
+        }
+    }
+
     #region Jobs
 
     [Fact]
     public async Task FreeCommentPage_ConfirmsAndAnswersAComment()
     {
+        // The page resumes its awaits with ConfigureAwait(false), which the browser's one thread
+        // allows; answered at once, they resume on the renderer's thread here too.
+        Services.AddScoped(_ => new HttpClient(new AnsweredAtOnce()) { BaseAddress = new Uri(api.BaseUrl) });
         var comment = await CommentAsync(Guid.NewGuid(), "Very useful article");
         await SignInAsync("admin", "Admin@123");
         var cut = Open("/admin/free-comment");

@@ -4,6 +4,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
+using ObraZo.Orca.Client;
 using ObraZo.Orca.Client.Infrastructure.Auth;
 using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Services.Auth;

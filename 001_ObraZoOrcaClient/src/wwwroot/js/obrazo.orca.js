@@ -70,6 +70,11 @@
         }
     };
 
+    // The right-to-left layout turns the whole document's direction.
+    window.setRtl = function () {
+        document.documentElement.dir = "rtl";
+    };
+
     // Scrolls to the element a "#id" link names.
     window.gotoBookmark = function (hash) {
         var element = document.getElementById(String(hash).replace(/^#/, ""));

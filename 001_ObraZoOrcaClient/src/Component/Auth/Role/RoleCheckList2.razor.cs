@@ -60,8 +60,8 @@ public class RoleCheckList2 : ComponentBase
         }
         set
         {
-            // Horizontal overwrites CssClass and ItemCssClass with grid classes; Vertical keeps
-            // whatever is set.
+            // Horizontal overwrites CssClass and ItemCssClass with grid classes; Vertical and
+            // Standard keep whatever is set.
             switch (value)
             {
                 case UIDirectionEnum.Horizontal:
@@ -72,6 +72,11 @@ public class RoleCheckList2 : ComponentBase
                     break;
                 }
                 case UIDirectionEnum.Vertical:
+                {
+                    break;
+                }
+
+                case UIDirectionEnum.Standard:
                 {
                     break;
                 }

@@ -33,7 +33,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
     /// page never queries with an undefined part type.
     /// </summary>
     [Route("/admin/category")]
-    [Roles(true, "CategoryRole")]
+    [Roles(true, nameof(RoleEnum.CategoryRole))]
     [Layout(typeof(AdminLayout))]
     public class Index : AdminPage
     {

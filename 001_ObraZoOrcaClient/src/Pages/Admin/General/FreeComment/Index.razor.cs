@@ -53,7 +53,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             pagination.PageNo = 1;
             pagination.PageSize = WebAppSetting.GeneralSettings.DefaultPageSize;
 
-            await GetDataList();
+            await GetDataList().ConfigureAwait(false);
 
         }
 
@@ -62,14 +62,14 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             commentEnum = e;
             // The open item is dropped because it may not match the new filter.
             selectedDataItem = null;
-            await GetDataList();
+            await GetDataList().ConfigureAwait(false);
         }
 
         protected async Task FilterStatusChanged(FreeCommentConfirmStatus e)
         {
             stausEnum = e;
             selectedDataItem = null;
-            await GetDataList();
+            await GetDataList().ConfigureAwait(false);
         }
         protected async Task HandleConfirmation(bool isConfirmed)
         {
@@ -78,14 +78,14 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             // Throws if no comment is open; the response form only raises confirmation for the
             // item it shows, which is selectedDataItem.
             confix.Id = selectedDataItem.Id;
-            var res = await FreeCommentService.ConfirmCommentAsync(confix);
+            var res = await FreeCommentService.ConfirmCommentAsync(confix).ConfigureAwait(false);
             if (res)
             {
                 ToastService.ShowSuccess(Translation.SystemMessages.Message4005, Translation.SystemMessages.Message4005Title);
                 selectedDataItem = null;
                 // Clearing the open item closes the response form after approval or rejection.
                 selectedIndex = -1;
-                await GetDataList();
+                await GetDataList().ConfigureAwait(false);
             }
             else
             {
@@ -97,16 +97,16 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
 
         protected async Task EditItem(Guid Id)
         {
-            selectedDataItem = await FreeCommentService.GetByIdAsync(Id);
+            selectedDataItem = await FreeCommentService.GetByIdAsync(Id).ConfigureAwait(false);
             StateHasChanged();
         }
         protected async Task DeleteItemConfirmed()
         {
-            if (await FreeCommentService.DeleteAsync(selectedIdToDelete))
+            if (await FreeCommentService.DeleteAsync(selectedIdToDelete).ConfigureAwait(false))
             {
                 // The list reloads before the open item is cleared, so a deleted comment stays in
                 // the form until the new list arrives.
-                await GetDataList();
+                await GetDataList().ConfigureAwait(false);
                 selectedDataItem = null;
                 selectedIndex = -1;
             }
@@ -119,13 +119,13 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
         {
             // Kept in a field because the dialog's confirm callback carries no id.
             selectedIdToDelete = Id;
-            await DeleteConfirmation.Show();
+            await DeleteConfirmation.Show().ConfigureAwait(false);
         }
 
         protected async Task FreeCommentListPageChanged(int newPageIndex)
         {
             pagination.PageNo = newPageIndex;
-            await GetDataList();
+            await GetDataList().ConfigureAwait(false);
         }
         protected async Task Submit(FreeCommentViewModel e)
         {
@@ -133,13 +133,13 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             // the server result replaces the open item so the form shows what was saved.
             if (selectedDataItem.Replies?.Count > 0)
             {
-                selectedDataItem = await FreeCommentService.EditAsync(e);
-                await this.GetDataList();
+                selectedDataItem = await FreeCommentService.EditAsync(e).ConfigureAwait(false);
+                await this.GetDataList().ConfigureAwait(false);
             }
             else
             {
-                selectedDataItem = await FreeCommentService.InsertReplyAsync(e);
-                await this.GetDataList();
+                selectedDataItem = await FreeCommentService.InsertReplyAsync(e).ConfigureAwait(false);
+                await this.GetDataList().ConfigureAwait(false);
             }
         }
         private async Task GetDataList()
@@ -147,7 +147,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             var desrPaginationResult = new PaginatedResponse<List<FreeCommentViewModel>>();
             // Filters start at the enums' default values until a dropdown changes them, and are
             // sent on every load along with the current page.
-            desrPaginationResult = await FreeCommentService.GetPaginatedAsync(pagination, stausEnum, commentEnum);
+            desrPaginationResult = await FreeCommentService.GetPaginatedAsync(pagination, stausEnum, commentEnum).ConfigureAwait(false);
             // On a null response the previous list and page count stay on screen, so the table
             // still shows the previous results rather than the waiting view.
             if (desrPaginationResult != null)
