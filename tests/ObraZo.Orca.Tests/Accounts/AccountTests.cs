@@ -238,6 +238,7 @@ public class AccountTests : ClientTestBase
         var email = $"{Tag()}@example.net";
         var cut = Open("/admin/account");
 
+        cut.WaitForAssertion(() => Assert.Contains(staff.Email, cut.Markup));
         cut.WaitForAssertion(() => cut.FindAll("button").First(b => b.TextContent == DataDictionary.EditEmailAddress).Click());
         Type(cut, ".p-3 input", 0, email);
         cut.Find(".box-command button").Click();

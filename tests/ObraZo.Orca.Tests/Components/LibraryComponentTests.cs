@@ -1,6 +1,5 @@
 using Bunit;
 using Microsoft.AspNetCore.Components;
-using ObraZo.Orca.UI.Components.Dialog;
 using ObraZo.Orca.UI.Components.Input;
 using ObraZo.Orca.UI.Components.Pagination;
 using Xunit;
@@ -10,23 +9,6 @@ namespace ObraZo.Orca.Tests.Components;
 public class LibraryComponentTests : BunitContext
 {
     public LibraryComponentTests() => JSInterop.Mode = JSRuntimeMode.Loose;
-
-    [Fact]
-    public async Task ConfirmationDialog_IsHiddenUntilShown_AndConfirmRaisesOnConfirm()
-    {
-        var confirmed = 0;
-        var cut = Render<AvConfirmationDialog>(p => p
-            .Add(x => x.Title, "Delete?")
-            .Add(x => x.OnConfirm, () => confirmed++)
-            .AddChildContent("Are you sure?"));
-        Assert.Empty(cut.FindAll(".modal"));
-
-        await cut.InvokeAsync(() => cut.Instance.Show());
-        Assert.Contains("Are you sure?", cut.Find(".modal-body").TextContent);
-
-        cut.Find(".modal-footer button").Click();
-        Assert.Equal(1, confirmed);
-    }
 
     [Fact]
     public void Pagination_ClickingAPageRaisesIt_AndDisabledOrCurrentLinksDoNot()

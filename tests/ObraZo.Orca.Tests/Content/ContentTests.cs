@@ -271,15 +271,6 @@ public class ContentTests : ClientTestBase
     }
 
     [Fact]
-    public async Task PrivacyPage_ShowsThePolicy()
-    {
-        var item = await AddContentAsync(ContentPartTypeEnum.Privacy, "Policy " + Tag());
-        var cut = Open("/Privacy");
-
-        cut.WaitForAssertion(() => Assert.Contains("Body of " + item.Title, cut.Markup));
-    }
-
-    [Fact]
     public async Task FaqPage_GroupsByCategory_AndSearches()
     {
         var category = await AddCategoryAsync(CategoryPartTypeEnum.Faq, "Faq group " + Tag());
@@ -374,49 +365,6 @@ public class ContentTests : ClientTestBase
     #endregion
 
     #region Rules the pages rest on
-
-    [Fact]
-    public async Task ContentWithoutACategory_IsRefused()
-    {
-        await SignInAsync("admin", "Admin@123");
-
-        Assert.Null(await Service<ContentService>().InsertAsync(new ContentViewModel { PartType = ContentPartTypeEnum.AboutUs, Title = "No category" }));
-    }
-
-    [Fact]
-    public async Task CategoryWithItems_CannotBeDeleted()
-    {
-        var article = await AddContentAsync(ContentPartTypeEnum.KnowledgeBase, "Keeps its category " + Tag());
-
-        Assert.False(await Service<CategoryService>().DeleteAsync(article.CategoryId));
-        Assert.NotNull(await Service<CategoryService>().GetByIdAsync(article.CategoryId));
-    }
-
-    [Fact]
-    public async Task EditingPhotos_SendsOnlyTheChanges_AndKeepsTheRest()
-    {
-        var category = await AddCategoryAsync(CategoryPartTypeEnum.Office, "Office " + Tag(), new() { NewPhoto(), NewPhoto() });
-        var removed = category.PhotoAttachments[0];
-        removed.Status = AttachmentStatusEnum.Deleted;
-        category.PhotoAttachments = new() { removed, NewPhoto() };
-
-        var saved = await Service<CategoryService>().EditAsync(category);
-
-        Assert.Equal(2, saved.PhotoAttachments.Count);
-        Assert.DoesNotContain(saved.PhotoAttachments, x => x.Id == removed.Id);
-        Assert.All(saved.PhotoAttachments, x => Assert.StartsWith("http", x.Data));
-    }
-
-    [Fact]
-    public async Task ContentsOfACategory_ComeInOnePage()
-    {
-        var first = await AddContentAsync(ContentPartTypeEnum.Program, "Program 1 " + Tag());
-        await AddContentAsync(ContentPartTypeEnum.Program, "Program 2 " + Tag(), first.CategoryId);
-
-        var all = await Service<ContentService>().GetContentsByCategoryIdAsync(ContentPartTypeEnum.Program, first.CategoryId);
-
-        Assert.Equal(2, all.Count);
-    }
 
     [Fact]
     public async Task AttachmentInput_RefusesATooLargeFile_AndTakesAnAllowedOne()

@@ -158,7 +158,7 @@ public class ExampleComponentTests : BunitContext
         Assert.Equal("dropdown", cut.Find("button.btn").GetAttribute("data-bs-toggle"));
         Assert.Equal("Actions", cut.Find("ul.dropdown-menu .dropdown-header").TextContent);
         Assert.Equal("/docs", cut.Find("ul a.dropdown-item").GetAttribute("href"));
-        Assert.NotNull(cut.Find("ul > li > hr.dropdown-divider"));
+        Assert.Single(cut.FindAll("ul > li > hr.dropdown-divider"));
         Assert.Equal("v1", cut.Find("ul .dropdown-item-text").TextContent);
         cut.Find("ul button.dropdown-item").Click();
         Assert.Equal(1, clicks);

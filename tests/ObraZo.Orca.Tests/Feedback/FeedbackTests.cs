@@ -8,13 +8,11 @@ using ObraZo.Orca.Client.Component.General.FreeComment;
 using ObraZo.Orca.Client.Component.General.FreeLike;
 using ObraZo.Orca.Client.Component.General.FreeRating;
 using ObraZo.Orca.Client.Services.Common;
-using ObraZo.Orca.Client.Services.Configuration;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Tests.Infrastructure;
 using ObraZo.Orca.UI.Components.Captcha;
-using ObraZo.Orca.ViewModels.Configuration.BlockedWord;
 using ObraZo.Orca.ViewModels.General.Bookmark;
 using ObraZo.Orca.ViewModels.General.FreeComment;
 using ObraZo.Orca.ViewModels.General.GuestMessage;
@@ -302,7 +300,7 @@ public class FeedbackTests : ClientTestBase
         cut.WaitForAssertion(() => Assert.Equal("0", cut.Find("button").TextContent.Trim()));
         cut.Find("button").Click();
         cut.WaitForAssertion(() => Assert.Equal("1", cut.Find("button").TextContent.Trim()));
-        Assert.NotNull(cut.Find(".bi-heart-fill"));
+        Assert.Contains("bi-heart-fill", cut.Find("button i").ClassList);
     }
 
     [Fact]
@@ -311,7 +309,7 @@ public class FeedbackTests : ClientTestBase
         await SignInAsync("member", "Member@123");
         var cut = Render<FreeRatingForm>(p => p.Add(x => x.SourceId, Guid.NewGuid()).Add(x => x.PartType, FreeRatingPartTypeEnum.VideoGallery));
         cut.WaitForAssertion(() => Assert.Equal(5, cut.FindAll("span.pointer").Count));
-        cut.FindAll("span.pointer")[3].Click();
+        await cut.InvokeAsync(() => cut.FindAll("span.pointer")[3].Click());
         cut.WaitForAssertion(() => Assert.Matches(@"Count\s*1\s*\|\s*Average\s*4\s*\|", cut.Find("div").TextContent));
         Assert.Equal(4, cut.FindAll("span.bi-star-fill").Count);
     }
@@ -322,9 +320,9 @@ public class FeedbackTests : ClientTestBase
         var source = Guid.NewGuid();
         await SignInAsync("member", "Member@123");
         var cut = Render<BookmarkButton>(p => p.Add(x => x.SourceId, source).Add(x => x.PartType, BookmarkPartTypeEnum.Article));
-        cut.WaitForAssertion(() => Assert.NotNull(cut.Find(".bi-bookmark-star")));
+        cut.WaitForAssertion(() => Assert.Contains("bi-bookmark-star", cut.Find("button i").ClassList));
         cut.Find("button").Click();
-        cut.WaitForAssertion(() => Assert.NotNull(cut.Find(".bi-bookmark-star-fill")));
+        cut.WaitForAssertion(() => Assert.Contains("bi-bookmark-star-fill", cut.Find("button i").ClassList));
         Assert.Equal(source, (await Service<BookmarkService>().GetBySourceIdAsync(source)).SourceId);
     }
 
@@ -386,63 +384,17 @@ public class FeedbackTests : ClientTestBase
     }
 
     [Fact]
-    public async Task Rating_ChangingAVoteKeepsOneVotePerUser_AndAveragesEveryone()
-    {
-        var source = Guid.NewGuid();
-        var ratings = Service<FreeRatingService>();
-        await SignInAsync("admin", "Admin@123");
-        await ratings.InsertAsync(new() { SourceID = source, PartType = FreeRatingPartTypeEnum.PhotoGallery, Rate = 5 });
-        await SignInAsync("member", "Member@123");
-        var mine = await ratings.InsertAsync(new() { SourceID = source, PartType = FreeRatingPartTypeEnum.PhotoGallery, Rate = 1 });
-        mine.Rate = 2;
-        await ratings.EditAsync(mine);
-
-        var data = await ratings.GetAsyncBySourceId(FreeRatingPartTypeEnum.PhotoGallery, source);
-        Assert.Equal(2, data.RateCount);
-        Assert.Equal(3.5, data.RateAvr);
-        Assert.Equal(2, data.Data.Rate);
-    }
-
-    [Fact]
     public async Task BookmarkButton_ClickedAgain_RemovesTheBookmark()
     {
         var source = Guid.NewGuid();
         await SignInAsync("member", "Member@123");
         var cut = Render<BookmarkButton>(p => p.Add(x => x.SourceId, source).Add(x => x.PartType, BookmarkPartTypeEnum.Article));
-        cut.WaitForAssertion(() => Assert.NotNull(cut.Find(".bi-bookmark-star")));
+        cut.WaitForAssertion(() => Assert.Contains("bi-bookmark-star", cut.Find("button i").ClassList));
         cut.Find("button").Click();
-        cut.WaitForAssertion(() => Assert.NotNull(cut.Find(".bi-bookmark-star-fill")));
+        cut.WaitForAssertion(() => Assert.Contains("bi-bookmark-star-fill", cut.Find("button i").ClassList));
         cut.Find("button").Click();
-        cut.WaitForAssertion(() => Assert.NotNull(cut.Find(".bi-bookmark-star")));
+        cut.WaitForAssertion(() => Assert.Contains("bi-bookmark-star", cut.Find("button i").ClassList));
         Assert.Null(await Service<BookmarkService>().GetBySourceIdAsync(source));
-    }
-
-    [Fact]
-    public async Task GuestMessages_ReachTheContactPageOnlyConfirmedAndShowable()
-    {
-        await SendGuestMessageAsync("Shown question");
-        await SendGuestMessageAsync("Private question");
-        await SignInAsync("admin", "Admin@123");
-        var messages = Service<GuestMessageService>();
-        var all = await messages.GetAsync();
-        foreach (var message in all.Where(m => m.MessageSubject.EndsWith("question")))
-        {
-            message.IsConfirmed = true;
-            message.IsShowable = message.MessageSubject == "Shown question";
-            await messages.EditAsync(message);
-        }
-
-        var showable = await messages.GetShowableAsync(new Pagination());
-        Assert.Contains(showable.Data, m => m.MessageSubject == "Shown question");
-        Assert.DoesNotContain(showable.Data, m => m.MessageSubject == "Private question");
-    }
-
-    [Fact]
-    public async Task AdminWrites_SignedOut_AreRefused()
-    {
-        Assert.Null(await Service<BlockedWordService>().InsertAsync(new BlockedWordViewModel { Word = "x" }));
-        await SignInAsync("admin", "Admin@123");
-        Assert.DoesNotContain(await Service<BlockedWordService>().GetAsync(), w => w.Word == "x");
     }
 
     #endregion

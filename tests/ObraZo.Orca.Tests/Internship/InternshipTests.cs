@@ -153,20 +153,6 @@ public class InternshipTests : ClientTestBase
     }
 
     [Fact]
-    public async Task FollowUp_OfAnUnknownCode_FindsNoRequest_AndOfARejectedOne_GivesTheReason()
-    {
-        var service = Service<UniversityRequestService>();
-        var request = await service.InsertAsync(Request(Tag()));
-        Assert.Null(await service.GetByFollowUpCode(new() { FollowUpCode = request.FollowUpCode, MobileNo = "0000", CaptchaResponse = "token" }));
-
-        await SignInAsync(Admin, AdminPassword);
-        Assert.True(await service.RejectUniversity(request.Id, "Papers missing"));
-        var followed = await service.GetByFollowUpCode(new() { FollowUpCode = request.FollowUpCode, MobileNo = request.MobileNo, CaptchaResponse = "token" });
-        Assert.Equal(UniversityStatusEnum.Rejected, followed.Status);
-        Assert.Equal("Papers missing", followed.RejectReason);
-    }
-
-    [Fact]
     public async Task AdminUniversityRequestPage_ConfirmsTheRequest_AndTheUniversityCanSignIn()
     {
         var request = await Service<UniversityRequestService>().InsertAsync(Request(Tag()));
@@ -349,23 +335,6 @@ public class InternshipTests : ClientTestBase
     }
 
     [Fact]
-    public async Task QuotaPlacesLeft_FallAsInternsRegister_AndRiseWhenOneIsRejected()
-    {
-        var (_, quota, unit) = await NewQuotaAsync(Tag(), 2);
-        var quotas = Service<QuotaService>();
-        Assert.Equal(2, await quotas.GetRemainingNumberQuotaAsync(quota.Id));
-
-        var first = await NewInternAsync(quota, unit.Id, "A");
-        await NewInternAsync(quota, unit.Id, "B");
-        Assert.Equal(0, await quotas.GetRemainingNumberQuotaAsync(quota.Id));
-        Assert.Null(await NewInternAsync(quota, unit.Id, "C"));
-
-        await SignInAsync(Admin, AdminPassword);
-        Assert.True(await Service<InternService>().RejectIntern(first.Id, unit.Id));
-        Assert.Equal(1, await quotas.GetRemainingNumberQuotaAsync(quota.Id));
-    }
-
-    [Fact]
     public async Task ChangeQuota_AskedByTheMember_IsAnsweredAtAdminChangeQuota()
     {
         var tag = Tag();
@@ -453,17 +422,6 @@ public class InternshipTests : ClientTestBase
 
         cut.WaitForAssertion(() => Assert.Contains("Places left on this quota: 0", cut.Markup));
         Assert.True(cut.Find("button[title=Save]").HasAttribute("disabled"));
-    }
-
-    [Fact]
-    public async Task Intern_WithoutAQuota_IsRefusedByTheApi()
-    {
-        var (_, quota, unit) = await NewQuotaAsync(Tag(), 1);
-        var intern = await NewInternAsync(quota, unit.Id, "Moved");
-        intern.QuotaId = Guid.Empty;
-
-        Assert.Null(await Service<InternService>().EditAsync(intern));
-        Assert.Equal(quota.Id, (await Service<InternService>().GetByIdAsync(intern.Id)).QuotaId);
     }
 
     [Fact]

@@ -38,6 +38,17 @@ public class StartAndSignInTests : ClientTestBase
         cut.WaitForAssertion(() => Assert.EndsWith("/error/401", navigation.Uri));
     }
 
+    [Theory]
+    [InlineData("/admin/photo-gallery", "/error/403")]
+    [InlineData("/admin/notifications", "/error/401")]
+    public async Task AdminPage_ForAMember_GoesToTheError(string page, string error)
+    {
+        await SignInAsync("member", "Member@123");
+        var cut = Open(page);
+        var navigation = Services.GetRequiredService<NavigationManager>();
+        cut.WaitForAssertion(() => Assert.EndsWith(error, navigation.Uri));
+    }
+
     [Fact]
     public void LoginForm_WrongPassword_ShowsTheErrorAndStaysSignedOut()
     {

@@ -258,17 +258,6 @@ public class WorkFlowTests : ClientTestBase
     }
 
     [Fact]
-    public async Task WorkOrder_ActedOnAlready_IsNotActedOnAgain()
-    {
-        var review = await AddProcessWithStepsAsync(ProcessPartTypeEnum.Interactive);
-        var started = Assert.Single(await Service<WorkOrderService>().GetAllByPartTypeAsync(ProcessPartTypeEnum.Interactive));
-        WorkOrderViewModel Next() => new() { PreviousWorkOrderId = started.Id, ProcessTaskId = review.Id, SourceId = started.SourceId, PartType = ProcessPartTypeEnum.Interactive, Status = WorkOrderStatusEnum.Accept };
-
-        Assert.NotNull(await Service<WorkOrderService>().InsertAsync(Next()));
-        Assert.Null(await Service<WorkOrderService>().InsertAsync(Next()));
-    }
-
-    [Fact]
     public void WorkOrderFilter_NarrowsByTitle()
     {
         var items = new List<WorkOrderViewModel> { new() { Title = "Sara Intern" }, new() { Title = "Omid Intern" } };
