@@ -25,6 +25,7 @@ using ObraZo.Orca.UI.Components.Tooltip;
 using ObraZo.Orca.UI.Components.TreeView;
 using ObraZo.Orca.UI.Components.Viewer;
 using ObraZo.Orca.UI.Components.Waiting;
+using ObraZo.Orca.Tests.Infrastructure;
 using Xunit;
 
 namespace ObraZo.Orca.Tests.Example;
@@ -35,7 +36,13 @@ namespace ObraZo.Orca.Tests.Example;
 /// </summary>
 public class ExampleComponentTests : BunitContext
 {
-    public ExampleComponentTests() => JSInterop.Mode = JSRuntimeMode.Loose;
+    private readonly SerialJSRuntime jsRuntime;
+
+    public ExampleComponentTests()
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        jsRuntime = SerialJSRuntime.Use(this);
+    }
 
     public class Person { public int Id { get; set; } [Required] public string Name { get; set; } }
 
@@ -48,7 +55,7 @@ public class ExampleComponentTests : BunitContext
     }
 
     // For JS calls made after a delay and not followed by a render, so there is no render to wait for.
-    private bool Called(Func<JSRuntimeInvocation, bool> match) => SpinWait.SpinUntil(() => JSInterop.Invocations.ToArray().Any(match), 3000);
+    private bool Called(Func<JSRuntimeInvocation, bool> match) => SpinWait.SpinUntil(() => jsRuntime.Invocations().Any(match), 3000);
 
     [Fact]
     public void TimelineLinear_DrawsANodeTitleAndBodyPerItem()
@@ -548,7 +555,7 @@ public class ExampleComponentTests : BunitContext
 
         cut.Find("form").Submit();
         Assert.Equal("valid", outcome);
-        Assert.Contains(JSInterop.Invocations, i => i.Identifier == "sessionStorage.removeItem" && (string)i.Arguments[0] == "Person");
+        Assert.Contains(jsRuntime.Invocations(), i => i.Identifier == "sessionStorage.removeItem" && (string)i.Arguments[0] == "Person");
     }
 
     [Fact]

@@ -45,6 +45,7 @@ public abstract class ClientTestBase : BunitContext, IClassFixture<OrcaApiFixtur
     protected ClientTestBase(OrcaApiFixture api)
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
+        SerialJSRuntime.Use(this);
         // The browser's local storage, for the one token the sign-in service keeps there.
         var storedToken = JSInterop.Setup<string>("getFromLocalStorage", "authToken");
         storedToken.SetResult(null);
