@@ -11,7 +11,7 @@ namespace ObraZo.Orca.Translation
         public static string InvalidEmail => "The e-mail address is not valid.";
         public static string MaxLength => "{0} can be at most {1} characters long.";
         public static string Message1013 => "Please enter the security code you received.";
-        public static string Message2014 => "This user is already disabled.";
+        public static string Message2014 => "Are you sure you want to go on?";
         public static string Message2015 => "Welcome! Your membership is complete. Fill in your profile to make the most of the portal.";
         public static string Message2019 => "Do you want to stop receiving these e-mails?";
         public static string Message2030 => "Disable this user? The user cannot sign in until enabled again.";

@@ -8,9 +8,9 @@ namespace ObraZo.Orca.Helpers.Enum.Auth
     public enum EmailNotificationSubscriptionEnum : byte
     {
         [Display(Name = "Receive")]
-        Subscribed = 0,
+        Subscribed = 1,
 
         [Display(Name = "Don't receive")]
-        Unsubscribed = 1
+        Unsubscribed = 2
     }
 }

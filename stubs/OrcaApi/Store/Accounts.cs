@@ -38,8 +38,8 @@ public class Account
     public EducationLevelEnum EducationLevel { get; set; }
     public string FieldOfStudy { get; set; } = "";
     public AttachmentData? PhotoAttachment { get; set; }
-    public EmailNotificationSubscriptionEnum EmailNotificationSubscription { get; set; }
-    public SMSNotificationSubscriptionEnum SMSNotificationSubscription { get; set; }
+    public EmailNotificationSubscriptionEnum EmailNotificationSubscription { get; set; } = EmailNotificationSubscriptionEnum.Subscribed;
+    public SMSNotificationSubscriptionEnum SMSNotificationSubscription { get; set; } = SMSNotificationSubscriptionEnum.Subscribed;
     public bool IsPrivate { get; set; }
     /// <summary>
     /// Set by staff through a profile work order.
@@ -72,7 +72,7 @@ public class AccountStore
     /// </summary>
     public static readonly string[] AdminRoles =
     {
-        "Administrator", "AboutUsRole", "ArticleRole", "BlockedIPsRole", "BlockedWordsRole",
+        "Administrator", "AboutUsRole", "ArticleRole", "AryaVandidad", "BlockedIPsRole", "BlockedWordsRole",
         "BoardDirectorRole", "BookmarkRole", "CategoryRole", "CompanyServicesRole",
         "DevelopmentManagerRole", "DocumentManagerArchiveRole", "DocumentManagerRole", "FAQRole",
         "FileManagerArchiveRole", "FileManagerRole", "FreeCommentRole", "GuestMessageRole",

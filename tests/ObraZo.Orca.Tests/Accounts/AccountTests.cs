@@ -275,6 +275,9 @@ public class AccountTests : ClientTestBase
         var cut = Open("/member/profile/edit");
 
         cut.WaitForAssertion(() => Assert.Equal("Neda", cut.Find("#FirstName").GetAttribute("value")));
+        // A new member receives both kinds of notification, and the two dropdowns show it.
+        var notifications = cut.FindAll("select").Where(x => x.TextContent.Contains("Don't receive"));
+        Assert.Equal(new[] { "Receive", "Receive" }, notifications.Select(x => string.Join(",", x.QuerySelectorAll("option[selected]").Select(o => o.TextContent))));
         cut.Find("#FieldOfStudy").Input("Industrial design");
         string isfahan = null;
         cut.WaitForAssertion(() => isfahan = cut.Find("#Province").QuerySelectorAll("option").Single(o => o.TextContent.Trim() == "Isfahan").GetAttribute("value"));
@@ -436,6 +439,16 @@ public class AccountTests : ClientTestBase
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { DataDictionary.MenuGallery }, cut.FindAll(".dropdownlink").Select(g => g.TextContent.Trim())));
         Assert.Contains(cut.FindAll("a"), a => a.GetAttribute("href") == "/admin/photo-gallery");
+    }
+
+    [Fact]
+    public async Task AdminMenu_ShowsTheSeededAdminTheWorkflowAndInfrastructureGroups()
+    {
+        await SignInAsync("admin", "Admin@123");
+        var cut = Open("/admin");
+
+        cut.WaitForAssertion(() => Assert.Contains(DataDictionary.Workflow, cut.FindAll(".dropdownlink").Select(g => g.TextContent.Trim())));
+        Assert.Contains(DataDictionary.MenuInfrastructure, cut.FindAll(".dropdownlink").Select(g => g.TextContent.Trim()));
     }
 
     [Fact]

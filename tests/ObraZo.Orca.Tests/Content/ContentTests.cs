@@ -1,5 +1,6 @@
 using Bunit;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
 using ObraZo.Orca.Client;
 using ObraZo.Orca.Client.Component.Core.Attachment;
@@ -16,6 +17,7 @@ using ObraZo.Orca.ViewModels.General.Attachment;
 using ObraZo.Orca.ViewModels.General.Category;
 using ObraZo.Orca.ViewModels.General.Content;
 using ObraZo.Orca.ViewModels.General.FAQ;
+using ObraZo.Orca.ViewModels.General.Language;
 using ObraZo.Orca.ViewModels.General.PortalLanding;
 using ObraZo.Orca.ViewModels.General.SlideShow;
 using Tewr.Blazor.FileReader;
@@ -95,6 +97,26 @@ public class ContentTests : ClientTestBase
         cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("tbody tr"), row => row.TextContent.Contains(title)));
         var saved = (await Service<CategoryService>().GetRootCategoriesAsync(CategoryPartTypeEnum.KnowledgeBase)).Single(x => x.Title == title);
         Assert.Equal("English", saved.Language.Name);
+    }
+
+    [Fact]
+    public async Task CategoryPage_EditKeepsTheCategorysLanguage()
+    {
+        var tag = Tag();
+        await SignInAsync("admin", "Admin@123");
+        var language = await Service<LanguageService>().InsertAsync(new LanguageViewModel { Name = "French " + tag, NativeName = "Français " + tag, ISO6391Code = "fr" });
+        var category = await Service<CategoryService>().InsertAsync(new CategoryViewModel { PartType = CategoryPartTypeEnum.KnowledgeBase, Title = "French category " + tag, LanguageId = language.Id, IsActive = true });
+        var cut = await OpenAdminAsync("/admin/category");
+        cut.Find(".av-table-header select").Change(((int)CategoryPartTypeEnum.KnowledgeBase).ToString());
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("tbody tr"), row => row.TextContent.Contains(category.Title)));
+        // Awaits the whole switch to Edit, which loads the form's lists one after another.
+        await cut.InvokeAsync(() => cut.FindAll("tbody tr").First(row => row.TextContent.Contains(category.Title)).QuerySelector("button[title=Edit]")!.ClickAsync(new MouseEventArgs()));
+        cut.WaitForAssertion(() => Assert.Equal(language.NativeName, cut.Find("#Language option[selected]").TextContent));
+        cut.Find("#Title").Input("Renamed " + tag);
+        cut.Find("form").Submit();
+
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("tbody tr"), row => row.TextContent.Contains("Renamed " + tag)));
+        Assert.Equal(language.Id, (await Service<CategoryService>().GetByIdAsync(category.Id)).LanguageId);
     }
 
     [Fact]
@@ -292,6 +314,8 @@ public class ContentTests : ClientTestBase
         var cut = Open("/knowledge-base");
         cut.WaitForAssertion(() => Assert.Contains(article.Title, cut.Markup));
         Assert.Contains("Category " + article.Title, cut.Markup);
+        // The filter lists the knowledge base's own categories.
+        cut.WaitForAssertion(() => cut.Find($"option[value='{article.CategoryId}']"));
 
         cut.Find("input.form-control").Change("no such words");
         cut.Find("button[title=Filter]").Click();

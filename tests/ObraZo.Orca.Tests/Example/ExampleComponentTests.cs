@@ -46,11 +46,13 @@ public class ExampleComponentTests : BunitContext
 
     public class Person { public int Id { get; set; } [Required] public string Name { get; set; } }
 
+    private static string Library([CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(self)!, "../../../002_ObraZoOrcaUIComponents/");
+
     // The stylesheet the component asked loadCss for is one the library's wwwroot holds.
-    private void AssertLoadsShippedCss(string file, [CallerFilePath] string self = "")
+    private void AssertLoadsShippedCss(string file)
     {
         var url = (string)JSInterop.Invocations.Single(i => i.Identifier == "loadCss" && ((string)i.Arguments[0]).EndsWith(file)).Arguments[0];
-        var wwwroot = Path.Combine(Path.GetDirectoryName(self)!, "../../../002_ObraZoOrcaUIComponents/src/wwwroot/");
+        var wwwroot = Library() + "src/wwwroot/";
         Assert.True(File.Exists(wwwroot + url.Replace("./_content/ObraZo.Orca.UI.Components/", "")), url);
     }
 
@@ -125,6 +127,10 @@ public class ExampleComponentTests : BunitContext
         cut.Render();
         Assert.Equal(new[] { "Q1", "Q2", "Q3" }, cut.FindAll("#av-colchart-xaxis .center").Select(d => d.TextContent.Trim()));
         Assert.Equal(("height:50px", "height:200px"), (Height(0), Height(2)));
+
+        // The component loads no stylesheet, so the example links the one the library ships.
+        var href = System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Library() + "example/wwwroot/index.html"), "_content/ObraZo.Orca.UI.Components/(css/chart/[^\"]+)").Groups[1].Value;
+        Assert.Contains(".av-colchart-container", File.ReadAllText(Library() + "src/wwwroot/" + href));
     }
 
     [Fact]

@@ -105,7 +105,10 @@ public class CategoryForm1 : ComponentBase
     }
     protected void LanguageDataBound()
     {
-        EditorDataItem.LanguageId = WebAppSetting.GeneralSettings.DefaultLanguageId;
+        if (FormMode == FormEditorModeEnum.Insert)
+        {
+            EditorDataItem.LanguageId = WebAppSetting.GeneralSettings.DefaultLanguageId;
+        }
     }
     protected void HandleValidSubmit()
     {

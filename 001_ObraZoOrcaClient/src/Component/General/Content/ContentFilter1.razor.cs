@@ -45,7 +45,7 @@ public class ContentFilter1 : ComponentBase
     protected override async Task OnInitializedAsync()
     {
         await base.OnInitializedAsync();
-        CategoryList = await CategoryService.GetRootCategoriesAsync(ContentPartTypeEnum.Program.ContentPartTypeToCategoryPartType());
+        CategoryList = await CategoryService.GetRootCategoriesAsync(PartType.ContentPartTypeToCategoryPartType());
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ using Microsoft.AspNetCore.Components.Web;
 namespace ObraZo.Orca.Client.Component.General.Content;
 
 /// <summary>
-/// Row layout variant of the search panel; unlike ContentFilter1, it loads root categories for the
+/// Row layout variant of the search panel; like ContentFilter1, it loads root categories for the
 /// PartType parameter.
 /// </summary>
 public class ContentFilter2 : ComponentBase

@@ -56,7 +56,7 @@ namespace ObraZo.Orca.Client.Pages.Auth.Membership
         }
 
         /// <summary>
-        /// A deactivated account closes the detail panel and leaves the list.
+        /// A deactivated account closes the detail panel; the reloaded list still holds it.
         /// </summary>
         protected async Task HandleDeactive()
         {

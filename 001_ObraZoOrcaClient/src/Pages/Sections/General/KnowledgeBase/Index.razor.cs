@@ -128,6 +128,7 @@ public class Index : GuestPage
         builder.OpenElement(34, "div");
         builder.AddAttribute(35, "class", "col-12 col-md-3");
         builder.OpenComponent<ContentFilter1>(36);
+        builder.AddAttribute(38, "PartType", PartType);
         // Bound to this page so it re-renders after FilterData has replaced the results.
         builder.AddAttribute(37, "Filtring", EventCallback.Factory.Create<FilterDto>(this, FilterData));
         builder.CloseComponent();
