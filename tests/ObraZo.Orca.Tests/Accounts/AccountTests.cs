@@ -89,6 +89,20 @@ public class AccountTests : ClientTestBase
     private async Task<bool> CanSignInAsync(string userName, string password)
         => await Service<AccountService>().LoginAsync(new UserAccount { UserName = userName, Password = password }) != null;
 
+    /// <summary>
+    /// A new member, signed out, who has asked the forgot-password form for a code by mobile.
+    /// </summary>
+    private async Task<(IRenderedComponent<App> Cut, string MobileNo)> AskForACodeAsync()
+    {
+        var (_, _, mobileNo) = await NewMemberAsync();
+        await Service<ILoginService>().Logout();
+        var cut = Open("/forgot-password");
+        Type(cut, "form input", 0, mobileNo);
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains(string.Format(SystemMessages.Message3036, mobileNo), cut.Markup));
+        return (cut, mobileNo);
+    }
+
     private static void ClickButton(IRenderedComponent<App> cut, string text, string scope = "")
         => cut.WaitForAssertion(() => cut.FindAll(scope + " button").First(b => b.TextContent.Trim() == text).Click());
 
@@ -138,13 +152,7 @@ public class AccountTests : ClientTestBase
     [Fact]
     public async Task ForgotPassword_SignsInWithACodeSentToTheMobile()
     {
-        var (_, _, mobileNo) = await NewMemberAsync();
-        await Service<ILoginService>().Logout();
-        var cut = Open("/forgot-password");
-
-        Type(cut, "form input", 0, mobileNo);
-        cut.Find("form").Submit();
-        cut.WaitForAssertion(() => Assert.Contains(string.Format(SystemMessages.Message3036, mobileNo), cut.Markup));
+        var (cut, mobileNo) = await AskForACodeAsync();
         Type(cut, "form input", 0, CodeSentTo(mobileNo));
         cut.Find("form").Submit();
 
@@ -155,13 +163,7 @@ public class AccountTests : ClientTestBase
     [Fact]
     public async Task ForgotPassword_WrongCode_IsRefused()
     {
-        var (_, _, mobileNo) = await NewMemberAsync();
-        await Service<ILoginService>().Logout();
-        var cut = Open("/forgot-password");
-
-        Type(cut, "form input", 0, mobileNo);
-        cut.Find("form").Submit();
-        cut.WaitForAssertion(() => Assert.Contains(string.Format(SystemMessages.Message3036, mobileNo), cut.Markup));
+        var (cut, mobileNo) = await AskForACodeAsync();
         Type(cut, "form input", 0, CodeSentTo(mobileNo) == "12345" ? "54321" : "12345");
         cut.Find("form").Submit();
 
@@ -447,8 +449,7 @@ public class AccountTests : ClientTestBase
         await SignInAsync("admin", "Admin@123");
         var cut = Open("/admin");
 
-        cut.WaitForAssertion(() => Assert.Contains(DataDictionary.Workflow, cut.FindAll(".dropdownlink").Select(g => g.TextContent.Trim())));
-        Assert.Contains(DataDictionary.MenuInfrastructure, cut.FindAll(".dropdownlink").Select(g => g.TextContent.Trim()));
+        cut.WaitForAssertion(() => Assert.Subset(cut.FindAll(".dropdownlink").Select(g => g.TextContent.Trim()).ToHashSet(), new HashSet<string> { DataDictionary.Workflow, DataDictionary.MenuInfrastructure }));
     }
 
     [Fact]
