@@ -51,6 +51,9 @@ public class ContentTests : ClientTestBase
         await SignInAsync("admin", "Admin@123");
         var cut = Open(url);
         cut.WaitForAssertion(() => cut.Find("button[title=New]"));
+        // A person waits for the list before changing a filter: the first load's late answer
+        // would overwrite the filtered rows. The page shows its waiting spinner until then.
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("img[src$='aryaloading.gif']")));
         return cut;
     }
 

@@ -60,6 +60,22 @@ public abstract class ClientTestBase : BunitContext, IClassFixture<OrcaApiFixtur
         Services.RemoveAll<IAuthorizationService>();
         Services.RemoveAll<IAuthorizationPolicyProvider>();
         Services.AddClientServices(setting);
+        Services.AddScoped(_ => new HttpClient(new FetchLikeHandler()) { BaseAddress = new Uri(api.BaseUrl) });
+    }
+
+    /// <summary>
+    /// A browser's fetch answers on a later turn, never inside the click that asked. The stand-in
+    /// on loopback can answer before the page's await looks, and the page would then switch its
+    /// form (EditItem's ChangeMode) before its own StateHasChanged has passed the item down.
+    /// </summary>
+    private sealed class FetchLikeHandler() : DelegatingHandler(new HttpClientHandler())
+    {
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            var response = await base.SendAsync(request, cancellationToken);
+            await Task.Yield();
+            return response;
+        }
     }
 
     /// <summary>Signs in through the client's own AccountService and ILoginService.</summary>

@@ -117,7 +117,10 @@ public class LookupTests : ClientTestBase
         var cut = await OpenAsync("/admin/location/country");
         GoToLastPage(cut);
 
-        cut.WaitForAssertion(() => ClickInRow(cut, $"Edit me {tag}", "Edit"));
+        // Waits for the row, then clicks between renders as a person does, not inside bUnit's
+        // render callback, where the click would run in the middle of the page's render batch.
+        cut.WaitForAssertion(() => Assert.Contains($"Edit me {tag}", cut.Find("tbody").TextContent));
+        await cut.InvokeAsync(() => ClickInRow(cut, $"Edit me {tag}", "Edit"));
         cut.WaitForAssertion(() => Assert.Equal($"Edit me {tag}", cut.Find("#name").GetAttribute("value")));
         cut.Find("#name").Input($"Edited {tag}");
         cut.Find("form").Submit();
