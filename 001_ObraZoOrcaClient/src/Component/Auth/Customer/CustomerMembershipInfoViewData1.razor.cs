@@ -87,20 +87,32 @@ public class CustomerMembershipInfoViewData1 : ComponentBase
     {
         if (DataItem != null)
         {
-            // An empty id skips its lookup, and the field keeps whatever it held before.
+            // An empty id skips its lookup and clears the field.
             if (DataItem.CountryId != Guid.Empty)
             {
                 Country = await CountryService.GetByIdAsync(DataItem.CountryId);
+            }
+            else
+            {
+                Country = null;
             }
             if (DataItem.ProvinceId != Guid.Empty)
             {
 
                 Province = await ProvinceService.GetByIdAsync(DataItem.ProvinceId);
             }
+            else
+            {
+                Province = null;
+            }
             if (DataItem.CityId != Guid.Empty)
             {
 
                 City = await CityService.GetByIdAsync(DataItem.CityId);
+            }
+            else
+            {
+                City = null;
             }
         }
         // Blazor finishes OnInitializedAsync before the first OnParametersSetAsync, so roleList is
