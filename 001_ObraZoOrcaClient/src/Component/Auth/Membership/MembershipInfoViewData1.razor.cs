@@ -57,6 +57,7 @@ namespace ObraZo.Orca.Client.Component.Auth.Membership
         private CityViewModel City { get; set; }
         private string dataItemRoles { get; set; }
         private bool isEditRole { get; set; } = false;
+        private Dictionary<string, string> originalRoles;
 
         private AvModalDialog modalChangedPassword { get; set; }
         private AvButton changePasswordButton { get; set; }
@@ -183,7 +184,7 @@ namespace ObraZo.Orca.Client.Component.Auth.Membership
         protected async Task ChangeRoles()
         {
             // Sends the Roles dictionary as edited in the check list, since SelectedDataChanged
-            // writes straight into DataItem.Roles. Cancel does not undo that local change.
+            // writes straight into DataItem.Roles. Cancel restores the roles held before editing.
             await MembershipService.ChangeRolesAsync(new UserRolesDTO
             {
                 Roles = DataItem.Roles,
@@ -197,6 +198,7 @@ namespace ObraZo.Orca.Client.Component.Auth.Membership
         }
         protected void Cancel()
         {
+            DataItem.Roles = originalRoles;
             isEditRole = false;
         }
         protected void GeneratePassword()
@@ -240,20 +242,22 @@ namespace ObraZo.Orca.Client.Component.Auth.Membership
             await avModalOffice.Show();
             // The list is fetched again every time the dialog opens.
             officeList = await CategoryService.GetRootCategoriesAsync(CategoryPartTypeEnum.Office);
+            useroOfficeId = officeList?.FirstOrDefault(o => o.Id == DataItem.CategoryId)?.Id ?? Guid.Empty;
         }
         protected void HandleOfficeChanged(Guid e)
         {
-            // Holds the chosen office until Save. It starts as Guid.Empty and keeps the previous
-            // choice across openings.
+            // Holds the chosen office until Save. It is reset to the preselected office each time
+            // the dialog opens.
             useroOfficeId = e;
         }
         /// <summary>
-        /// Sends useroOfficeId as it stands, which is Guid.Empty if no office was ever picked.
-        /// DataItem is not reloaded here, so CategoryId shown in the dropdown stays as it was.
+        /// Sends useroOfficeId as it stands, which is Guid.Empty if no office is selected.
+        /// DataItem takes the sent office, so the dialog preselects it when opened again.
         /// </summary>
         protected async Task HandleChangeCategory()
         {
             await ProfileService.ChangeCategoryId(DataItem.UserId, useroOfficeId);
+            DataItem.CategoryId = useroOfficeId;
             avModalOffice.Hide();
         }
         private void GetRoles()
@@ -581,7 +585,7 @@ namespace ObraZo.Orca.Client.Component.Auth.Membership
                 if (ShowAreaRole)
                 {
                     AddButton(builder, "bi-person-plus-fill", null, DataDictionary.EditRoles,
-                        EventCallback.Factory.Create<EventArgs>(this, () => { isEditRole = true; }));
+                        EventCallback.Factory.Create<EventArgs>(this, () => { originalRoles = DataItem.Roles == null ? null : new Dictionary<string, string>(DataItem.Roles); isEditRole = true; }));
                 }
                 // Exactly one of Disable or Enable is shown, following the current Disabled flag.
                 if (!DataItem.Disabled)
