@@ -59,9 +59,10 @@ public partial class ProfileFormEditor1 : ComponentBase
         {
             //Load with Props
             countryList = await CountryService.GetAsync();
-            // The country is always reset to the configured default, whatever value the profile
-            // arrived with. The province list is then loaded for that country.
-            DataItem.CountryId = WebAppSetting.GeneralSettings.DefaultCountryId;
+            // The country falls back to the configured default only when the profile arrived
+            // without one. The province list is then loaded for that country.
+            if (DataItem.CountryId == null || DataItem.CountryId == Guid.Empty)
+                DataItem.CountryId = WebAppSetting.GeneralSettings.DefaultCountryId;
             // The cast throws if the default country id is null.
             provinceList = await CountryService.GetCountryProvinces((Guid) DataItem.CountryId)!;
 
@@ -86,20 +87,23 @@ public partial class ProfileFormEditor1 : ComponentBase
 
 
     /// <summary>
-    /// Only the province list is reloaded. ProvinceId, CityId and cityList keep their current
-    /// values.
+    /// The province list is reloaded, and ProvinceId, CityId and cityList are cleared.
     /// </summary>
     private async Task UpdateProvinceList(Guid id)
     {
         DataItem!.CountryId = id;
+        DataItem.ProvinceId = default;
+        DataItem.CityId = default;
+        cityList = null;
         provinceList = await CountryService.GetCountryProvinces(id);
     }
 
     private async Task UpdateCityList(Guid id)
     {
         DataItem!.ProvinceId = id;
+        DataItem.CityId = default;
 
-        // Guid.Empty clears the city list, so the city dropdown has no options. CityId is not
+        // Guid.Empty clears the city list, so the city dropdown has no options. CityId is
         // reset.
         if (id != Guid.Empty)
         {
