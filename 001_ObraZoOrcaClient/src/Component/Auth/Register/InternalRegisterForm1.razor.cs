@@ -79,8 +79,12 @@ namespace ObraZo.Orca.Client.Component.Auth.Register
         {
             // The check runs only after DataAnnotations validation has passed, so a submit goes
             // through only when both the annotations and the separate e-mail check accept the
-            // input. isEmailInvalid starts false and is set only in CheckEmailValidation, so an
-            // e-mail field that was never edited does not block submission here.
+            // input. When no error is pending, the model's e-mail is checked here as well, so an
+            // e-mail field that was never edited is still checked before submission.
+            if (!isEmailInvalid)
+            {
+                CheckEmailValidation(DataItem.UserInfo.Email);
+            }
             if (!isEmailInvalid)
             {
                 // The returned task is not awaited, so HandleValidSubmit returns before the
