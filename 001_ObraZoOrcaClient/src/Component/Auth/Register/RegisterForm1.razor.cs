@@ -59,6 +59,9 @@ namespace ObraZo.Orca.Client.Component.Auth.Register
             }
 
             SignUpButton.StopProgress();
+            Recaptcha = null;
+            captchasucceed = false;
+            await AvGoogleReCaptcha.Refresh();
         }
 
         protected async Task InvalidSubmit()
