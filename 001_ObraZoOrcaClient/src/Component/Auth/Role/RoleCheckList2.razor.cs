@@ -19,6 +19,7 @@ public class RoleCheckList2 : ComponentBase
     private bool listDirectionSet;
 
     private Dictionary<string, string> filteredDataItems;
+    private string quickSearchText;
 
     [Parameter]
     public string Id { get; set; }
@@ -34,10 +35,14 @@ public class RoleCheckList2 : ComponentBase
         }
         set
         {
-            // Both fields point at the new dictionary, so any assignment, including each parent
-            // re-render that passes DataItems, drops the active search filter.
+            // Any assignment, including each parent re-render that passes DataItems, reapplies
+            // the active search filter to the new dictionary.
             dataItems = value;
             filteredDataItems = value;
+            if (!String.IsNullOrEmpty(quickSearchText))
+            {
+                HandleQuickSearch(quickSearchText);
+            }
         }
     }
 
@@ -159,6 +164,8 @@ public class RoleCheckList2 : ComponentBase
 
     protected void HandleQuickSearch(string e)
     {
+        quickSearchText = e;
+
         if (DataItems == null)
         {
             return;
