@@ -62,11 +62,11 @@ namespace ObraZo.Orca.Client.Component.Common.SMSTemplate
             await OnItemDeleting.InvokeAsync(selectedId);
         }
 
-        private void HandleValidSubmit()
+        private async Task HandleValidSubmit()
         {
-            // The returned task is not awaited, so the parent's save handler may still be running
-            // when this method returns.
-            OnValidSubmit.InvokeAsync(EditorDataItem);
+            // The returned task is awaited, so the parent's save handler has finished
+            // when this method completes.
+            await OnValidSubmit.InvokeAsync(EditorDataItem);
         }
 
         protected async Task HandleChangeMode(FormEditorModeEnum newMode)
