@@ -74,7 +74,7 @@ public class AttachmentPreviewItem : ComponentBase
 
     private void SetUI()
     {
-        var extension = Path.GetExtension(DataItem.Data).TrimStart('.');
+        var extension = Path.GetExtension(DataItem.Data).TrimStart('.').ToLowerInvariant();
 
         switch (extension)
         {
