@@ -195,7 +195,14 @@ namespace ObraZo.Orca.Client.Component.Core.Attachment
                         // The whole file is buffered and cast to int, so the size limit above is
                         // what keeps stream.Length in range.
                         byte[] imageBytes = new byte[stream.Length];
-                        await stream.ReadAsync(imageBytes, 0, (int)stream.Length);
+                        int totalRead = 0;
+                        while (totalRead < imageBytes.Length)
+                        {
+                            int read = await stream.ReadAsync(imageBytes, totalRead, imageBytes.Length - totalRead);
+                            if (read == 0)
+                                break;
+                            totalRead += read;
+                        }
                         fileContentBase64 = Convert.ToBase64String(imageBytes);
                         Attachment.Data = fileContentBase64;
                         // Substring(1) drops the leading dot, so "Photo.JPG" gives "jpg";
