@@ -40,11 +40,10 @@ namespace ObraZo.Orca.Client.Component.Core.List
         {
             // The icon markup is built once on initialization, so later changes to ShowIcon or
             // IconCssClass do not update it.
-            if (string.IsNullOrEmpty(IconCssClass) && ShowIcon)
+            if (ShowIcon)
             {
-                // Only the default "bi-list" icon is ever produced here; a non-empty IconCssClass
-                // leaves the markup empty, so no icon shows.
-                iconElement = "<i class='[ICONCLASS][MARGIN]'></i>".Replace("[ICONCLASS]", "bi-list").Replace("[MARGIN]", cIconDefaultMargin);
+                // The default "bi-list" icon is used when IconCssClass is empty.
+                iconElement = "<i class='[ICONCLASS][MARGIN]'></i>".Replace("[ICONCLASS]", string.IsNullOrEmpty(IconCssClass) ? "bi-list" : IconCssClass).Replace("[MARGIN]", cIconDefaultMargin);
             }
 
             return base.OnInitializedAsync();
