@@ -11,7 +11,7 @@ namespace ObraZo.Orca.Client.Component.Core.Toast
     /// Hosts the active toasts, adding one for each ToastService.OnShow call and rendering them
     /// oldest first.
     /// </summary>
-    public class ToastList : ComponentBase
+    public class ToastList : ComponentBase, IDisposable
     {
         [Inject]
         private IToastService ToastService { get; set; } = default!;
@@ -73,6 +73,12 @@ namespace ObraZo.Orca.Client.Component.Core.Toast
 
             // Position.ToString().ToLower() turns TopRight into the class "av-toast-pos-topright".
             PositionClass = $"av-toast-pos-{Position.ToString().ToLower()}";
+        }
+
+        public void Dispose()
+        {
+            ToastService.OnShow -= ShowToast;
+            NavigationManager.LocationChanged -= ClearToasts;
         }
 
         /// <summary>
