@@ -12,12 +12,12 @@ namespace ObraZo.Orca.Client.Component.Core.Waiting
     public class Waiting2 : ComponentBase
     {
         /// <summary>
-        /// Starts empty and is filled only by the Position setter, so the outer div gets no
-        /// placement class until Position is assigned.
+        /// Starts with the class matching the default Position and is updated by the Position
+        /// setter.
         /// </summary>
-        private string positionCssClass = "";
+        private string positionCssClass = "pos-absolute";
         /// <summary>
-        /// This default does not run the setter, so it leaves positionCssClass empty.
+        /// This default does not run the setter, so positionCssClass is initialised to match it.
         /// </summary>
         private ElementPosition _Position = ElementPosition.Absolute;
 
@@ -52,8 +52,7 @@ namespace ObraZo.Orca.Client.Component.Core.Waiting
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenElement(0, "div");
-            // The leading space keeps the classes apart; with no placement set the value starts
-            // with a space, which browsers ignore.
+            // The space keeps the placement class apart from the others.
             builder.AddAttribute(1, "class", positionCssClass + " pos-fill cbg-white-o90 valign-center");
             builder.OpenElement(2, "div");
             builder.AddAttribute(3, "class", "center");
