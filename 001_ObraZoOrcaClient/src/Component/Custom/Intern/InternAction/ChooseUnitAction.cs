@@ -29,8 +29,8 @@ public class ChooseUnitAction : ComponentBase
 
     private IList<CategoryViewModel> unitsRequest;
     /// <summary>
-    /// Starts at Guid.Empty, which matches FirstItemValue, so the "choose" entry is selected on
-    /// first render. HandleUnitsRequestChanged writes only to DataItem, never to this field.
+    /// Starts at Guid.Empty, which matches FirstItemValue, and is seeded from DataItem on
+    /// initialization. HandleUnitsRequestChanged writes to both DataItem and this field.
     /// </summary>
     private Guid UnitRequestedId = Guid.Empty;
 
@@ -38,6 +38,7 @@ public class ChooseUnitAction : ComponentBase
     {
         // DataItem.OfficeId is read here while BuildRenderTree checks DataItem for null, so
         // DataItem must be set before the component initializes.
+        UnitRequestedId = DataItem.UnitRequestedId;
         unitsRequest =
             await CategoryService.GetSubCategoriesByPartTypeAsync(DataItem.OfficeId,
                 CategoryItemPartTypeEnum.Unit);
@@ -49,6 +50,7 @@ public class ChooseUnitAction : ComponentBase
     /// </summary>
     protected async void HandleUnitsRequestChanged(Guid e)
     {
+        UnitRequestedId = e;
         DataItem.UnitRequestedId = e;
         await DataItemChanged.InvokeAsync(DataItem);
     }
@@ -111,7 +113,7 @@ public class ChooseUnitAction : ComponentBase
             formBuilder.OpenElement(30, "div");
             formBuilder.AddAttribute(31, "class", "form-control-validation");
             formBuilder.OpenComponent<ValidationMessage<Guid>>(32);
-            formBuilder.AddAttribute(33, "For", (Expression<Func<Guid>>)(() => UnitRequestedId));
+            formBuilder.AddAttribute(33, "For", (Expression<Func<Guid>>)(() => DataItem.UnitRequestedId));
             formBuilder.CloseComponent();
             formBuilder.CloseElement();
 
