@@ -111,9 +111,9 @@ public class InternDetail1:ComponentBase
         // OpenRow leaves its row div open; every call needs a matching CloseElement after the
         // row's fields.
         OpenRow(builder, 13);
-        // This row dereferences Quota and Quota.University directly, so it requires both to be
-        // non-null; a null here throws while rendering.
-        RenderField(builder, 14, "col-12 col-md-6", DataDictionary.University, DataItem.Quota.University.Name, FieldClass, "Title");
+        // This row reads Quota and Quota.University with null-conditionals, so a missing one
+        // shows an empty field.
+        RenderField(builder, 14, "col-12 col-md-6", DataDictionary.University, DataItem.Quota?.University?.Name, FieldClass, "Title");
         builder.OpenElement(15, "div");
         builder.AddAttribute(16, "class", "col-12 col-md-6");
         builder.OpenElement(17, "div");
@@ -123,12 +123,15 @@ public class InternDetail1:ComponentBase
         builder.AddAttribute(21, "ChildContent", (RenderFragment)(alert =>
         {
             alert.AddContent(0, SystemMessages.Message5117);
-            alert.OpenElement(1, "a");
-            // The notice links to the university page by Quota.UniversityId, so it points at the
-            // quota's university and not one chosen elsewhere.
-            alert.AddAttribute(2, "href", PageUrlConstants.GetCustomUniversityDetail(DataItem.Quota.UniversityId));
-            alert.AddContent(3, DataDictionary.UniversityInformation);
-            alert.CloseElement();
+            if (DataItem.Quota != null)
+            {
+                alert.OpenElement(1, "a");
+                // The notice links to the university page by Quota.UniversityId, so it points at the
+                // quota's university and not one chosen elsewhere.
+                alert.AddAttribute(2, "href", PageUrlConstants.GetCustomUniversityDetail(DataItem.Quota.UniversityId));
+                alert.AddContent(3, DataDictionary.UniversityInformation);
+                alert.CloseElement();
+            }
         }));
         builder.CloseComponent();
         builder.CloseElement();
