@@ -119,6 +119,7 @@ public class PortalLinkForm1 : ComponentBase
         // The mode is set before OnModeChanged fires, so a parent that re-renders in response
         // already sees the new mode.
         FormMode = newMode;
+        logoAttachment = null;
         switch (newMode)
         {
             case FormEditorModeEnum.None:
