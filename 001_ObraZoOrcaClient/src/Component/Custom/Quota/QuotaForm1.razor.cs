@@ -155,8 +155,9 @@ public partial class QuotaForm1
 	protected async Task HandleOfficeChanged(Guid e)
 	{
 		EditorDataItem.OfficeId = e;
-		// Changing office refreshes the field-of-study list, but the previously chosen
-		// FieldOfStudyId is kept on the item.
+		// Changing office refreshes the field-of-study list and clears the previously chosen
+		// FieldOfStudyId on the item.
+		EditorDataItem.FieldOfStudyId = default;
 		fieldOfStudies = await CategoryService.GetSubCategoriesByPartTypeAsync(e, CategoryItemPartTypeEnum.FieldOfStudy);
 	}
 
