@@ -206,6 +206,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
         private async Task ChangeFormMode(FormEditorModeEnum newMode)
         {
             this.FormMode = newMode;
+            this.photoAttachments = null;
             switch (newMode)
             {
                 case FormEditorModeEnum.None:
@@ -215,6 +216,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
                 case FormEditorModeEnum.Insert:
                     this.EditorDataItem = new CategoryViewModel();
                     this.selectedPartType = this.PartType;
+                    this.selectedParentId = ParentId;
                     this.EditorDataItem.PartType = this.PartType;
                     if (ParentId != Guid.Empty)
                     {
@@ -224,6 +226,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
 
                 case FormEditorModeEnum.Edit:
                     this.EditorDataItem = (CategoryViewModel)this.DataItem.Clone();
+                    this.selectedParentId = this.EditorDataItem!.ParentID ?? Guid.Empty;
                     await this.HandlePartTypeChanged(this.EditorDataItem!.PartType);
                     break;
             }
