@@ -92,6 +92,17 @@ namespace ObraZo.Orca.Client.Component.General.Content
             return base.OnInitializedAsync();
         }
 
+        protected override void OnParametersSet()
+        {
+            if (dataItem != null)
+            {
+                if (freeLikePartType == FreeLikePartTypeEnum.None) EnableFreeLike = false;
+                if (freeRatingPartType == FreeRatingPartTypeEnum.None) EnableFreeRating = false;
+                if (freeCommentPartType == FreeCommentPartTypeEnum.None) EnableFreeComment = false;
+            }
+            base.OnParametersSet();
+        }
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Nothing renders, including tags and the like, rating and comment sections, until an
