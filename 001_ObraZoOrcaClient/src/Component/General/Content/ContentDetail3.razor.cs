@@ -145,7 +145,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
                 content.AddContent(30, (object)DataItem.ViewCount);
                 // The like count only appears when liking is enabled, so a disabled or unmapped
                 // type hides it.
-                if (EnableFreeLike)
+                if (EnableFreeLike && freeLikePartType != FreeLikePartTypeEnum.None)
                 {
                     content.AddMarkupContent(31, "<i class=\"bi bi-heart-fill me-1 ms-2\"></i>");
                     content.AddContent(32, LikeCount);
@@ -225,7 +225,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
 
             // The shared row is drawn if either feature is on. The column of a disabled feature
             // stays empty so the other keeps its place.
-            if (EnableFreeLike || EnableFreeRating)
+            if ((EnableFreeLike && freeLikePartType != FreeLikePartTypeEnum.None) || (EnableFreeRating && freeRatingPartType != FreeRatingPartTypeEnum.None))
             {
                 builder.OpenElement(67, "div");
                 builder.AddAttribute(68, "class", "mt-3");
@@ -236,7 +236,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
 
                 builder.OpenElement(73, "div");
                 builder.AddAttribute(74, "class", "col-6 col-sm-8");
-                if (EnableFreeLike)
+                if (EnableFreeLike && freeLikePartType != FreeLikePartTypeEnum.None)
                 {
                     builder.OpenComponent<FreeLikeForm>(75);
                     builder.AddAttribute(76, "PartType", freeLikePartType);
@@ -248,7 +248,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
                 builder.AddMarkupContent(78, "\r\n                    ");
                 builder.OpenElement(79, "div");
                 builder.AddAttribute(80, "class", "col-6 col-sm-4 left");
-                if (EnableFreeRating)
+                if (EnableFreeRating && freeRatingPartType != FreeRatingPartTypeEnum.None)
                 {
                     builder.OpenComponent<FreeRatingForm>(81);
                     builder.AddAttribute(82, "PartType", freeRatingPartType);
@@ -268,7 +268,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
 
             // Comments appear only when enabled and the part type maps to something other than
             // None.
-            if (EnableFreeComment)
+            if (EnableFreeComment && freeCommentPartType != FreeCommentPartTypeEnum.None)
             {
                 builder.OpenComponent<FreeCommentRegisterViewer1>(88);
                 builder.AddAttribute(89, "PartType", freeCommentPartType);
