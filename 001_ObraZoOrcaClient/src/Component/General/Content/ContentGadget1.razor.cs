@@ -4,6 +4,7 @@ using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.ViewModels.General.Content;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using System.Linq;
 namespace ObraZo.Orca.Client.Component.General.Content;
 
 /// <summary>
@@ -54,8 +55,8 @@ public class ContentGadget1 : ComponentBase
             switch (PictuerType)
             {
                 case PictuerTypeEnum.Photo:
-                    // Only null is checked here; an empty PhotoAttachments list throws on index 0.
-                    if (content?.PhotoAttachments != null)
+                    // A null or empty PhotoAttachments list falls back to the default picture.
+                    if (content?.PhotoAttachments != null && content.PhotoAttachments.Any())
                         AddPicture(builder, 9, content.PhotoAttachments[0].Data);
                     else
                         AddPicture(builder, 12, WebAppSetting.ContentSettings.GetDefaultMediaUrl(content.PartType));
