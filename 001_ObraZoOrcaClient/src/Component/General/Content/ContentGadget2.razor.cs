@@ -57,8 +57,8 @@ public class ContentGadget2 : ComponentBase
             switch (PictuerType)
             {
                 case PictuerTypeEnum.Photo:
-                    // An empty PhotoAttachments list passes this check and throws on index 0.
-                    if (content?.PhotoAttachments != null)
+                    // An empty PhotoAttachments list falls back to the default picture.
+                    if (content?.PhotoAttachments != null && content.PhotoAttachments.Any())
                         AddPicture(builder, 15, content.PhotoAttachments[0].Data);
                     else
                         AddPicture(builder, 18, WebAppSetting.ContentSettings.GetDefaultMediaUrl(content.PartType));
