@@ -38,10 +38,10 @@ public class FreeCommentDetail1 : ComponentBase
     #region Events
 
     /// <summary>
-    /// The reply is set once at first render and is not set again when DataItem changes later, so a
-    /// reused instance keeps the earlier reply.
+    /// The reply is set again each time parameters are set, so a reused instance shows the reply of
+    /// the current DataItem.
     /// </summary>
-    protected override void OnInitialized()
+    protected override void OnParametersSet()
     {
         //Init
         repyItem = new FreeCommentData();
@@ -56,7 +56,7 @@ public class FreeCommentDetail1 : ComponentBase
 
     /// <summary>
     /// Replies must not be null here, or the count check throws. With no replies, repyItem stays as
-    /// the empty FreeCommentData from OnInitialized.
+    /// the empty FreeCommentData from OnParametersSet.
     /// </summary>
     protected void ShowReply()
     {
