@@ -62,6 +62,11 @@ public class FreeCommentRegister1 : ComponentBase
     /// </summary>
     private AvGoogleReCaptchaV2 GoogleReCaptcha;
 
+    /// <summary>
+    /// کانتکست فرم
+    /// </summary>
+    private EditContext FormEditContext;
+
     #endregion
 
     #region Parameter
@@ -142,6 +147,16 @@ public class FreeCommentRegister1 : ComponentBase
     }
 
     /// <summary>
+    /// Validates the form's EditContext and sends only when it is valid. The save button also
+    /// submits the form, whose OnInvalidSubmit shows the error toast.
+    /// </summary>
+    private async Task SubmitAsync()
+    {
+        if (FormEditContext != null && FormEditContext.Validate())
+            await HandleValidSubmit();
+    }
+
+    /// <summary>
     /// An empty token, as when the captcha expires, hides the save button again.
     /// </summary>
     private void ValidateCaptcha(string response)
@@ -175,8 +190,8 @@ public class FreeCommentRegister1 : ComponentBase
         builder.AddAttribute(5, "Model", DataItem);
         builder.AddAttribute(6, "enctype", "multipart/form-data");
         builder.AddAttribute(7, "OnInvalidSubmit", EventCallback.Factory.Create<EditContext>(this, () => ToastService.ShowError(SystemMessages.Message9004, "", null)));
-        // The form body ignores the passed EditContext and draws from DataItem directly.
-        builder.AddAttribute(8, "ChildContent", (RenderFragment<EditContext>)(context => RenderForm));
+        // The form body keeps the passed EditContext for validation and draws from DataItem directly.
+        builder.AddAttribute(8, "ChildContent", (RenderFragment<EditContext>)(context => { FormEditContext = context; return RenderForm; }));
         builder.CloseComponent();
     }
 
@@ -244,15 +259,15 @@ public class FreeCommentRegister1 : ComponentBase
         builder.AddComponentReferenceCapture(32, reference => GoogleReCaptcha = (AvGoogleReCaptchaV2)reference);
         builder.CloseComponent();
 
-        // The save button calls HandleValidSubmit straight from its click, not through EditForm's
-        // OnValidSubmit, so a click does not pass through the form's own submit.
+        // The save button validates the form's EditContext from its click, not through EditForm's
+        // OnValidSubmit, and calls HandleValidSubmit only when the form is valid.
         if (captchasucceed)
         {
             builder.OpenElement(33, "div");
             builder.AddAttribute(34, "class", "box-command");
             builder.OpenComponent<AvSaveButton>(35);
             builder.AddAttribute(36, "SaveMode", FormMode);
-            builder.AddAttribute(37, "OnClick", EventCallback.Factory.Create<EventArgs>(this, HandleValidSubmit));
+            builder.AddAttribute(37, "OnClick", EventCallback.Factory.Create<EventArgs>(this, SubmitAsync));
             builder.CloseComponent();
             builder.CloseElement();
         }
