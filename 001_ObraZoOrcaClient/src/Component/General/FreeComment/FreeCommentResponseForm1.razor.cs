@@ -113,6 +113,8 @@ public class FreeCommentResponseForm1 : ComponentBase
     FreeCommentData reply = new FreeCommentData();
     bool showReply = false;
 
+    EditContext editContext;
+
     /// <summary>
     /// Builds EditorDataItem for the reply editor: a fresh child of the comment when there is no
     /// reply, otherwise a copy of the first reply marked as confirmed.
@@ -159,7 +161,16 @@ public class FreeCommentResponseForm1 : ComponentBase
             
 
 
+            editContext = new EditContext(EditorDataItem);
             ReplyMode = true;
+    }
+
+    private void SaveReply()
+    {
+        if (editContext.Validate())
+        {
+            HandleValidSubmit();
+        }
     }
 
     /// <summary>
@@ -200,8 +211,7 @@ public class FreeCommentResponseForm1 : ComponentBase
 	/// </summary>
 	protected void HandleValidSubmit()
 	{
-        // The save button calls this directly, so form validation is not enforced before the
-        // submit.
+        // The save button calls this only after the reply editor's form validates.
         OnValidSubmit.InvokeAsync(EditorDataItem);
 		DataItem = null;
         ReplyMode = false;
@@ -259,7 +269,7 @@ public class FreeCommentResponseForm1 : ComponentBase
         if (ReplyMode)
         {
             builder.OpenComponent<EditForm>(17);
-            builder.AddAttribute(18, "Model", EditorDataItem);
+            builder.AddAttribute(18, "EditContext", editContext);
             builder.AddAttribute(19, "enctype", "multipart/form-data");
             // The EditContext argument is unused; the editor binds directly to EditorDataItem.
             builder.AddAttribute(20, "ChildContent", (RenderFragment<EditContext>)(context => RenderReplyEditor));
@@ -313,7 +323,7 @@ public class FreeCommentResponseForm1 : ComponentBase
         else
         {
             builder.OpenComponent<AvSaveButton>(44);
-            builder.AddAttribute(45, "OnClick", EventCallback.Factory.Create<EventArgs>(this, HandleValidSubmit));
+            builder.AddAttribute(45, "OnClick", EventCallback.Factory.Create<EventArgs>(this, SaveReply));
             builder.CloseComponent();
 
             builder.OpenComponent<AvCancelButton>(46);
