@@ -1,6 +1,7 @@
 using ObraZo.Orca.UI.Common.EnumDefintion;
 using ObraZo.Orca.ViewModels.General.Language;
 using Microsoft.AspNetCore.Components;
+using System.Text.Json;
 
 namespace ObraZo.Orca.Client.Component.General.Language
 {
@@ -64,8 +65,8 @@ namespace ObraZo.Orca.Client.Component.General.Language
         /// <summary>
         /// The mode is stored before the editor item is set and the parent is told last, so
         /// OnModeChanged sees the final state. View drops the editor item, Insert starts from a
-        /// blank model, and Update edits the shown DataItem object itself, so typed changes alter
-        /// it before any save.
+        /// blank model, and Update edits a copy of the shown DataItem, so typed changes leave
+        /// it untouched.
         /// </summary>
         private async Task ChangeFormMode(FormEditorModeEnum newMode)
         {
@@ -82,7 +83,7 @@ namespace ObraZo.Orca.Client.Component.General.Language
                     break;
 
                 case FormEditorModeEnum.Edit:
-                    EditorDataItem = DataItem!;
+                    EditorDataItem = JsonSerializer.Deserialize<LanguageViewModel>(JsonSerializer.Serialize(DataItem))!;
                     break;
             }
 
