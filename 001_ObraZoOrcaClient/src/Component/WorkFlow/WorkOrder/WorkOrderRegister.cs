@@ -239,8 +239,9 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
 
                 // This overrides the branch above. The target step and role are kept only when
                 // there was a single choice. Otherwise they are reset so the user picks again. For
-                // example, with three next steps the target becomes Guid.Empty.
-                dataItem.EndPointProcessTaskID = isProcessTaskOnlyOne ? selectedEndPointProcessTaskID : Guid.Empty;
+                // example, with three next steps the target becomes Guid.Empty. On the last step
+                // there is no next step, so the target stays null.
+                dataItem.EndPointProcessTaskID = currentProcessTask.IsLastStep ? (Guid?)null : (isProcessTaskOnlyOne ? selectedEndPointProcessTaskID : Guid.Empty);
                 dataItem.EndPointProcessActorId = isProcessActorOnlyOne ? selectedEndPointProcessActorId : null;
             }
 
@@ -310,10 +311,20 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
                 }
 
                 // Select Assignee
-                if (processActorList.Count == 1)
+                isProcessActorOnlyOne = processActorList.Count == 1;
+                // The user list is rebuilt for the new step, so a user picked for the old one goes.
+                if (responsibleStep == 0)
                 {
-                    isProcessActorOnlyOne = true;
+                    dataItem.EndPointUserId = null;
+                }
+                if (isProcessActorOnlyOne)
+                {
                     HandleProcessActorChanged(processActorList[0].Id);
+                }
+                else
+                {
+                    dataItem.EndPointProcessActorId = null;
+                    orcaUserList = null;
                 }
             }
             else
