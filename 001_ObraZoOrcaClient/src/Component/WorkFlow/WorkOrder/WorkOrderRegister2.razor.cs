@@ -132,19 +132,20 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
 
         protected void HandleValidSubmit()
         {
-            //*************append deleted files ******************
+            //*************append deleted and new files ******************
             if (fileAttachments != null)
             {
                 IList<AttachmentData> deletedList = new List<AttachmentData>();
                 foreach (var attachmentData in fileAttachments)
                 {
-                    if (attachmentData.Status == AttachmentStatusEnum.Deleted)
+                    if (attachmentData.Status != AttachmentStatusEnum.Unchanged ||
+                        !string.IsNullOrEmpty(attachmentData.Data))
                     {
                         deletedList.Add(attachmentData);
                     }
                 }
 
-                // Only deleted attachments are passed on here. If none are deleted,
+                // New and deleted attachments are passed on here. If there are none,
                 // FileAttachments ends up null.
                 dataItem.FileAttachments = null;
 
@@ -182,12 +183,12 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
             var processTaskViewModel = processTaskList!.Where(x => x.Id == e).First()!;
             if (processTaskViewModel.IsLastStep)
             {
-                // lastStep is only ever set to true and is never reset. After a last-step task has
-                // been picked, choosing another task still reports the last step.
+                // lastStep follows the currently selected task.
                 lastStep = true;
             }
             else
             {
+                lastStep = false;
                 processTaskResponsibleActorList = processTaskViewModel.ProcessTaskResponsibleActors;
                 if (processTaskResponsibleActorList != null)
                 {
