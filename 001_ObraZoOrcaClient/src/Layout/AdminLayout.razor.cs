@@ -145,6 +145,11 @@ public class AdminLayout : OrcaBaseLayout
                 }
 
             }
+
+            if (firstRender)
+            {
+                StateHasChanged();
+            }
         }
     }
 
