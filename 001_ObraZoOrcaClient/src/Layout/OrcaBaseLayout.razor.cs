@@ -47,11 +47,14 @@ public class OrcaBaseLayout : LayoutComponentBase
 
     /// <summary>
     /// Runs after every render, not just the first, so auth state, avatar and name are re-read each
-    /// time. It only changes fields and requests no render itself; BuildRenderTree reads the new
-    /// values on the next render.
+    /// time. It requests a render only when one of those fields changed; BuildRenderTree reads the
+    /// new values on that render.
     /// </summary>
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
+        var previousUserType = UserType;
+        var previousName = LoggedInPersonalName;
+        var previousAvatarUrl = LoggedInAvatarUrl;
         var authState = await authenticationState;
         var user = authState!.User;
         if (!user.Identity!.IsAuthenticated)
@@ -72,6 +75,10 @@ public class OrcaBaseLayout : LayoutComponentBase
             else
                 UserType = GeneralUserTypeEnum.Student;
         }
+
+        if (previousUserType != UserType || previousName != LoggedInPersonalName ||
+            previousAvatarUrl != LoggedInAvatarUrl)
+            StateHasChanged();
     }
 
     protected override async Task OnInitializedAsync()
