@@ -82,6 +82,8 @@ public class EmailConfirm : AdminPage
         else
         {
             toastService.ShowError(DataDictionary.EmailConfirmationCodeEmpty);
+            waiting = false;
+            return;
         }
         // A null response counts as failure and any non-null DTO counts as success.
         recievedEmailConfirmDTO = await ProfileService.ConfimEmailAsync(sentEmailConfirmDTO);
