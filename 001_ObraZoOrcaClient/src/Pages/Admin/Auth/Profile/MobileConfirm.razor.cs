@@ -52,6 +52,8 @@ public class MobileConfirm : AdminPage
 	protected override async Task OnParametersSetAsync()
 	{
 		remainingTime = await AccountService.GetTimeRemainingProcessAsync(profileViewModel.MobileNo);
+		if (remainingTime <= 0)
+			ProgressBarStopped();
 	}
 
 	protected void InvalidSubmit()
@@ -80,6 +82,10 @@ public class MobileConfirm : AdminPage
 		if (remainingTime > 0)
 		{
 			showProgressBar = true;
+		}
+		else
+		{
+			ProgressBarStopped();
 		}
 	}
 
@@ -137,8 +143,8 @@ public class MobileConfirm : AdminPage
 		builder.AddAttribute(19, "ValueChanged", EventCallback.Factory.Create<string>(this, value => code = value));
 		builder.CloseComponent();
 		builder.CloseElement();
-		// With zero remaining time no countdown renders, so OnStop never fires and the
-		// request-again button never appears.
+		// With zero remaining time no countdown renders, so ProgressBarStopped is called
+		// directly to show the request-again button.
 		if (showProgressBar && remainingTime != 0)
 		{
 			builder.OpenComponent<AvCountdown>(20);
