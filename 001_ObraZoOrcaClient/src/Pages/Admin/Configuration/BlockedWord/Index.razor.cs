@@ -121,6 +121,11 @@ public class Index : AdminPage
         if (await BlockedWordService.DeleteAsync(selectedIdToDelete))
         {
             await GetBlockedWords();
+            if (DataItems != null && DataItems.Count == 0 && pagination.PageNo > new Pagination().PageNo)
+            {
+                pagination.PageNo--;
+                await GetBlockedWords();
+            }
             // Cleared so the form stops showing the entry that was just deleted.
             SelectedDataItem = null;
         }
