@@ -71,7 +71,7 @@ public class Index : Infrastructure.PageBase.AdminPage
 		SelectedDataItem = null;
 		// Clearing the list and resetting ListDataBound makes the render show the waiting
 		// indicator instead of "no data" until GetData returns.
-		DataItems!.Clear();
+		DataItems?.Clear();
 		selecetedTypeEnum = e;
 		ListDataBound = false;
 		await GetData();
