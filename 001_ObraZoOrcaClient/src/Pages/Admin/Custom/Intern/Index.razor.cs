@@ -106,12 +106,13 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.Intern
         }
 
         /// <summary>
-        /// Replaces the whole filter and reloads. PageNo is left as it was, so the filtered list is
-        /// fetched at the current page number.
+        /// Replaces the whole filter and reloads. PageNo is reset to 1, so the filtered list is
+        /// fetched from its first page.
         /// </summary>
         protected async Task HandleFilterInterns(InternFilterDto e)
         {
             internFilterDto = e;
+            pagination.PageNo = 1;
             await GetData();
         }
 
