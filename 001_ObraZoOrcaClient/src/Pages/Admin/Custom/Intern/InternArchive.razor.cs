@@ -57,8 +57,9 @@ public class InternArchive : AdminPage
 
   protected async Task HandleFilterInterns(InternFilterDto internFilterDto)
   {
-    // The new filter replaces the old one, while the current page number is kept and sent with it.
+    // The new filter replaces the old one, and the list starts again from the default first page.
     this.internFilterDto = internFilterDto;
+    internsPagination = new() { PageSize = internsPagination.PageSize };
     await GetInterns();
   }
 
