@@ -51,7 +51,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeUnit
         AvConfirmationDialog DeleteConfirmation;
         Guid selectedIdToDelete;
         /// <summary>
-        /// GetParentCategories is not awaited, so the first render happens before data arrives. The
+        /// GetParentCategories runs in OnInitializedAsync, so the first render happens before data arrives. The
         /// list is then empty and ListDataBound is false, which shows the waiting indicator.
         /// </summary>
         protected override void OnInitialized()
@@ -60,7 +60,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeUnit
             // Pagination default.
             pagination.PageSize = WebAppSetting.GeneralSettings.DefaultPageSize;
             DataItems = new List<CategoryViewModel>();
-            GetParentCategories();
+        }
+
+        protected override async Task OnInitializedAsync()
+        {
+            await GetParentCategories();
         }
 
         protected void FormDataItemChanged(CategoryViewModel e)
