@@ -157,6 +157,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
             // is cleared before reloading both the list and the parent choices.
             selectedParentId = Guid.Empty;
             selectedPartType = e;
+            this.pagination.PageNo = new Pagination().PageNo;
             StateHasChanged();
             await GetData();
             await GetParentCategories();
@@ -169,6 +170,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
         protected async Task FilterParentCategoryChanged(Guid id)
         {
             selectedParentId = id;
+            this.pagination.PageNo = new Pagination().PageNo;
             await GetData();
         }
 
