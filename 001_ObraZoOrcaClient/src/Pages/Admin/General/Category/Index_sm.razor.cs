@@ -94,11 +94,12 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
             selectedIdToDelete = Id;
             await DeleteConfirmation.Show();
         }
-        // The page number is not reset here, so the new filter is fetched at the current page
-        // index.
+        // The pagination is recreated here with the same page size, so the new filter is fetched
+        // from the starting page.
         protected async Task FilterPartTypeChanged(Helpers.Enum.General.CategoryPartTypeEnum e)
         {
             selectedPartType = e;
+            pagination = new() { PageSize = pagination.PageSize };
             await GetData();
         }
         // The id comes from the latest DeleteItem call. The dialog is hidden whether or not the
