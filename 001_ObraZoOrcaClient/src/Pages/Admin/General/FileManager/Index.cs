@@ -88,6 +88,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 		protected async Task FilterParentCategoryChanged(Guid id)
 		{
 			selectedCategoryId = id;
+			pagination.PageNo = 1;
 			await GetDataList();
 		}
 
@@ -133,6 +134,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 			if (await FileManagerService.DeleteAsync(selectedIdToDelete))
 			{
 				await GetDataList();
+				if (DataItems?.Count == 0 && pagination.PageNo > 1)
+				{
+					pagination.PageNo--;
+					await GetDataList();
+				}
 				SelectedDataItem = null;
 				selectedIndex = -1;
 			}
