@@ -41,7 +41,12 @@ public class Reply: AdminPage
     }
     private async Task Submit()
     {
-        guestMessageViewModel = await GuestMessageService.EditAsync(guestMessageViewModel);
+        var result = await GuestMessageService.EditAsync(guestMessageViewModel);
+        if (result == null)
+        {
+            return;
+        }
+        guestMessageViewModel = result;
         ShowSuccessInsert();
         // Returns to the list with client-side navigation, without a full page load.
         NavigationManager.NavigateTo("/admin/guest-message", false);
