@@ -118,20 +118,22 @@ public class Index : AdminPage
         // Any mode other than Insert, None included, is submitted as an edit.
         if (this.formMode == FormEditorModeEnum.Insert)
         {
-            this.SelectedDataItem = await this.PhotoGalleryService.InsertAsync(e);
-            // A null result leaves the form in its current mode and skips the reload, but it still
-            // overwrites the selected item with null.
-            if (this.SelectedDataItem != null)
+            PhotoGalleryViewModel result = await this.PhotoGalleryService.InsertAsync(e);
+            // A null result leaves the form in its current mode, skips the reload and keeps the
+            // selected item.
+            if (result != null)
             {
+                this.SelectedDataItem = result;
                 await this.FullForm.ChangeMode(FormEditorModeEnum.View);
                 await this.GetData();
             }
         }
         else
         {
-            this.SelectedDataItem = await this.PhotoGalleryService.EditAsync(e);
-            if (this.SelectedDataItem != null)
+            PhotoGalleryViewModel result = await this.PhotoGalleryService.EditAsync(e);
+            if (result != null)
             {
+                this.SelectedDataItem = result;
                 await this.FullForm.ChangeMode(FormEditorModeEnum.View);
                 await this.GetData();
             }
