@@ -103,6 +103,12 @@ namespace ObraZo.Orca.Client.Pages.Admin.Security.BlockIP
             if (await BlockIPService.DeleteAsync(selectedIdToDelete))
             {
                 await GetData();
+                // Removing the last row of a later page moves back one page so rows remain visible.
+                if (DataItems != null && DataItems.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetData();
+                }
                 // The deleted item no longer exists, so the form is cleared after the reload.
                 SelectedDataItem = null;
                 selectedIndex = -1;
