@@ -138,20 +138,22 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.Process
             // Insert is submitted as an edit.
             if (formMode == FormEditorModeEnum.Insert)
             {
-                selectedDataItem = await ProcessService.InsertAsync(e);
+                var saved = await ProcessService.InsertAsync(e);
                 // A null result means the save failed. The form keeps its mode and the list is not
                 // reloaded.
-                if (selectedDataItem != null)
+                if (saved != null)
                 {
+                    selectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }
             else
             {
-                selectedDataItem = await ProcessService.EditAsync(e);
-                if (selectedDataItem != null)
+                var saved = await ProcessService.EditAsync(e);
+                if (saved != null)
                 {
+                    selectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
