@@ -138,6 +138,8 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
                     // the applicant already requested.
                     unitsRequest = await CategoryService.GetSubCategoriesByPartTypeAsync(selectedDataItem.OfficeId, CategoryItemPartTypeEnum.Unit);
                     unitRequestedId = selectedDataItem.UnitRequestedId;
+                    evaluatorName = null;
+                    evaluateDesc = null;
 
                     await GetWorkOrderesHistory(currentWorkOrder.SourceId);
                     // When another item's form is already open, the form is hidden and rendered
