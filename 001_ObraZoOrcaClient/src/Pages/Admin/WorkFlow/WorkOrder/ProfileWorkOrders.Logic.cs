@@ -226,7 +226,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
                         IsConfirmed = false
 
                     };
-                    await ProfileService.ConfirmProfileAsync(confirmation);
+                    result = await ProfileService.ConfirmProfileAsync(confirmation);
 
                 }
 
@@ -318,7 +318,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.WorkOrder
                     }));
                     container.AddAttribute(20, "ChildContent", (RenderFragment)(panel =>
                     {
-                        if (DataItems.Count > 0)
+                        if (historyList != null && historyList.Count > 0)
                         {
                             panel.OpenComponent<WorkOrderHistoryList3>(21);
                             panel.AddAttribute(22, "HistoryWorkOrderItems", historyList.ToList());
