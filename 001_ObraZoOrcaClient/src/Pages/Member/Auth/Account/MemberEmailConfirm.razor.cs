@@ -69,8 +69,8 @@ public class EmailConfirm : MemberPage
     }
     /// <summary>
     /// Called from the link route on init and from the save button on the manual form. An empty
-    /// code shows a toast but execution continues, so ConfimEmailAsync is called with the previous
-    /// DTO, or with null if none was built. UserId is a route parameter, so on the manual route it
+    /// code shows a toast and returns without calling ConfimEmailAsync, leaving the form in place.
+    /// UserId is a route parameter, so on the manual route it
     /// keeps its default value.
     /// </summary>
     private async Task sendConfirmCode()
@@ -87,6 +87,8 @@ public class EmailConfirm : MemberPage
         else
         {
             toastService.ShowError(DataDictionary.EmailConfirmationCodeEmpty);
+            waiting = false;
+            return;
         }
         // A null response counts as failure and any non-null response counts as success; nothing
         // inside the DTO is checked.
