@@ -114,9 +114,10 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
         }
         protected async Task HandleFilterInterns(InternFilterDto e)
         {
-            // The new filter replaces the old one while PageNo is kept, so filtering from a later
-            // page may land past the last page of the narrower result.
+            // The new filter replaces the old one and the list restarts at the first page, so the
+            // narrower result is never read past its last page.
             internFilterDto = e;
+            pagination.PageNo = 1;
             await GetData();
         }
 
@@ -131,13 +132,18 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
 
 
         /// <summary>
-        /// Only loads the item and its history; the form keeps its current mode, so the item is
-        /// shown in whatever mode the form was last set to.
+        /// Loads the item and its history and switches the form to None, its read-only view, so
+        /// an open editor is closed and the item is shown read-only.
         /// </summary>
         protected async Task ShowItem(Guid Id)
         {
             selectedDataItem = await InternService.GetByIdAsync(Id);
-            await GetWorkOrderesHistory(selectedDataItem.Id);
+            if (selectedDataItem != null)
+            {
+                await GetWorkOrderesHistory(selectedDataItem.Id);
+                StateHasChanged();
+                await FullForm.ChangeMode(FormEditorModeEnum.None);
+            }
         }
 
         protected async Task EditItem(Guid Id)
@@ -185,9 +191,14 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
             bool res = await InternService.DeleteAsync(selectedIdToDelete);
             if (res)
             {
-                // After deleting the last row on the final page, PageNo is not lowered, so the
-                // reload can return an empty page while earlier pages still hold data.
+                // After deleting the last row on the final page, PageNo is lowered and the list
+                // reloaded, so earlier pages with data stay reachable.
                 await GetData();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetData();
+                }
                 selectedDataItem = null;
                 selectedIndex = -1;
             }
