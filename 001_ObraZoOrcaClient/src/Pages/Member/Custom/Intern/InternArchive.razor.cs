@@ -75,12 +75,13 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
         }
 
         /// <summary>
-        /// A new filter replaces the old one whole. PageNo is kept, so the results come back on the
-        /// page that was already selected.
+        /// A new filter replaces the old one whole. PageNo goes back to its initial value, so the
+        /// results come back from the first page.
         /// </summary>
         protected async Task HandleFilterInterns(InternFilterDto e)
         {
             this.internFilterDto = e;
+            this.internsPagination.PageNo = new Pagination().PageNo;
             await this.GetInterns();
         }
 
