@@ -24,7 +24,7 @@ public partial class Index : GuestPage
 		await GetFAQs();
 		// Copy the loaded list so later searches always filter the full set; while this is null
 		// the page shows the waiting indicator.
-		filterDataItem = dataItems.ToList();
+		filterDataItem = dataItems?.ToList();
 	}
 
 	protected void HandleQuickSearch(string e)
