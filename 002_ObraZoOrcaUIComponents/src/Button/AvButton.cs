@@ -198,9 +198,9 @@ namespace ObraZo.Orca.UI.Components.Button
 
         protected override void OnParametersSet()
         {
-            // Theme!.Value throws if Theme is still null, which happens for a Mode value not
-            // handled in OnInitialized.
-            btnCssClass = cDefaultCssClass.Replace("[THEME]", SkinHelper.GetThemeClassByThemeType(Theme!.Value));
+            // Theme is still null for a Mode value not handled in OnInitialized; that case falls
+            // back to the same theme as Custom.
+            btnCssClass = cDefaultCssClass.Replace("[THEME]", SkinHelper.GetThemeClassByThemeType(Theme ?? ThemeTypeEnum.Info));
             // Medium size adds no class; any other size becomes "btn-" plus the skin's size
             // suffix.
             btnCssSize = Size == SizeEnum.Medium ? "" : "btn-" + SkinHelper.GetSizeClassBySizeType(Size);
