@@ -93,6 +93,8 @@ namespace ObraZo.Orca.UI.Components.Button
 
         protected async Task OnClickHandler()
         {
+            if (Disabled)
+                return;
             await OnClick.InvokeAsync(null);
         }
 
@@ -118,7 +120,7 @@ namespace ObraZo.Orca.UI.Components.Button
             if (Visible)
             {
                 builder.OpenElement(0, "a");
-                builder.AddAttribute(1, "href", NavigateUrl);
+                builder.AddAttribute(1, "href", Disabled ? null : NavigateUrl);
                 // Empty parts leave inner double spaces; Trim only removes those at the ends.
                 builder.AddAttribute(2, "class", $"{btnCssClass} {btnCssSize} {btnCssWidth} {CssClass}".Trim());
                 builder.AddAttribute(3, "disabled", Disabled);
