@@ -131,10 +131,10 @@ public class AvHorizontalBarChart : ComponentBase
             maxValue = 1;
         }
         const int step = 10;
-        // Step between axis labels is 10 raised to the digit count of maxValue - 1, divided by 10.
+        // Step between axis labels is 10 raised to the digit count of maxValue rounded up, minus 1, divided by 10.
         // For example, 5000 gives "4999", four digits, so the step is 1000; 1 gives "0", so the
         // step is 1.
-        var nearestNumber =(int)(Math.Pow(step,(double)(maxValue - 1).ToString().Length) / step);
+        var nearestNumber =(int)(Math.Pow(step,(double)((long)Math.Ceiling(maxValue) - 1).ToString().Length) / step);
         var itemCount = counter;
         var xLabelMaxCount = (int)Math.Ceiling(maxValue / nearestNumber);
         // The axis end is rounded up to a whole number of steps. For example, maxValue 4200 with
