@@ -81,9 +81,9 @@ public class AvPieChart : ComponentBase
                                 SVGShape.Circle item = new()
                                 {
                                     { "class", $"segment-1" },
-                                    { "cx", piRadiusStr },
-                                    { "cy", piRadiusStr },
-                                    { "r", "1" }
+                                    { "cx", "0" },
+                                    { "cy", "0" },
+                                    { "r", piRadiusStr }
                                 };
                                 svg.AddItems(item);
                             }
@@ -181,9 +181,9 @@ public class AvPieChart : ComponentBase
                                 var j = 0;
                                 foreach (var item in dataSplitted)
                                 {
-                                    // Unlike the slice loop, this uses Parse, so a value that does
-                                    // not parse throws here when the legend is shown.
-                                    var d = double.Parse(item);
+                                    // As in the slice loop, a value that does not parse counts as
+                                    // 0 here when the legend is shown.
+                                    double.TryParse(item, out var d);
                                     builder.OpenElement(++index, "li");
                                     {
                                         builder.OpenElement(++index, "span");
