@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace ObraZo.Orca.UI.Components.Chart;
@@ -73,7 +74,7 @@ public class AvVerticalBarChart : ComponentBase
                 {
                     double d = 0;
                     // A value that does not parse becomes 0 and draws a zero-height bar.
-                    double.TryParse(item, out d);
+                    double.TryParse(item, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d);
                     numberArray[i++] = d;
                     if (maxVal < d)
                     {
@@ -83,13 +84,13 @@ public class AvVerticalBarChart : ComponentBase
                 //calculate graph spaces
                 double yStepSize = 10;
                 // Step between grid lines, based on the digit count of maxVal - 1 as text. For
-                // maxVal 45, "44" has 2 digits, so 10^2/10 gives a step of 10. This depends on the
-                // default string form of the double, so fractional values add characters to the
+                // maxVal 45, "44" has 2 digits, so 10^2/10 gives a step of 10. Only the whole part
+                // of maxVal - 1 is counted, so fractional digits do not add characters to the
                 // count.
-                int NegativeMaxVal = (int)(Math.Pow(10, (maxVal - 1).ToString().Length) / 10);
+                int NegativeMaxVal = (int)(Math.Pow(10, ((long)(maxVal - 1)).ToString(CultureInfo.InvariantCulture).Length) / 10);
                 int barCount = i;
                 // Number of grid steps. 45/10 rounds up to 5, which gives an axis top of 50.
-                int maxAxisValue = (int)Math.Ceiling(maxVal / NegativeMaxVal);
+                int maxAxisValue = Math.Max(1, (int)Math.Ceiling(maxVal / NegativeMaxVal));
                 double maxYAxisValue = maxAxisValue * NegativeMaxVal;
                 double xOrigine = BottomMargin;
                 double xtop = LeftMargin;
