@@ -150,6 +150,10 @@ namespace ObraZo.Orca.UI.Components.ColorPicker
                     }
                 }
                 oldValue = Value;
+                if (IsRequired)
+                {
+                    requiredCssClass = !string.IsNullOrEmpty(Value) ? cSuccessClass : cErrorClass;
+                }
             }
         }
 
