@@ -116,7 +116,7 @@ namespace ObraZo.Orca.UI.Components.Container
         const string cCardCssClass = "card card-[THEME] card-outline [BG] [SHADOW] [ADD]";
 
 
-        protected override async void OnInitialized()
+        protected override void OnInitialized()
         {
             // Resolved first so Theme.Value below is never null.
             Theme = Theme ?? SkinHelper.GetDefaultTheme();
@@ -143,8 +143,11 @@ namespace ObraZo.Orca.UI.Components.Container
                 Hide();
                 return;
             }
+        }
 
-            if (AutoSaveState)
+        protected override async Task OnInitializedAsync()
+        {
+            if (!Collapsed && AutoSaveState)
             {
                 var tmp = await JSRuntime.GetFromLocalStorage(Id);
                 // Anything that does not parse as a boolean leaves isOpen false, so a panel with
@@ -153,6 +156,8 @@ namespace ObraZo.Orca.UI.Components.Container
                 bool.TryParse(tmp, out bool isOpen);
                 if (!isOpen)
                 {
+                    // Kept in Collapsed so OnParametersSet, which runs next, leaves the panel closed.
+                    Collapsed = true;
                     Hide();
                 }
             }
@@ -179,6 +184,9 @@ namespace ObraZo.Orca.UI.Components.Container
 
         protected async Task HandleOpen()
         {
+            // Cleared so the next parameter set does not close again a panel that a closed saved
+            // state had collapsed.
+            Collapsed = false;
             Show();
             await OnShow.InvokeAsync(null);
         }
