@@ -384,7 +384,7 @@ public class AvDropdown<TItem, TType> : ComponentBase
             builder.OpenElement(34, "select");
             builder.AddAttribute(35, "id", this.Id);
             builder.AddAttribute(36, "title", this.title);
-            builder.AddAttribute(37, "class", this.CssClass + " " + this.requiredCssClass);
+            builder.AddAttribute(37, "class", GetSelectCss());
             builder.AddAttribute(38, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeSelectedValue));
 
             if (this.FirstItemTemplate != null)
