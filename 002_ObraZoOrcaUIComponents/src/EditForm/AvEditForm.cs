@@ -115,8 +115,9 @@ public class AvEditForm : ComponentBase, IDisposable
             // Update EditFrom If User Request edit Data
             if (FormMode == FormEditorModeEnum.Edit)
             {
-                // Edit mode restores saved input right away, without asking.
-                await LoadData();
+                // Edit mode restores saved input of the same record right away, without asking.
+                if (await IsExistSavedData())
+                    await LoadData();
                 StartSaverTimer();
 
             }
@@ -287,7 +288,7 @@ public class AvEditForm : ComponentBase, IDisposable
         await avConfirmationDialog.Show();
         await InvokeAsync(StateHasChanged);
         // Timers repeat by default, and stopping here makes this a one-shot delay.
-        loadDataTimer.Stop();
+        loadDataTimer?.Stop();
 
     }
     /// <summary>
@@ -453,7 +454,14 @@ public class AvEditForm : ComponentBase, IDisposable
     private async void Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
     {
         // Get Model from Editform or from Form
-        await SaveState();
+        try
+        {
+            await SaveState();
+        }
+        catch (JSDisconnectedException)
+        {
+            // The client is not connected; the next tick saves again.
+        }
     }
 
     public async Task SaveState()
