@@ -138,7 +138,7 @@ namespace ObraZo.Orca.UI.Components.Input
         /// </summary>
         protected void HandleQuickSearch(string e)
         {
-            filteredDataItems = DataItems.Where(x => x.Value.Contains(e))
+            filteredDataItems = DataItems?.Where(x => x.Value.Contains(e))
                 .ToDictionary(x => x.Key, x => x.Value);
         }
         #endregion
