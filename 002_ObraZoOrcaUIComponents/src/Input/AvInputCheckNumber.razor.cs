@@ -98,6 +98,7 @@ namespace ObraZo.Orca.UI.Components.Input
             themeClass = "av-chk-" + SkinHelper.GetThemeClassByThemeType(Theme.Value);
             if (!Value.Equals(previousValue))
             {
+                previousValue = Value;
                 if (!string.IsNullOrEmpty(Value.ToString()))
                 {
                     Text = NumberUtility.ConvertToThosandSepratedNumber(Value);
@@ -108,9 +109,10 @@ namespace ObraZo.Orca.UI.Components.Input
 
         /// <summary>
         /// Ticking or unticking always resets Value to zero of the matching type, and stores it as
-        /// previousValue so the next parameter pass does not reformat it.
+        /// previousValue so the next parameter pass does not reformat it, then reports it to the
+        /// parent.
         /// </summary>
-        protected void HandleCheckChange(ChangeEventArgs e)
+        protected async Task HandleCheckChange(ChangeEventArgs e)
         {
             Checked = Convert.ToBoolean(e.Value);
 
@@ -133,6 +135,7 @@ namespace ObraZo.Orca.UI.Components.Input
                     break;
             }
             previousValue = Value;
+            await ValueChanged.InvokeAsync(Value);
         }
 
         /// <summary>
@@ -237,7 +240,7 @@ namespace ObraZo.Orca.UI.Components.Input
                     // is still 12.
                     if (typeof(TValue).Name == "Double")
                     {
-                        if ((args.Key == "." && !filteredValue.Contains('.')) || filteredValue.EndsWith('.'))
+                        if (args.Key == "." && !filteredValue.Contains('.'))
                             Text += ".";
                         else if (filteredValue.Contains('.') && filteredValue.EndsWith('.'))
                             Text = filteredValue;
