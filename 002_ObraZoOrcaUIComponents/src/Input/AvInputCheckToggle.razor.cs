@@ -74,7 +74,7 @@ namespace ObraZo.Orca.UI.Components.Input
         /// </summary>
         protected override void OnParametersSet()
         {
-            themeCssClass = cThemeCssClass.Replace("[THEME]", SkinHelper.GetThemeClassByThemeType(Theme.Value));
+            themeCssClass = cThemeCssClass.Replace("[THEME]", SkinHelper.GetThemeClassByThemeType(Theme ?? SkinHelper.GetDefaultTheme()));
             sizeCssClass = Size is SizeEnum.Small ? " av-chktoggle-slim" : "";
             cssClass = $"av-chktoggle-container{sizeCssClass}{(!string.IsNullOrEmpty(CssClass) ? " " + CssClass : "")}";
         }
