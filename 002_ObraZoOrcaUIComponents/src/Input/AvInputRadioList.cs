@@ -149,7 +149,7 @@ namespace ObraZo.Orca.UI.Components.Input
 		{
 			// The match is case-sensitive and uses the item labels, not the keys; an empty search
 			// string matches every item.
-			filteredDataItems = DataItems!.
+			filteredDataItems = DataItems?.
 				Where(x => x.Value.Contains(e))
 				.ToDictionary(x => x.Key, x => x.Value);
 		}
