@@ -111,12 +111,12 @@ namespace ObraZo.Orca.UI.Components.Input
         private string textboxCssClass = "";
         private bool shouldPrevent = true;
         private bool isInViewMode;
+        private bool? appliedInlineMode;
         private ElementReference textElement;
 
         /// <summary>
         /// Recomputed on every parameter set, so a parent re-render resets the filled/empty flag
-        /// and the view/edit state to what the parameters say, discarding any state kept since the
-        /// last render.
+        /// to what the parameters say; the view/edit state is reset only when InlineMode changes.
         /// </summary>
         protected override void OnParametersSet()
         {
@@ -128,9 +128,13 @@ namespace ObraZo.Orca.UI.Components.Input
             {
                 textboxCssClass = CssClass;
             }
-            // Because this runs on each parameter set, any parent re-render while editing inline
-            // switches the control back to view mode.
-            isInViewMode = InlineMode;
+            // Only a change of InlineMode resets the mode, so a parent re-render while editing
+            // inline keeps the control in edit mode.
+            if (appliedInlineMode != InlineMode)
+            {
+                appliedInlineMode = InlineMode;
+                isInViewMode = InlineMode;
+            }
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
