@@ -112,10 +112,10 @@ namespace ObraZo.Orca.UI.Components.Input
 
         protected override void OnParametersSet()
         {
-            // This only turns the counter on; it never turns it off, and remainLetters stays 0
-            // until the first input.
+            // This only turns the counter on; it never turns it off.
             if (ShowRemainLettersInInit)
             {
+                remainLetters = MaxLength - (Value?.Length ?? 0);
                 showRemainLetters = true;
             }
         }
