@@ -39,7 +39,7 @@ namespace ObraZo.Orca.UI.Components.Label
             // The tip class is fixed at initialization, so later theme changes do not reach an
             // existing label.
             tipClass = cTipClass.Replace("[THEME]", SkinHelper.GetDefaultThemeName());
-            if (!string.IsNullOrEmpty(alignClass)) CssClass += " w-100";
+            if (!string.IsNullOrEmpty(SkinHelper.GetAlignClassByTextAlign(TextAlign))) CssClass += " w-100";
         }
 
         protected override void OnParametersSet()
