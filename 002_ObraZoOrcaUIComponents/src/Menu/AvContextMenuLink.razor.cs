@@ -28,11 +28,11 @@ namespace ObraZo.Orca.UI.Components.Menu
 			builder.OpenElement(0, "li");
 			builder.AddAttribute(1, "role", "menuitem");
 			builder.OpenElement(2, "a");
-			builder.AddAttribute(3, "href", NavigateUrl);
-			builder.AddAttribute(4, "class", "dropdown-item");
+			builder.AddAttribute(3, "href", Disabled ? null : NavigateUrl);
+			builder.AddAttribute(4, "class", Disabled ? "dropdown-item disabled" : "dropdown-item");
 			// Bootstrap styles "disabled" on buttons; on an anchor the attribute does not stop
-			// navigation.
-			builder.AddAttribute(5, "disabled", Disabled);
+			// navigation, so the href is omitted and the "disabled" class is used instead.
+			builder.AddAttribute(5, "aria-disabled", Disabled ? "true" : null);
 			if (string.IsNullOrEmpty(Icon) is false)
 			{
 				builder.OpenElement(6, "i");
