@@ -25,6 +25,11 @@ namespace ObraZo.Orca.UI.Components.RichText
         /// </summary>
         private bool isLoadedEditor = false;
 
+        /// <summary>
+        /// Set when the script could not initialize the editor.
+        /// </summary>
+        private bool isEditorInitFailed = false;
+
         [Inject]
         private IJSRuntime? JSRuntime { get; set; }
 
@@ -162,6 +167,7 @@ namespace ObraZo.Orca.UI.Components.RichText
                 catch (Exception)
                 {
                     // well we cannot initialize the JS plugin
+                    isEditorInitFailed = true;
                 }
             }
 
@@ -176,9 +182,9 @@ namespace ObraZo.Orca.UI.Components.RichText
                 // value does not start a second push.
                 previousValue = Value;
 
-                // Repeats every millisecond until the editor has called Loaded. Until then an
-                // update that throws is swallowed and tried again, so a value set before the
-                // editor exists still reaches it.
+                // Repeats every millisecond until the editor has called Loaded, unless no editor
+                // is shown or its init failed. Until then an update that throws is swallowed and
+                // tried again, so a value set before the editor exists still reaches it.
                 do
                 {
                     try
@@ -190,7 +196,7 @@ namespace ObraZo.Orca.UI.Components.RichText
                     {
                     }
                 }
-                while (!isLoadedEditor);
+                while (!isLoadedEditor && !isInViewMode && !isEditorInitFailed);
             }
         }
 
@@ -242,6 +248,7 @@ namespace ObraZo.Orca.UI.Components.RichText
                 catch (Exception)
                 {
                     // well we cannot initialize the JS plugin
+                    isEditorInitFailed = true;
                 }
 
                 await textareaElement.FocusAsync();
@@ -270,12 +277,14 @@ namespace ObraZo.Orca.UI.Components.RichText
         {
             // Restores the text held when editing began or was last saved.
             Value = oldValue;
+            previousValue = oldValue;
             isInViewMode = true;
 
             StateHasChanged();
             await Task.Delay(1);
             await JSRuntime.InvokeVoidAsync("CKEditorInterop.destroy", Id);
 
+            await ValueChanged.InvokeAsync(Value);
             await OnChangeMode.InvokeAsync(ObraZo.Orca.UI.Common.EnumDefintion.InlineMode.On);
         }
 
