@@ -10,7 +10,7 @@ namespace ObraZo.Orca.UI.Components.SlideShow
     /// A slick carousel with an intro column holding a title, a photo and a button. The slider
     /// script is loaded and set up only after the first render.
     /// </summary>
-    public class AvCardsRotarySlideshow : ComponentBase
+    public class AvCardsRotarySlideshow : ComponentBase, IDisposable
     {
         [Inject]
         private IJSRuntime JSRuntime { get; set; }
@@ -172,19 +172,21 @@ namespace ObraZo.Orca.UI.Components.SlideShow
         }
 
         /// <summary>
-        /// Retries with a 1 ms yield until the JS call succeeds, since the script can still be
-        /// loading when this first runs. There is no retry limit: it loops until it succeeds or
-        /// IsEnableSlick turns false.
+        /// Retries with a growing delay until the JS call succeeds, since the script can still be
+        /// loading when this first runs. It loops until it succeeds, IsEnableSlick turns false,
+        /// the component is disposed or MaxInitAttempts is reached.
         /// </summary>
         private async Task InitSlick()
         {
             bool success = false;
+            int attempt = 0;
 
-            while (!success && IsEnableSlick)
+            while (!success && IsEnableSlick && !_disposed && attempt < MaxInitAttempts)
             {
                 try
                 {
-                    await Task.Delay(1);
+                    await Task.Delay(Math.Min(1 << attempt, 500));
+                    attempt++;
                     await JSRuntime.InvokeVoidAsync("InitSlick",
                         "#" + Id,
                         SlideToScroll,
@@ -201,6 +203,15 @@ namespace ObraZo.Orca.UI.Components.SlideShow
                     continue;
                 }
             }
+        }
+
+        private bool _disposed;
+
+        private const int MaxInitAttempts = 12;
+
+        public void Dispose()
+        {
+            _disposed = true;
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
