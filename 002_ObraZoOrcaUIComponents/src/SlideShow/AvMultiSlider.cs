@@ -9,7 +9,7 @@ namespace ObraZo.Orca.UI.Components.SlideShow
     /// A bare slick carousel: one div holding ChildContent, set up the same way as
     /// AvCardsRotarySlideshow but with center mode off.
     /// </summary>
-    public class AvMultiSlider : ComponentBase
+    public class AvMultiSlider : ComponentBase, IDisposable
     {
         [Inject]
         private IJSRuntime JSRuntime { get; set; }
@@ -138,17 +138,20 @@ namespace ObraZo.Orca.UI.Components.SlideShow
         }
 
         /// <summary>
-        /// Loops until the JS call succeeds, for example once the script has finished loading, or
-        /// until IsEnableSlick is cleared. The 1 ms delay yields between attempts.
+        /// Retries with a growing delay until the JS call succeeds, for example once the script
+        /// has finished loading. It loops until it succeeds, IsEnableSlick is cleared, the
+        /// component is disposed or MaxInitAttempts is reached.
         /// </summary>
         private async Task InitSlick()
         {
             bool success = false;
-            while (!success && IsEnableSlick)
+            int attempt = 0;
+            while (!success && IsEnableSlick && !_disposed && attempt < MaxInitAttempts)
             {
                 try
                 {
-                    await Task.Delay(1);
+                    await Task.Delay(Math.Min(1 << attempt, 500));
+                    attempt++;
                     await JSRuntime.InvokeVoidAsync("InitSlick",
                         "#" + Id,
                         SlideToScroll,
@@ -165,6 +168,15 @@ namespace ObraZo.Orca.UI.Components.SlideShow
                     continue;
                 }
             }
+        }
+
+        private bool _disposed;
+
+        private const int MaxInitAttempts = 12;
+
+        public void Dispose()
+        {
+            _disposed = true;
         }
         
 
