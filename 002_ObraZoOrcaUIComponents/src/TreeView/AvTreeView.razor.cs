@@ -218,6 +218,8 @@ public class AvTreeView : ComponentBase
                         childBuilder.AddAttribute(47, "NodeCssClassIcon", NodeCssClassIcon);
                         childBuilder.AddAttribute(48, "ShowRootIcon", ShowRootIcon);
                         childBuilder.AddAttribute(49, "RootIconCssCLass", RootIconCssCLass);
+                        childBuilder.AddAttribute(50, "ExpandIconCssClass", ExpandIconCssClass);
+                        childBuilder.AddAttribute(51, "CollapseIconCssClass", CollapseIconCssClass);
                         childBuilder.CloseComponent();
                     }));
                     groupBuilder.CloseComponent();
