@@ -151,6 +151,7 @@ public partial class AvColorView : ComponentBase
     private void MakeCircleCss()
     {
         string multiColorCss;
+        color = "";
         switch (Color.ToLower())
         {
             case "multicolor":
