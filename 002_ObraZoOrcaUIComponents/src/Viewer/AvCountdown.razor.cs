@@ -85,6 +85,11 @@ public class AvCountdown : ComponentBase, IDisposable
         currentValuePercent = countdownSeconds * 100 / countDownTimerSeconds;
         #endregion
 
+        if (timer != null)
+        {
+            timer.Elapsed -= Timer_Elapsed;
+            timer.Dispose();
+        }
         timer = new System.Timers.Timer();
         timer.Interval = 999; // 1 Second
         timer.Elapsed += Timer_Elapsed;
