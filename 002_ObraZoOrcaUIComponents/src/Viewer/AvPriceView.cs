@@ -51,10 +51,19 @@ public class AvPriceView : ComponentBase
                 discountPercent = NumberUtility.ConvertNumberByCulture(DiscountPercent, culture);
                 discountPrice = NumberUtility.ConvertNumberByCulture(DiscountPrice, culture);
             }
+            else
+            {
+                discountPercent = DiscountPercent.ToString(CultureInfo.InvariantCulture);
+                discountPrice = DiscountPrice;
+            }
         }
         if (ShowNumberByCulture)
         {
             price = NumberUtility.ConvertNumberByCulture(Price, culture);
+        }
+        else
+        {
+            price = Price;
         }
     }
     #endregion
