@@ -40,12 +40,11 @@ public class AvTableHeader : ComponentBase
 
     protected override Task OnInitializedAsync()
     {
-        // A custom IconCssClass is never rendered: the icon markup is built only when it is empty,
-        // and then always uses bi-list.
-        if (string.IsNullOrEmpty(this.IconCssClass) && ShowIcon)
+        // The default bi-list icon is used when IconCssClass is empty.
+        if (ShowIcon)
         {
             iconElement = "<i class='[ICONCLASS][MARGIN]'></i>"
-                .Replace("[ICONCLASS]", "bi-list")
+                .Replace("[ICONCLASS]", string.IsNullOrEmpty(this.IconCssClass) ? "bi-list" : this.IconCssClass)
                 .Replace("[MARGIN]", cIconDefaultMargin);
         }
 
@@ -64,7 +63,7 @@ public class AvTableHeader : ComponentBase
         builder.AddAttribute(5, "class", TitleColCssClass);
         builder.OpenElement(6, "h2");
         builder.AddAttribute(7, "class", TitleCssClass);
-        // The markup is written unescaped; it only contains the constant built above.
+        // The markup is written unescaped; it only contains the icon element built above.
         builder.AddContent(8, (MarkupString)iconElement);
         builder.AddContent(9, " ");
         builder.AddContent(10, Title);
