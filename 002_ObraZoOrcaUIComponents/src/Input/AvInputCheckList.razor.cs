@@ -35,6 +35,7 @@ namespace ObraZo.Orca.UI.Components.Input
 
         private string themeClass;
         private Dictionary<TKeyType, string> filteredDataItems;
+        private string quickSearchText;
         #region Life Cycle
         /// <summary>
         /// Theme and ListDirection are resolved once. Later parameter changes to either are not
@@ -70,9 +71,13 @@ namespace ObraZo.Orca.UI.Components.Input
 
         protected override void OnParametersSet()
         {
-            // Every parameter update resets the filter to the full DataItems, so a quick-search
-            // filter does not survive a parent re-render.
+            // Every parameter update, including a parent re-render, reapplies the active
+            // quick-search filter to DataItems.
             filteredDataItems = DataItems;
+            if (!string.IsNullOrEmpty(quickSearchText))
+            {
+                HandleQuickSearch(quickSearchText);
+            }
         }
 
 
@@ -138,6 +143,8 @@ namespace ObraZo.Orca.UI.Components.Input
         /// </summary>
         protected void HandleQuickSearch(string e)
         {
+            quickSearchText = e;
+
             filteredDataItems = DataItems?.Where(x => x.Value.Contains(e))
                 .ToDictionary(x => x.Key, x => x.Value);
         }

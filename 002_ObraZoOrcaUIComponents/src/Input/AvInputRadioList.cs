@@ -114,6 +114,7 @@ namespace ObraZo.Orca.UI.Components.Input
 
 		private string themeClass;
 		private Dictionary<TKeyType, string>? filteredDataItems;
+		private string? quickSearchText;
 
 		protected override void OnInitialized()
 		{
@@ -136,9 +137,13 @@ namespace ObraZo.Orca.UI.Components.Input
 		}
 		protected override void OnParametersSet()
 		{
-			// Every parameter update puts the full list back, so a new DataItems or a parent
-			// re-render drops the current search filter.
+			// Every parameter update, including a parent re-render, reapplies the active search
+			// filter to DataItems.
 			filteredDataItems = DataItems;
+			if (!string.IsNullOrEmpty(quickSearchText))
+			{
+				HandleQuickSearch(quickSearchText);
+			}
 		}
 		protected async Task UpdateList(TKeyType key)
 		{
@@ -147,6 +152,8 @@ namespace ObraZo.Orca.UI.Components.Input
 		}
 		protected void HandleQuickSearch(string e)
 		{
+			quickSearchText = e;
+
 			// The match is case-sensitive and uses the item labels, not the keys; an empty search
 			// string matches every item.
 			filteredDataItems = DataItems?.
