@@ -112,9 +112,9 @@ namespace ObraZo.Orca.UI.Components.Button
         {
             if (currentState)
             {
-                // The theme is cast from a nullable, which is safe only because OnInitialized
-                // fills both themes first; SetUI must never run before that.
-                btnCssClass = cDefaultCssClass.Replace("[THEME]", SkinHelper.GetThemeClassByThemeType((ThemeTypeEnum)OnStateTheme));
+                // A theme set back to null by a later parameter update falls back to the same
+                // default OnInitialized uses.
+                btnCssClass = cDefaultCssClass.Replace("[THEME]", SkinHelper.GetThemeClassByThemeType(OnStateTheme ?? SkinHelper.GetDefaultButtonThemeType()));
                 currentStateIconCssClass = OnStateIconCssClass;
                 btnIcon = !string.IsNullOrEmpty(currentStateIconCssClass) ? cIconMarkup.Replace("[ICONCLASS]", currentStateIconCssClass) : "";
                 //add margin if we have icon and also text
@@ -131,7 +131,7 @@ namespace ObraZo.Orca.UI.Components.Button
             }
             else
             {
-                btnCssClass = cDefaultCssClass.Replace("[THEME]", SkinHelper.GetThemeClassByThemeType((ThemeTypeEnum)OffStateTheme));
+                btnCssClass = cDefaultCssClass.Replace("[THEME]", SkinHelper.GetThemeClassByThemeType(OffStateTheme ?? SkinHelper.GetDefaultButtonThemeType()));
                 currentStateIconCssClass = OffStateIconCssClass;
                 btnIcon = !string.IsNullOrEmpty(currentStateIconCssClass) ? cIconMarkup.Replace("[ICONCLASS]", currentStateIconCssClass) : "";
                 //add margin if we have icon and also text

@@ -211,8 +211,8 @@ namespace ObraZo.Orca.UI.Components.Input
                     {
                         __builder.OpenElement(22, "button");
                         __builder.AddAttribute(23, "type", "button");
-                        // Theme.Value is safe here because OnInitialized always assigns Theme.
-                        __builder.AddAttribute(24, "class", "btn btn-" + SkinHelper.GetThemeClassByThemeType(this.Theme.Value));
+                        // A null Theme from a later parameter update falls back to the default.
+                        __builder.AddAttribute(24, "class", "btn btn-" + SkinHelper.GetThemeClassByThemeType(this.Theme ?? SkinHelper.GetDefaultTheme()));
                         __builder.AddAttribute(25, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => HandleSelectAll()));
                         __builder.AddMarkupContent(26, "<i class=\"bi-check-square\"></i>");
                         __builder.CloseElement();
@@ -221,7 +221,7 @@ namespace ObraZo.Orca.UI.Components.Input
                         __builder.AddMarkupContent(27, "\r\n\t\t\t\t\t");
                         __builder.OpenElement(28, "button");
                         __builder.AddAttribute(29, "type", "button");
-                        __builder.AddAttribute(30, "class", "btn btn-" + SkinHelper.GetThemeClassByThemeType(this.Theme.Value));
+                        __builder.AddAttribute(30, "class", "btn btn-" + SkinHelper.GetThemeClassByThemeType(this.Theme ?? SkinHelper.GetDefaultTheme()));
                         __builder.AddAttribute(31, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => HandleRemoveAll()));
                         __builder.AddMarkupContent(32, "<i class=\"bi-square\"></i>");
                         __builder.CloseElement();

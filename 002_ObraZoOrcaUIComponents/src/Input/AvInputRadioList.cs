@@ -118,8 +118,8 @@ namespace ObraZo.Orca.UI.Components.Input
 
 		protected override void OnInitialized()
 		{
-			// A missing theme falls back to the default, so Theme is never null after this; the
-			// unselect button depends on that when it reads Theme.Value.
+			// A missing theme falls back to the default; the unselect button applies the same
+			// default when a later parameter update sets Theme back to null.
 			Theme ??= SkinHelper.GetDefaultTheme();
 			themeClass = "av-rdo-"+SkinHelper.GetThemeClassByThemeType(Theme.Value);
 
@@ -221,7 +221,7 @@ namespace ObraZo.Orca.UI.Components.Input
 					{
 						builder.OpenElement(22, "button");
 						builder.AddAttribute(23, "type", "button");
-						builder.AddAttribute(24, "class", "btn btn-" + SkinHelper.GetThemeClassByThemeType(Theme!.Value));
+						builder.AddAttribute(24, "class", "btn btn-" + SkinHelper.GetThemeClassByThemeType(Theme ?? SkinHelper.GetDefaultTheme()));
 						builder.AddAttribute(25, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, HandleRemoveSelectedData));
 						builder.OpenElement(26, "i");
 						builder.AddAttribute(27, "class", "bi-trash");
