@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using ObraZo.Orca.Assistant;
 using ObraZo.Orca.UI.Common.Skin;
@@ -117,7 +118,7 @@ public class AvHorizontalBarChart : ComponentBase
         {
             // An entry that does not parse is drawn as a zero-length bar. It still takes a row and
             // still feeds the maximum.
-            double.TryParse(part, out value);
+            double.TryParse(part, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
             values[counter++] = value;
             if (maxValue < value)
             {

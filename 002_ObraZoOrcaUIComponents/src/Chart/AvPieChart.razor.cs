@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace ObraZo.Orca.UI.Components.Chart;
@@ -66,7 +67,7 @@ public class AvPieChart : ComponentBase
                         double d = 0;
                         // A value that does not parse counts as 0 here, so it yields an empty
                         // slice instead of throwing.
-                        double.TryParse(dataSplitted[i], out d);
+                        double.TryParse(dataSplitted[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d);
                         // Percent to fraction of the circle, rounded to three places: 37.5 becomes
                         // 0.375.
                         double segs = Math.Round((d / 100), 3);
@@ -183,7 +184,7 @@ public class AvPieChart : ComponentBase
                                 {
                                     // As in the slice loop, a value that does not parse counts as
                                     // 0 here when the legend is shown.
-                                    double.TryParse(item, out var d);
+                                    double.TryParse(item, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var d);
                                     builder.OpenElement(++index, "li");
                                     {
                                         builder.OpenElement(++index, "span");
