@@ -119,6 +119,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.Common.EmailLayout
             if (await EmailLayoutService.DeleteAsync(selectedIdToDelete))
             {
                 await GetDataList();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetDataList();
+                }
                 selectedDataItem = null;
                 selectedIndex = -1;
             }

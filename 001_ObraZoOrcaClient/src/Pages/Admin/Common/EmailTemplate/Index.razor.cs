@@ -109,6 +109,11 @@ public class Index:AdminPage
         if (await EmailTemplatetService.DeleteAsync(selectedIdToDelete))
         {
             await GetEmailLayouts();
+            if (DataItems?.Count == 0 && pagination.PageNo > 1)
+            {
+                pagination.PageNo--;
+                await GetEmailLayouts();
+            }
 			SelectedDataItem = null;
 			selectedIndex = -1;		
         }

@@ -111,6 +111,11 @@ public partial class Index : AdminPage
         if (res)
         {
             await GetSMSLayouts();
+            if (DataItems?.Count == 0 && pagination.PageNo > 1)
+            {
+                pagination.PageNo--;
+                await GetSMSLayouts();
+            }
             SelectedDataItem = null;
             selectedIndex = -1;
         }

@@ -92,6 +92,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.AboutUs
                 // The list is reloaded and the selection cleared only when the delete succeeds; on
                 // failure the form keeps showing the item.
                 await GetDataList();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetDataList();
+                }
                 selectedDataItem = null;
                 selectedIndex = -1;
             }

@@ -181,6 +181,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
             if(await CategoryService.DeleteAsync(selectedIdToDelete))
             {
                 await GetData();
+                if (DataItems?.Count == 0 && this.pagination.PageNo > 1)
+                {
+                    this.pagination.PageNo--;
+                    await GetData();
+                }
                 this.SelectedDataItem = null;
             }
 

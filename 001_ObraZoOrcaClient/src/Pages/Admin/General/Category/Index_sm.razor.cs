@@ -110,6 +110,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
             if (response)
             {
                 await GetData();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetData();
+                }
                 // The selection is cleared after reloading so the form no longer shows the removed
                 // item.
                 SelectedDataItem = null;

@@ -94,6 +94,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FAQ
             if (await FaqService.DeleteAsync(selectedIdToDelete))
             {
                 await GetData();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetData();
+                }
                 // The deleted item may be the one shown in the form, so it is cleared after the
                 // list reload.
                 SelectedDataItem = null;

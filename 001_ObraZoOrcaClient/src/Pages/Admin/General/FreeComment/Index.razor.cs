@@ -107,6 +107,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
                 // The list reloads before the open item is cleared, so a deleted comment stays in
                 // the form until the new list arrives.
                 await GetDataList().ConfigureAwait(false);
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetDataList().ConfigureAwait(false);
+                }
                 selectedDataItem = null;
                 selectedIndex = -1;
             }

@@ -64,6 +64,11 @@ public class Index : AdminPage
         if (await GuestMessageService.DeleteAsync(selectedIdToDelete))
         {
             await GetData();
+            if (DataItems?.Count == 0 && pagination.PageNo > 1)
+            {
+                pagination.PageNo--;
+                await GetData();
+            }
             // Cleared after the reload so the viewer no longer shows the message that was just
             // deleted.
             SelectedDataItem = null;

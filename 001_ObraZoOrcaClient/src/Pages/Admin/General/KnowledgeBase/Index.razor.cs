@@ -103,6 +103,11 @@ public class Index : AdminPage
         if (await ContentService.DeleteAsync(selectedIdToDelete))
         {
             await GetDataList();
+            if (DataItems?.Count == 0 && pagination.PageNo > 1)
+            {
+                pagination.PageNo--;
+                await GetDataList();
+            }
             selectedDataItem = null;
             selectedIndex = -1;
         }

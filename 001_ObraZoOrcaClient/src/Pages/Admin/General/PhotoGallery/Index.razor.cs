@@ -94,6 +94,11 @@ public class Index : AdminPage
         if (res)
         {
             await this.GetData();
+            if (this.DataItems?.Count == 0 && this.pagination.PageNo > 1)
+            {
+                this.pagination.PageNo--;
+                await this.GetData();
+            }
             this.SelectedDataItem = null;
             this.selectedIndex = -1;
         }

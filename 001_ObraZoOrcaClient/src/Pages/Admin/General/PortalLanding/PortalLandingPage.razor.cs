@@ -106,6 +106,11 @@ public class PortalLandingPage : AdminPage
 		if (await PortalLandingService.DeleteAsync(selectedIdToDelete))
 		{
 			await GetData();
+			if (DataItems?.Count == 0 && pagination.PageNo > 1)
+			{
+				pagination.PageNo--;
+				await GetData();
+			}
 			SelectedDataItem = null;
 			selectedIndex = -1;
 		}

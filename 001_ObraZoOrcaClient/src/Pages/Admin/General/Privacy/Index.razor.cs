@@ -101,6 +101,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Privacy
             if (await ContentService.DeleteAsync(selectedIdToDelete))
             {
                 await GetDataList();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetDataList();
+                }
                 selectedDataItem = null;
                 selectedIndex = -1;
             }

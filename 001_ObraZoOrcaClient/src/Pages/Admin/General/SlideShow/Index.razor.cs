@@ -84,6 +84,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.SlideShow
             if (await SlideShowService.DeleteAsync(selectedIdToDelete))
             {
                 await GetData();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetData();
+                }
                 // The selection is cleared only after a successful delete, so the form no longer
                 // shows the removed item.
                 SelectedDataItem = null;

@@ -101,6 +101,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.VideoGallery
             if (await VideoGalleryService.DeleteAsync(selectedIdToDelete))
             {
                 await GetData();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetData();
+                }
                 SelectedDataItem = null;
                 selectedIndex = -1;
             }
