@@ -62,6 +62,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
             commentEnum = e;
             // The open item is dropped because it may not match the new filter.
             selectedDataItem = null;
+            pagination.PageNo = 1;
             await GetDataList().ConfigureAwait(false);
         }
 
@@ -69,6 +70,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
         {
             stausEnum = e;
             selectedDataItem = null;
+            pagination.PageNo = 1;
             await GetDataList().ConfigureAwait(false);
         }
         protected async Task HandleConfirmation(bool isConfirmed)
