@@ -122,20 +122,22 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.AboutUs
             // than Insert is submitted as an edit.
             if (formMode == FormEditorModeEnum.Insert)
             {
-                selectedDataItem = await ContentService.InsertAsync(e);
+                ContentViewModel result = await ContentService.InsertAsync(e);
                 // A null result leaves the form in its current mode so the user can correct and
                 // resubmit.
-                if (selectedDataItem != null)
+                if (result != null)
                 {
+                    selectedDataItem = result;
                     await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetDataList();
                 }
             }
             else
             {
-                selectedDataItem = await ContentService.EditAsync(e);
-                if (selectedDataItem != null)
+                ContentViewModel result = await ContentService.EditAsync(e);
+                if (result != null)
                 {
+                    selectedDataItem = result;
                     await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetDataList();
                 }

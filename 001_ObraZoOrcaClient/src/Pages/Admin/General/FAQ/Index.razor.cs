@@ -128,20 +128,22 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FAQ
         {
             if (this.formMode == FormEditorModeEnum.Insert)
             {
-                this.SelectedDataItem = await FaqService.InsertAsync(e);
+                FAQViewModel result = await FaqService.InsertAsync(e);
                 // A null result means the save failed; the form then stays in its current mode so
                 // the input is not lost, and the list is not reloaded.
-                if (SelectedDataItem != null)
+                if (result != null)
                 {
+                    this.SelectedDataItem = result;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }
             else
             {
-                this.SelectedDataItem = await FaqService.EditAsync(e);
-                if (SelectedDataItem != null)
+                FAQViewModel result = await FaqService.EditAsync(e);
+                if (result != null)
                 {
+                    this.SelectedDataItem = result;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }

@@ -165,20 +165,22 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 			// Insert is submitted as an edit.
 			if (formMode == FormEditorModeEnum.Insert)
 			{
-				SelectedDataItem = await FileManagerService.InsertAsync(SelectedDataItem);
-				// A null result counts as failure: SelectedDataItem is left null and the form
-				// keeps its current mode.
-				if (SelectedDataItem != null)
+				FileManagerViewModel result = await FileManagerService.InsertAsync(SelectedDataItem);
+				// A null result counts as failure: SelectedDataItem is kept and the form keeps its
+				// current mode.
+				if (result != null)
 				{
+					SelectedDataItem = result;
 					await FullForm.ChangeMode(FormEditorModeEnum.View);
 					await GetDataList();
 				}
 			}
 			else
 			{
-				SelectedDataItem = await FileManagerService.EditAsync(SelectedDataItem);
-				if (SelectedDataItem != null)
+				FileManagerViewModel result = await FileManagerService.EditAsync(SelectedDataItem);
+				if (result != null)
 				{
+					SelectedDataItem = result;
 					await FullForm.ChangeMode(FormEditorModeEnum.View);
 					await GetDataList();
 				}

@@ -134,20 +134,22 @@ public class Index : AdminPage
         // an edit.
         if (formMode == FormEditorModeEnum.Insert)
         {
-            selectedDataItem = await ContentService.InsertAsync(e);
+            ContentViewModel result = await ContentService.InsertAsync(e);
             // A null result means the save did not succeed, so the form keeps its mode and the
             // list is not reloaded.
-            if (selectedDataItem is not null)
+            if (result is not null)
             {
+                selectedDataItem = result;
                 await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetDataList();
             }
         }
         else
         {
-            selectedDataItem = await ContentService.EditAsync(e);
-            if (selectedDataItem is not null)
+            ContentViewModel result = await ContentService.EditAsync(e);
+            if (result is not null)
             {
+                selectedDataItem = result;
                 await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetDataList();
             }

@@ -125,18 +125,20 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Privacy
             {
                 // A null result keeps the form in its current mode so the entered values are not
                 // lost; the list is refreshed only after a save succeeds.
-                selectedDataItem = await ContentService.InsertAsync(e);
-                if (selectedDataItem != null)
+                var result = await ContentService.InsertAsync(e);
+                if (result != null)
                 {
+                    selectedDataItem = result;
                     await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetDataList();
                 }
             }
             else
             {
-                selectedDataItem = await ContentService.EditAsync(e);
-                if (selectedDataItem != null)
+                var result = await ContentService.EditAsync(e);
+                if (result != null)
                 {
+                    selectedDataItem = result;
                     await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetDataList();
                 }

@@ -110,11 +110,12 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.SlideShow
                 // than New is saved with EditAsync.
                 if (formMode == FormEditorModeEnum.Insert)
                 {
-                    SelectedDataItem = await SlideShowService.InsertAsync(e);
+                    SlideShowViewModel result = await SlideShowService.InsertAsync(e);
                     // A null result leaves the form in its current mode, so the entered values
                     // stay for another attempt.
-                    if (SelectedDataItem != null)
+                    if (result != null)
                     {
+                        SelectedDataItem = result;
                         await FullForm.ChangeMode(FormEditorModeEnum.None);
                         await GetData();
                     }
@@ -122,9 +123,10 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.SlideShow
                 else
                 {
 
-                    SelectedDataItem = await SlideShowService.EditAsync(e);
-                    if (SelectedDataItem != null)
+                    SlideShowViewModel result = await SlideShowService.EditAsync(e);
+                    if (result != null)
                     {
+                        SelectedDataItem = result;
                         await FullForm.ChangeMode(FormEditorModeEnum.None);
                         await GetData();
                     }

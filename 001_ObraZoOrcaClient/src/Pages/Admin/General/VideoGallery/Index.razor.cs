@@ -132,20 +132,22 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.VideoGallery
             // Insert is submitted as an edit.
             if (formMode == FormEditorModeEnum.Insert)
             {
-                SelectedDataItem = await VideoGalleryService.InsertAsync(e);
+                VideoGalleryViewModel result = await VideoGalleryService.InsertAsync(e);
                 // A null result leaves the form in its current mode, so the user's input stays for
                 // another try.
-                if (SelectedDataItem != null)
+                if (result != null)
                 {
+                    SelectedDataItem = result;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }
             else
             {
-                SelectedDataItem = await VideoGalleryService.EditAsync(e);
-                if (SelectedDataItem != null)
+                VideoGalleryViewModel result = await VideoGalleryService.EditAsync(e);
+                if (result != null)
                 {
+                    SelectedDataItem = result;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
