@@ -114,6 +114,11 @@ public class Index : Infrastructure.PageBase.AdminPage
 		if (await DocumentManagerService.DeleteAsync(selectedIdToDelete))
 		{
 			await GetData();
+			if (DataItems?.Count == 0 && pagination.PageNo > 1)
+			{
+				pagination.PageNo--;
+				await GetData();
+			}
 			SelectedDataItem = null;
 			selectedIndex = -1;
 		}

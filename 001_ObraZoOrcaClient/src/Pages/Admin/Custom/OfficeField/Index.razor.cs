@@ -108,6 +108,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeField
             if (await CategoryService.DeleteAsync(selectedIdToDelete))
             {
                 await GetData();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetData();
+                }
                 // Clears the selection after the refresh so the form stops showing the deleted
                 // item.
                 SelectedDataItem = null;

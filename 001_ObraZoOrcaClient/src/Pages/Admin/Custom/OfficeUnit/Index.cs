@@ -120,6 +120,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeUnit
             if (await CategoryService.DeleteAsync(selectedIdToDelete))
             {
                 await GetData();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetData();
+                }
                 // Cleared so the form no longer shows the unit that was just deleted.
                 SelectedDataItem = null;
             }

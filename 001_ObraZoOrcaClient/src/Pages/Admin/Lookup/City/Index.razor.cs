@@ -124,6 +124,11 @@ public partial class Index : AdminPage
       if (await CityService.DeleteAsync(selectedIdToDelete))
       {
          await GetDataList();
+         if (DataItems?.Count == 0 && pagination.PageNo > 1)
+         {
+            pagination.PageNo--;
+            await GetDataList();
+         }
          SelectedDataItem = null;
          selectedIndex = -1;
       }

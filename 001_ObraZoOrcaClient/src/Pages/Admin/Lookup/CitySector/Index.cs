@@ -100,6 +100,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.CitySector
             if (await CitySectorService.DeleteAsync(selectedIdToDelete))
             {
                 await GetDataList();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetDataList();
+                }
                 SelectedDataItem = null;
                 selectedIndex = -1;
             }

@@ -98,6 +98,11 @@ public partial class Index : AdminPage
         if (await CitySectorAreaService.DeleteAsync(this.selectedIdToDelete))
         {
             await GetDataList();
+            if (DataItems?.Count == 0 && pagination.PageNo > 1)
+            {
+                pagination.PageNo--;
+                await GetDataList();
+            }
             this.SelectedDataItem = null;
             this.selectedIndex = -1;
         }

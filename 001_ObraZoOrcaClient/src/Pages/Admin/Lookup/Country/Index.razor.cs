@@ -107,6 +107,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Country
             if (result)
             {
                 await GetDataList();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetDataList();
+                }
                 // The selection is cleared after the reload so the form no longer shows the
                 // removed country.
                 SelectedDataItem = null;

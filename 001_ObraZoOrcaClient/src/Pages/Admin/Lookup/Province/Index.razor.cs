@@ -113,6 +113,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Province
             if ((await ProvinceService.DeleteAsync(selectedIdToDelete)) == true)
             {
                 await GetDataList();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetDataList();
+                }
                 SelectedDataItem = null;
                 selectedIndex = -1;
             }

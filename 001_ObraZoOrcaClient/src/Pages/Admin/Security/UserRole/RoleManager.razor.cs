@@ -96,6 +96,11 @@ public partial class RoleManager : AdminPage
         if (await RoleService.DeleteAsync(selectedIdToDelete))
         {
             await GetRoles();
+            if (DataItems?.Count == 0 && pagination.PageNo > 1)
+            {
+                pagination.PageNo--;
+                await GetRoles();
+            }
             SelectedDataItem = null!;
             selectedIndex = -1;
         }

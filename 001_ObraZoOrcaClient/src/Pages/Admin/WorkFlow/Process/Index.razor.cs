@@ -107,6 +107,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.Process
             if (deleteResponse)
             {
                 await GetDataList();
+                if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                {
+                    pagination.PageNo--;
+                    await GetDataList();
+                }
                 selectedDataItem = null;
                 selectedIndex = -1;
             }

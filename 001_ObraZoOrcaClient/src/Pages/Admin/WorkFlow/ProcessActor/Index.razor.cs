@@ -88,6 +88,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.ProcessActor
             if (result)
             {
                  await GetDataList();
+                 if (DataItems?.Count == 0 && pagination.PageNo > 1)
+                 {
+                     pagination.PageNo--;
+                     await GetDataList();
+                 }
                  selectedDataItem=null;
                  selectedIndex=-1;
             }

@@ -147,6 +147,11 @@ public class Index : MemberPage
         if (await QuotaService.DeleteAsync(selectedIdToDelete))
         {
             await GetData();
+            if (DataItems?.Count == 0 && pagination.PageNo > 1)
+            {
+                pagination.PageNo--;
+                await GetData();
+            }
             SelectedDataItem = null;
             selectedIndex = -1;
         }
