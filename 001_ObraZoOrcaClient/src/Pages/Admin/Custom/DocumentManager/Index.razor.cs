@@ -74,6 +74,7 @@ public class Index : Infrastructure.PageBase.AdminPage
 		DataItems?.Clear();
 		selecetedTypeEnum = e;
 		ListDataBound = false;
+		pagination.PageNo = 1;
 		await GetData();
 		SetEnableNewButton();
 	}
