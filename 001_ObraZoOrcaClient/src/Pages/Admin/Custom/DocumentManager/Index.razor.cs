@@ -141,11 +141,12 @@ public class Index : Infrastructure.PageBase.AdminPage
 		// is treated as an edit.
 		if (formMode == FormEditorModeEnum.Insert)
 		{
-			SelectedDataItem = await DocumentManagerService.InsertAsync(SelectedDataItem);
+			var saved = await DocumentManagerService.InsertAsync(SelectedDataItem);
 			// A null result means the save failed. The form stays in its editing mode and the list
 			// is not reloaded.
-			if (SelectedDataItem is not null)
+			if (saved is not null)
 			{
+				SelectedDataItem = saved;
 				await FullForm!.ChangeMode(FormEditorModeEnum.None);
 				await GetData();
 			}
@@ -153,10 +154,11 @@ public class Index : Infrastructure.PageBase.AdminPage
 		}
 		else
 		{
-			SelectedDataItem = await DocumentManagerService.EditAsync(SelectedDataItem);
+			var saved = await DocumentManagerService.EditAsync(SelectedDataItem);
 
-			if (SelectedDataItem is not null)
+			if (saved is not null)
 			{
+				SelectedDataItem = saved;
 				await FullForm!.ChangeMode(FormEditorModeEnum.None);
 				await GetData();
 			}

@@ -137,20 +137,22 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeField
             // Insert is saved as an edit.
             if (formMode == FormEditorModeEnum.Insert)
             {
-                SelectedDataItem = await CategoryService.InsertAsync(e);
+                var saved = await CategoryService.InsertAsync(e);
                 // A null result leaves the form in its current mode and the list unchanged.
-                if (SelectedDataItem != null)
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }
             else
             {
-                SelectedDataItem = await CategoryService.EditAsync(e);
+                var saved = await CategoryService.EditAsync(e);
 
-                if (SelectedDataItem != null)
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }

@@ -149,20 +149,22 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeUnit
             if (formMode == FormEditorModeEnum.Insert)
             {
 
-                SelectedDataItem = await CategoryService.InsertAsync(e);
+                var saved = await CategoryService.InsertAsync(e);
                 // A null result means the save failed: the form keeps its mode and input, and the
                 // list is not reloaded.
-                if (SelectedDataItem != null)
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }
             }
             else
             {
-                SelectedDataItem = await CategoryService.EditAsync(e);
-                if (SelectedDataItem != null)
+                var saved = await CategoryService.EditAsync(e);
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }

@@ -94,18 +94,20 @@ public class Index : AdminPage
     }
     protected async Task Submit(PortalLinkViewModel e)
     {
+        PortalLinkViewModel? saved;
         if (formMode == FormEditorModeEnum.Insert)
         {
-            selectedDataItem = await PortalLinkService.InsertAsync(e);
+            saved = await PortalLinkService.InsertAsync(e);
         }
         else
         {
-            selectedDataItem = await PortalLinkService.EditAsync(e);
+            saved = await PortalLinkService.EditAsync(e);
         }
         // A null result from insert or edit leaves the form in its current mode with the entered
         // data, so nothing is lost and the list is not reloaded.
-        if (selectedDataItem != null)
+        if (saved != null)
         {
+            selectedDataItem = saved;
             await FullForm.ChangeMode(FormEditorModeEnum.None);
             await GetDataList();
         }

@@ -128,22 +128,23 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.CitySector
         protected async Task Submit(CitySectorViewModel e)
         {
             // Any mode other than Insert is sent as an edit. A null result means the save failed: the
-            // form keeps its mode and the list is not reloaded, but SelectedDataItem is still
-            // overwritten with null.
+            // form keeps its mode, the list is not reloaded and SelectedDataItem is left as it was.
             if (formMode == FormEditorModeEnum.Insert)
             {
-                SelectedDataItem = await CitySectorService.InsertAsync(e);
-                if (SelectedDataItem != null)
+                var saved = await CitySectorService.InsertAsync(e);
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }
             else
             {
-                SelectedDataItem = await CitySectorService.EditAsync(e);
-                if (SelectedDataItem != null)
+                var saved = await CitySectorService.EditAsync(e);
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }

@@ -126,20 +126,22 @@ public partial class Index : AdminPage
         // Insert is submitted as an edit.
         if (formMode == FormEditorModeEnum.Insert)
         {
-            SelectedDataItem = await CitySectorAreaService.InsertAsync(e);
+            var saved = await CitySectorAreaService.InsertAsync(e);
             // A null result means the save did not succeed, so the form stays open with the
             // entered values and the list is not reloaded.
-            if (this.SelectedDataItem != null)
+            if (saved != null)
             {
+                SelectedDataItem = saved;
                 await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetDataList();
             }
         }
         else
         {
-            SelectedDataItem = await CitySectorAreaService.EditAsync(e);
-            if (this.SelectedDataItem != null)
+            var saved = await CitySectorAreaService.EditAsync(e);
+            if (saved != null)
             {
+                SelectedDataItem = saved;
                 await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetDataList();
             }

@@ -144,10 +144,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Country
             // its current mode and the list is not reloaded.
             if(formMode == FormEditorModeEnum.Insert)
             {
-                SelectedDataItem = await CountryService.InsertAsync(e);
+                var saved = await CountryService.InsertAsync(e);
 
-                if (SelectedDataItem != null)
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     
                     // On success the form switches to show-only before the list reload, so it
                     // displays the saved item.
@@ -158,10 +159,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Country
             }
             else
             {
-                SelectedDataItem = await CountryService.EditAsync(e);
+                var saved = await CountryService.EditAsync(e);
 
-                if (SelectedDataItem != null)
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
 
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();

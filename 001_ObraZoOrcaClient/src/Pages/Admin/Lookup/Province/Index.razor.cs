@@ -142,18 +142,20 @@ namespace ObraZo.Orca.Client.Pages.Admin.Lookup.Province
             {
                 // A null result means the insert failed; the form stays open and the list is not
                 // reloaded.
-                SelectedDataItem = await ProvinceService.InsertAsync(e);
-                if (SelectedDataItem != null)
+                var saved = await ProvinceService.InsertAsync(e);
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }
             else
             {
-                SelectedDataItem = await ProvinceService.EditAsync(e);
-                if (SelectedDataItem != null)
+                var saved = await ProvinceService.EditAsync(e);
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }

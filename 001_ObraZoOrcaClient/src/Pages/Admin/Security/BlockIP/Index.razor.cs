@@ -140,9 +140,10 @@ namespace ObraZo.Orca.Client.Pages.Admin.Security.BlockIP
             // Any mode other than Insert is sent to EditAsync.
             if (formMode == FormEditorModeEnum.Insert)
             {
-                SelectedDataItem = await BlockIPService.InsertAsync(e);
-                if (SelectedDataItem != null)
+                var saved = await BlockIPService.InsertAsync(e);
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     // The form switches to View and the list reloads only on a non-null result.
                     // Otherwise the form stays in Insert or Edit mode with its input intact.
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
@@ -151,9 +152,10 @@ namespace ObraZo.Orca.Client.Pages.Admin.Security.BlockIP
             }
             else
             {
-                SelectedDataItem = await BlockIPService.EditAsync(e);
-                if (SelectedDataItem != null)
+                var saved = await BlockIPService.EditAsync(e);
+                if (saved != null)
                 {
+                    SelectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetData();
                 }

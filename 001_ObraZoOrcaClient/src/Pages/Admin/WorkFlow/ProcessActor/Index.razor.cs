@@ -122,20 +122,22 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.ProcessActor
             // than Insert is treated as an edit.
             if (formMode == FormEditorModeEnum.Insert)
             {
-                selectedDataItem = await ProcessActorService.InsertAsync(e);
+                var saved = await ProcessActorService.InsertAsync(e);
                 // A null result leaves the form in its current mode and the list unreloaded, so
                 // the user can correct and resubmit.
-                if (selectedDataItem is not null)
+                if (saved is not null)
                 {
+                    selectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }
             }
             else
             {
-                selectedDataItem = await ProcessActorService.EditAsync(e);
-                if (selectedDataItem is not null)
+                var saved = await ProcessActorService.EditAsync(e);
+                if (saved is not null)
                 {
+                    selectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.View);
                     await GetDataList();
                 }

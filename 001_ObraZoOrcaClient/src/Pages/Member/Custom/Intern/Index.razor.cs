@@ -251,9 +251,10 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
                 // On insert the returned item replaces the submitted one, so its server-assigned
                 // id and stored ids are used for the lookups; a null result leaves the form in
                 // Insert mode and the list unrefreshed.
-                selectedDataItem = await InternService.InsertAsync(selectedDataItem);
-                if (selectedDataItem != null)
+                var saved = await InternService.InsertAsync(selectedDataItem);
+                if (saved != null)
                 {
+                    selectedDataItem = saved;
                     if (selectedDataItem.OfficeId != Guid.Empty)
                     {
                         var office = await CategoryService.GetByIdAsync(selectedDataItem.OfficeId);
@@ -279,9 +280,10 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
             {
                 // Edit does not re-read office, field of study or quota names, so the shown item
                 // keeps whatever the server returns for those fields.
-                selectedDataItem = await InternService.EditAsync(selectedDataItem);
-                if (selectedDataItem != null)
+                var saved = await InternService.EditAsync(selectedDataItem);
+                if (saved != null)
                 {
+                    selectedDataItem = saved;
                     await FullForm.ChangeMode(FormEditorModeEnum.None);
                     await GetData();
                 }

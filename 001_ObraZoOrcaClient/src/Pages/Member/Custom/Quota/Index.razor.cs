@@ -228,18 +228,20 @@ public class Index : MemberPage
 
         if (formMode == FormEditorModeEnum.Insert)
         {
-            SelectedDataItem = await QuotaService.InsertAsync(SelectedDataItem);
-            if (SelectedDataItem != null)
+            var saved = await QuotaService.InsertAsync(SelectedDataItem);
+            if (saved != null)
             {
+                SelectedDataItem = saved;
                 await FullForm.ChangeMode(FormEditorModeEnum.None);
                 await GetData();
             }
         }
         else
         {
-            SelectedDataItem = await QuotaService.EditAsync(SelectedDataItem);
-            if (SelectedDataItem != null)
+            var saved = await QuotaService.EditAsync(SelectedDataItem);
+            if (saved != null)
             {                
+                SelectedDataItem = saved;
                 await FullForm.ChangeMode(FormEditorModeEnum.None);                
                 await GetData();
             }
