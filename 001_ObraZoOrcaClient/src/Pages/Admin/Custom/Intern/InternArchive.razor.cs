@@ -68,7 +68,10 @@ public class InternArchive : AdminPage
     selectedDataItem = await InternService.GetByIdAsync(id);
     // History is requested by the id of the intern the service returned, and only after that
     // intern has been loaded.
-    await GetWorkOrderesHistory(selectedDataItem.Id);
+    if (selectedDataItem != null)
+    {
+      await GetWorkOrderesHistory(selectedDataItem.Id);
+    }
   }
 
   protected async Task InternsListPageChanged(int newPageIndex)

@@ -116,12 +116,15 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.Quota
 
             selectedDataItem = await QuotaService.GetByIdAsync(Id);
 
-            // The request carries only OfficeId; the office title is looked up separately and
-            // copied onto the request so the detail component can show it. This is a second round
-            // trip each time a row is opened.
-            officeViewModel = await CategoryService.GetByIdAsync(selectedDataItem.OfficeId);
+            if (selectedDataItem != null)
+            {
+                // The request carries only OfficeId; the office title is looked up separately and
+                // copied onto the request so the detail component can show it. This is a second
+                // round trip each time a row is opened.
+                officeViewModel = await CategoryService.GetByIdAsync(selectedDataItem.OfficeId);
 
-            selectedDataItem.Office = officeViewModel.Title;
+                selectedDataItem.Office = officeViewModel.Title;
+            }
 
         }
 

@@ -92,7 +92,10 @@ namespace ObraZo.Orca.Client.Pages.Member.Custom.Intern
         protected async Task ShowItem(Guid id)
         {
             this.selectedDataItem = await this.InternService.GetByIdAsync(id);
-            await this.GetWorkOrderesHistory(this.selectedDataItem.Id);
+            if (this.selectedDataItem != null)
+            {
+                await this.GetWorkOrderesHistory(this.selectedDataItem.Id);
+            }
         }
 
         /// <summary>
