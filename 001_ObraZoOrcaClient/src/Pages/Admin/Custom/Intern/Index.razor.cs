@@ -212,6 +212,8 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.Intern
                         .GetSubCategoriesByPartTypeAsync(selectedDataItem.OfficeId, CategoryItemPartTypeEnum.Unit);
 
                 unitRequestedId = selectedDataItem.UnitRequestedId;
+                managerName = null;
+                activityDesc = null;
             }
 
         }
