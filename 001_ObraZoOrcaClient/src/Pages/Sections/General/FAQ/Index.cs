@@ -29,6 +29,10 @@ public partial class Index : GuestPage
 
 	protected void HandleQuickSearch(string e)
 	{
+		if (dataItems == null)
+		{
+			return;
+		}
 		// An empty search matches every item, because Contains("") is true, so clearing the box
 		// restores the full list.
 		if (string.IsNullOrEmpty(e))
