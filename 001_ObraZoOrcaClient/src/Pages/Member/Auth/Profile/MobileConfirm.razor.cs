@@ -51,6 +51,8 @@ public class MobileConfirm : MemberPage
         profileViewModel=await  ProfileService.GetAsync();
         // This needs the mobile number, so the profile must load first.
         remainingTime = await AccountService.GetTimeRemainingProcessAsync(profileViewModel.MobileNo);
+        if (remainingTime <= 0)
+            ProgressBarStopped();
 
     }
 
@@ -91,6 +93,10 @@ public class MobileConfirm : MemberPage
         if (remainingTime >0)
         {
             showProgressBar = true;
+        }
+        else
+        {
+            ProgressBarStopped();
         }
     }
 
@@ -151,8 +157,8 @@ public class MobileConfirm : MemberPage
         __builder.AddAttribute(21, "ValueChanged", EventCallback.Factory.Create<string>(this, RuntimeHelpers.CreateInferredEventCallback(this, __value => code = __value, code)));
         __builder.CloseComponent();
         __builder.CloseElement();
-        // A remaining time of zero hides the countdown. Its OnStop then never fires, so the
-        // buttons keep their current state.
+        // A remaining time of zero hides the countdown, so ProgressBarStopped is called
+        // directly to show the request-again button.
         if (showProgressBar && remainingTime != 0)
         {
             __builder.OpenComponent<AvCountdown>(22);
