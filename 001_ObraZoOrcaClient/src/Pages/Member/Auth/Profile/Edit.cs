@@ -54,8 +54,6 @@ namespace ObraZo.Orca.Client.Pages.Member.Auth.Profile {
 
         protected async Task Submit() {
 
-            // Country is always overwritten with the configured default, whatever the form holds.
-            this.profileViewModel.CountryId = this.WebAppSetting.GeneralSettings.DefaultCountryId;
             this.Model = await this.ProfileService.EditAsync(this.profileViewModel);
 
             // The token is renewed before the null check, so it runs even when EditAsync returned
