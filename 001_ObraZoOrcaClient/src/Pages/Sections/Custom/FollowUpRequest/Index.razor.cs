@@ -104,7 +104,10 @@ namespace ObraZo.Orca.Client.Pages.Sections.Custom.FollowUpRequest
             // AutoShowProgress started. avButton is non-null here because the button only exists,
             // and this handler only fires, once the captcha has succeeded.
             avButton.StopProgress(true);
-            // Gets a fresh captcha for the next check, because reCAPTCHA tokens are single-use.
+            // Drops the used token and gets a fresh captcha for the next check, because reCAPTCHA
+            // tokens are single-use; the button stays hidden until the new captcha is solved.
+            recaptcha = null;
+            captchasucceed = false;
             await googleReCaptcha.Refresh();
             StateHasChanged();
 
