@@ -66,6 +66,8 @@ public partial class LoginForm2
             {
                 // A captcha token is good for one verification only, so refresh it to get a new
                 // token before retrying.
+                recaptcha = null;
+                captchasucceed = false;
                 await googleReCaptcha.Refresh();
                 // No button before the captcha is passed, yet Enter still submits the form.
                 SigninButton?.StopProgress(true);

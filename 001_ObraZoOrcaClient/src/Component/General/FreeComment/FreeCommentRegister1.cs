@@ -139,7 +139,11 @@ public class FreeCommentRegister1 : ComponentBase
         if (retVal != null)
             await OnInserted.InvokeAsync();
         else
+        {
+            Recaptcha = null;
+            captchasucceed = false;
             await GoogleReCaptcha.Refresh();
+        }
 
         // A non-null result counts as success, and after that the render shows only the alert and
         // the form stays hidden for the rest of this instance's life.

@@ -31,6 +31,7 @@ public class GuestMessageSectionFormEditor1 : ComponentBase
     [Inject] IToastService ToastService { get; set; }
     [Inject] WebAppSetting WebAppSetting { get; set; }
     private AvButton SendButton;
+    private AvGoogleReCaptchaV2 GoogleReCaptcha;
     string Recaptcha;
     bool captchasucceed;
 
@@ -70,6 +71,17 @@ public class GuestMessageSectionFormEditor1 : ComponentBase
     public void StopSendButtonProgress()
     {
         SendButton.StopProgress(false);
+    }
+
+    /// <summary>
+    /// A captcha token is good for one verification only, so after a refused message the parent
+    /// calls this to drop the used token and get a new one.
+    /// </summary>
+    public async Task ResetCaptcha()
+    {
+        Recaptcha = null;
+        captchasucceed = false;
+        await GoogleReCaptcha.Refresh();
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -200,6 +212,7 @@ public class GuestMessageSectionFormEditor1 : ComponentBase
         builder.OpenComponent<AvGoogleReCaptchaV2>(49);
         builder.AddAttribute(50, "ResponseChanged", EventCallback.Factory.Create<string>(this, ValidateCaptcha));
         builder.AddAttribute(51, "SiteKey", WebAppSetting.ReCapthchaSettings.SiteKey);
+        builder.AddComponentReferenceCapture(60, reference => GoogleReCaptcha = (AvGoogleReCaptchaV2)reference);
         builder.CloseComponent();
 
         // The send button exists only after a captcha response arrives, which keeps the form from

@@ -51,9 +51,11 @@ public partial class ContactUs : GuestPage
     {
         guestMessageViewModel = e;
 
-        await GuestMessageService.InsertAsync(guestMessageViewModel);
+        var inserted = await GuestMessageService.InsertAsync(guestMessageViewModel);
         // Stops the send-button progress once the insert call returns.
         guestMessageRegister.StopSendButtonProgress();
+        if (!inserted)
+            await guestMessageRegister.ResetCaptcha();
     }
 
     private async Task GetGuestMessages()
