@@ -298,7 +298,7 @@ namespace ObraZo.Orca.Client.Component.Core.Attachment
         {
             // Path.GetExtension of a URL with no extension returns an empty string, and
             // Substring(1) would then throw.
-            string extension = loadedImage ? Path.GetExtension(imageUrl).Substring(1) : Attachment.Extension;
+            string extension = loadedImage ? Path.GetExtension(imageUrl).Substring(1).ToLowerInvariant() : Attachment.Extension;
             string imgSrc = "";
             switch (extension)
             {
