@@ -40,9 +40,9 @@ public partial class CustomerRegisterForm1 : ComponentBase
         GeneratePassword();
     }
 
-    private void HandleValidSubmit()
+    private async Task HandleValidSubmit()
     {
-        OnValidSubmit.InvokeAsync();
+        await OnValidSubmit.InvokeAsync();
     }
 
     private async Task getRoles()

@@ -50,11 +50,11 @@ public class RegisterForm1 : ComponentBase
     }
 
 
-    private void HandleValidSubmit()
+    private async Task HandleValidSubmit()
     {
-        // The returned task is not awaited, so this handler returns before the parent's callback
+        // The returned task is awaited, so this handler returns after the parent's callback
         // completes.
-        OnValidSubmit.InvokeAsync(null);
+        await OnValidSubmit.InvokeAsync(null);
     }
 
 

@@ -75,7 +75,7 @@ namespace ObraZo.Orca.Client.Component.Auth.Register
             await GetOffices();
         }
 
-        protected void HandleValidSubmit()
+        protected async Task HandleValidSubmit()
         {
             // The check runs only after DataAnnotations validation has passed, so a submit goes
             // through only when both the annotations and the separate e-mail check accept the
@@ -87,9 +87,9 @@ namespace ObraZo.Orca.Client.Component.Auth.Register
             }
             if (!isEmailInvalid)
             {
-                // The returned task is not awaited, so HandleValidSubmit returns before the
-                // parent's handler finishes, and any exception from it is not observed here.
-                OnValidSubmit.InvokeAsync(null);
+                // The returned task is awaited, so HandleValidSubmit completes after the
+                // parent's handler finishes, and any exception from it is observed here.
+                await OnValidSubmit.InvokeAsync(null);
             }
         }
 

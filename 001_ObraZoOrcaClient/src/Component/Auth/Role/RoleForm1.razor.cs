@@ -76,10 +76,10 @@ public partial class RoleForm1 : ComponentBase
     /// The form model and bindings are DataItem, so the submitted values are DataItem itself,
     /// copied into EditorDataItem.
     /// </summary>
-    protected void HandleValidSubmit()
+    protected async Task HandleValidSubmit()
     {
         EditorDataItem = DataItem;
-        OnValidSubmit.InvokeAsync(EditorDataItem);
+        await OnValidSubmit.InvokeAsync(EditorDataItem);
     }
 
     protected async Task HandleChangeMode(FormEditorModeEnum newMode)

@@ -76,10 +76,10 @@ public partial class EmailLayoutForm1
         await OnItemDeleting.InvokeAsync(selectedId);
     }
 
-    private void HandleValidSubmit()
+    private async Task HandleValidSubmit()
     {
-        // Not awaited; the parent's handler runs without this method waiting for it.
-        OnValidSubmit.InvokeAsync(EditorDataItem);
+        // Awaited, so the parent's handler has finished when this method completes.
+        await OnValidSubmit.InvokeAsync(EditorDataItem);
     }
 
     #endregion

@@ -109,11 +109,11 @@ public class EmailTemplateForm1 : ComponentBase
 
     // One Page Editor: ==============================
 
-    private void HandleValidSubmit()
+    private async Task HandleValidSubmit()
     {
         // The edited copy goes out, never DataItem itself. The parent decides whether to store it
         // and what to show next.
-        OnValidSubmit.InvokeAsync(EditorDataItem);
+        await OnValidSubmit.InvokeAsync(EditorDataItem);
     }
 
     /// <summary>

@@ -110,7 +110,7 @@ public class CategoryForm1 : ComponentBase
             EditorDataItem.LanguageId = WebAppSetting.GeneralSettings.DefaultLanguageId;
         }
     }
-    protected void HandleValidSubmit()
+    protected async Task HandleValidSubmit()
     {
         if (photoAttachments != null)
         {
@@ -136,7 +136,7 @@ public class CategoryForm1 : ComponentBase
         }
         EditorDataItem.ParentID = selectedParentId == Guid.Empty ? null : selectedParentId;
         EditorDataItem.PartType = selectedPartType;
-        OnValidSubmit.InvokeAsync(EditorDataItem);
+        await OnValidSubmit.InvokeAsync(EditorDataItem);
         photoAttachments = null;
     }
     protected async Task HandleChangeMode(FormEditorModeEnum newMode)

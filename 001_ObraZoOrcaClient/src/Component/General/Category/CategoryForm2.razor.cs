@@ -144,7 +144,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
             await this.OnItemDeleting.InvokeAsync(selectedId);
         }
 
-        protected void HandleValidSubmit()
+        protected async Task HandleValidSubmit()
         {
             //Attachment
             if (photoAttachments != null)
@@ -174,7 +174,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
             EditorDataItem.ParentID = selectedParentId == Guid.Empty ? null : selectedParentId;
             EditorDataItem.PartType = this.selectedPartType;
 
-            this.OnValidSubmit.InvokeAsync(EditorDataItem);
+            await this.OnValidSubmit.InvokeAsync(EditorDataItem);
         }
 
         #endregion Methods

@@ -92,7 +92,7 @@ public partial class CategoryForm3
     {
         EditorDataItem.LanguageId = WebAppSetting.GeneralSettings.DefaultLanguageId;
     }
-    protected void HandleValidSubmit()
+    protected async Task HandleValidSubmit()
     {
         if (photoAttachments != null)
         {
@@ -117,7 +117,7 @@ public partial class CategoryForm3
         EditorDataItem.ParentID = office.Id;
         EditorDataItem.PartType = selectedPartType;
         //send data to save
-        OnValidSubmit.InvokeAsync(EditorDataItem);
+        await OnValidSubmit.InvokeAsync(EditorDataItem);
         photoAttachments = null;
     }
 

@@ -69,9 +69,9 @@ namespace ObraZo.Orca.Client.Component.General.FAQ
             await OnItemDeleting.InvokeAsync(selectedId);
         }
 
-        protected void HandleValidSubmit()
+        protected async Task HandleValidSubmit()
         {
-            OnValidSubmit.InvokeAsync(EditorDataItem);
+            await OnValidSubmit.InvokeAsync(EditorDataItem);
         }
 
         protected async Task HandleChangeMode(FormEditorModeEnum newMode)

@@ -115,10 +115,10 @@ public class FAQForm2: ComponentBase
     }
 
 
-    protected void HandleValidSubmit()
+    protected async Task HandleValidSubmit()
     {
 
-        OnValidSubmit.InvokeAsync(EditorDataItem);
+        await OnValidSubmit.InvokeAsync(EditorDataItem);
 
     }
 

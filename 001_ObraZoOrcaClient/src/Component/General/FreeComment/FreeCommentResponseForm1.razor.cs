@@ -165,11 +165,11 @@ public class FreeCommentResponseForm1 : ComponentBase
             ReplyMode = true;
     }
 
-    private void SaveReply()
+    private async Task SaveReply()
     {
         if (editContext.Validate())
         {
-            HandleValidSubmit();
+            await HandleValidSubmit();
         }
     }
 
@@ -206,15 +206,15 @@ public class FreeCommentResponseForm1 : ComponentBase
 	}
 
 	/// <summary>
-	/// The callback is not awaited, so the view closes before the parent finishes handling the
-	/// submit.
+	/// The view closes before the callback, which is awaited, so the parent has finished handling
+	/// the submit when this method completes.
 	/// </summary>
-	protected void HandleValidSubmit()
+	protected async Task HandleValidSubmit()
 	{
         // The save button calls this only after the reply editor's form validates.
-        OnValidSubmit.InvokeAsync(EditorDataItem);
 		DataItem = null;
         ReplyMode = false;
+        await OnValidSubmit.InvokeAsync(EditorDataItem);
 	}
 
     /// <summary>

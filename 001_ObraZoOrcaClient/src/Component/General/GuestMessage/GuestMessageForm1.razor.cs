@@ -50,9 +50,9 @@ public class GuestMessageForm1 : ComponentBase
     /// The editor copy, not DataItem, is handed to the parent, so the saved values reach DataItem
     /// only through the parent.
     /// </summary>
-    protected void HandleValidSubmit()
+    protected async Task HandleValidSubmit()
     {
-        OnValidSubmit.InvokeAsync(EditorDataItem);
+        await OnValidSubmit.InvokeAsync(EditorDataItem);
     }
 
     protected async Task HandleChangeMode(FormEditorModeEnum newMode)

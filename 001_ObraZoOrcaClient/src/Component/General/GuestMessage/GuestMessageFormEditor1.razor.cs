@@ -40,12 +40,12 @@ namespace ObraZo.Orca.Client.Component.General.GuestMessage
         }
 
         /// <summary>
-        /// The returned task is not awaited, so this method returns before the parent's handler has
+        /// The returned task is awaited, so this method completes after the parent's handler has
         /// finished.
         /// </summary>
-        protected void HandleValidSubmit()
+        protected async Task HandleValidSubmit()
         {
-            OnValidSubmit.InvokeAsync(null);
+            await OnValidSubmit.InvokeAsync(null);
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

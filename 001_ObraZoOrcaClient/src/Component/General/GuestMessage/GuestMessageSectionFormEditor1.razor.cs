@@ -47,13 +47,13 @@ public class GuestMessageSectionFormEditor1 : ComponentBase
     }
 
     /// <summary>
-    /// The captcha token is copied onto the model just before submitting. The invoke is not
-    /// awaited, so this handler returns before the parent's handling finishes.
+    /// The captcha token is copied onto the model just before submitting. The invoke is
+    /// awaited, so this handler completes after the parent's handling finishes.
     /// </summary>
-    protected void HandleValidSubmit()
+    protected async Task HandleValidSubmit()
     {
         DataItem.CaptchaResponse = Recaptcha;
-        OnValidSubmit.InvokeAsync(DataItem);
+        await OnValidSubmit.InvokeAsync(DataItem);
     }
 
     private void ValidateCaptcha(string response)

@@ -43,10 +43,10 @@ namespace ObraZo.Orca.Client.Component.General.Language
             await OnItemDeleting.InvokeAsync(selectedId);
         }
 
-        protected void HandleValidSubmit()
+        protected async Task HandleValidSubmit()
         {
-            // The returned task is not awaited, so the parent's submit handling runs unobserved.
-            OnValidSubmit.InvokeAsync(EditorDataItem);
+            // The returned task is awaited, so the parent's submit handling is observed.
+            await OnValidSubmit.InvokeAsync(EditorDataItem);
         }
 
         protected async Task HandleChangeMode(FormEditorModeEnum newMode)

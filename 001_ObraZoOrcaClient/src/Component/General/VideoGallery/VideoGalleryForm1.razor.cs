@@ -97,7 +97,7 @@ public partial class VideoGalleryForm1 : ComponentBase
     #region Methods
 
 
-    protected void HandleSubmit()
+    protected async Task HandleSubmit()
     {
 
         #region Validate Attachment
@@ -134,7 +134,7 @@ public partial class VideoGalleryForm1 : ComponentBase
         {
             // Both inputs are re-enabled whether or not validation passes.
             SetUploaderStatus();
-            OnValidSubmit.InvokeAsync(EditorDataItem);
+            await OnValidSubmit.InvokeAsync(EditorDataItem);
         }
         else
         {

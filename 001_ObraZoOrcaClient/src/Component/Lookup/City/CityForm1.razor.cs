@@ -58,11 +58,11 @@ public partial class CityForm1 : ComponentBase
         await OnItemDeleting.InvokeAsync(selectedId);
     }
 
-    private void HandleValidSubmit()
+    private async Task HandleValidSubmit()
     {
-        // The callback's task is not awaited, so errors raised by the parent's save handler are
-        // not observed here.
-        OnValidSubmit.InvokeAsync(EditorDataItem);
+        // The callback's task is awaited, so errors raised by the parent's save handler are
+        // observed here.
+        await OnValidSubmit.InvokeAsync(EditorDataItem);
     }
 
     protected async Task HandleChangeMode(FormEditorModeEnum newMode)

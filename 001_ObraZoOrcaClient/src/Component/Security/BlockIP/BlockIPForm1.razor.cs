@@ -84,12 +84,12 @@ namespace ObraZo.Orca.Client.Component.Security.BlockIP
             await OnItemDeleting.InvokeAsync(selectedId);
         }
         /// <summary>
-        /// OnValidSubmit is not awaited, so this handler returns before the parent finishes saving,
-        /// and any exception in that callback goes unobserved here.
+        /// OnValidSubmit is awaited, so this handler completes after the parent finishes saving,
+        /// and any exception in that callback is observed here.
         /// </summary>
-        protected void HandleValidSubmit()
+        protected async Task HandleValidSubmit()
         {
-            OnValidSubmit.InvokeAsync(EditorDataItem);
+            await OnValidSubmit.InvokeAsync(EditorDataItem);
         }
         protected async Task HandleChangeMode(FormEditorModeEnum newMode)
         {

@@ -69,11 +69,11 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.Process
         #endregion
 
         #region [- Editor -]
-        private void HandleValidSubmit()
+        private async Task HandleValidSubmit()
         {
             // Hands over the edited copy; the form itself stores nothing and leaves its mode
             // unchanged, so the parent decides what happens next.
-            this.OnValidSubmit.InvokeAsync(EditorDataItem);
+            await this.OnValidSubmit.InvokeAsync(EditorDataItem);
         }
         #endregion
         #endregion

@@ -92,11 +92,11 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.ProcessActor
             await OnItemDeleting.InvokeAsync(selectedId);
         }
 
-        private void HandleValidSubmit()
+        private async Task HandleValidSubmit()
         {
-            // The returned task is not awaited, so the caller proceeds before the parent's handler
-            // finishes and any exception it raises is not observed here.
-            OnValidSubmit.InvokeAsync(EditorDataItem);
+            // The returned task is awaited, so the caller proceeds after the parent's handler
+            // finishes and any exception it raises is observed here.
+            await OnValidSubmit.InvokeAsync(EditorDataItem);
         }
 
         protected async Task HandleChangeMode(FormEditorModeEnum newMode)

@@ -83,9 +83,9 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.ProcessTask
             await OnItemDeleting.InvokeAsync(selectedId);
         }
 
-        protected void HandleValidSubmit()
+        protected async Task HandleValidSubmit()
         {
-            OnValidSubmit.InvokeAsync(EditorDataItem);
+            await OnValidSubmit.InvokeAsync(EditorDataItem);
         }
 
         protected async Task HandleChangeMode(FormEditorModeEnum newMode)

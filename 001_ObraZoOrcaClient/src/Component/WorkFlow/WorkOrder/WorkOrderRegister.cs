@@ -252,7 +252,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
         /// Runs after the EditForm data-annotation check passes, and sends dataItem to the parent
         /// with only the kept attachments.
         /// </summary>
-        protected void HandleValidSubmit()
+        protected async Task HandleValidSubmit()
         {
             if (fileAttachments != null)
             {
@@ -281,7 +281,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
 
             }
 
-            OnValidSubmit.InvokeAsync(dataItem);
+            await OnValidSubmit.InvokeAsync(dataItem);
         }
 
         /// <summary>

@@ -130,7 +130,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
 
         }
 
-        protected void HandleValidSubmit()
+        protected async Task HandleValidSubmit()
         {
             //*************append deleted and new files ******************
             if (fileAttachments != null)
@@ -161,7 +161,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
             }
 
             //*****************************
-            OnValidSubmit.InvokeAsync(dataItem);
+            await OnValidSubmit.InvokeAsync(dataItem);
 
         }
 
