@@ -172,6 +172,7 @@ public class CategoryForm1 : ComponentBase
     private async Task ChangeFormMode(FormEditorModeEnum newMode)
     {
         FormMode = newMode;
+        photoAttachments = null;
         switch (newMode)
         {
             case FormEditorModeEnum.None:

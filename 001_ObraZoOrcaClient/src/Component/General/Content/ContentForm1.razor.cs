@@ -183,6 +183,10 @@ public partial class ContentForm1 : ComponentBase
     private async Task ChangeFormMode(FormEditorModeEnum newMode)
     {
         FormMode = newMode;
+        photoAttachments = null;
+        fileAttachments = null;
+        coverAttachment = null;
+        mediaAttachment = null;
         switch (newMode)
         {
             case FormEditorModeEnum.None:

@@ -201,6 +201,8 @@ namespace ObraZo.Orca.Client.Component.General.Content
         private async Task ChangeFormMode(FormEditorModeEnum newMode)
         {
             FormMode = newMode;
+            fileAttachments = null;
+            mediaAttachment = null;
 
             switch (newMode)
             {

@@ -147,6 +147,10 @@ public class ContentForm3 : ComponentBase
     private async Task ChangeFormMode(FormEditorModeEnum newMode)
     {
         FormMode = newMode;
+        photoAttachments = null;
+        fileAttachments = null;
+        coverAttachment = null;
+        mediaAttachment = null;
         switch (newMode)
         {
             case FormEditorModeEnum.None:

@@ -92,6 +92,7 @@ namespace ObraZo.Orca.Client.Component.General.PortalLanding
         private async Task ChangeFormMode(FormEditorModeEnum newMode)
         {
             FormMode = newMode;
+            backgroundAttachment = null;
 
             switch (FormMode)
             {

@@ -78,8 +78,8 @@ namespace ObraZo.Orca.Client.Component.General.SlideShow
             if (editContext.Validate())
             {
                 await OnValidSubmit.InvokeAsync(EditorDataItem);
-                // Cleared only after a valid submit, so a failed validation keeps the picked photo
-                // for the next try.
+                // Cleared here only after a valid submit, so a failed validation keeps the picked
+                // photo for the next try.
                 PhotoAttachment = null;
             }
             else
@@ -107,6 +107,7 @@ namespace ObraZo.Orca.Client.Component.General.SlideShow
         private async Task ChangeFormMode(FormEditorModeEnum newMode)
         {
             FormMode = newMode;
+            PhotoAttachment = null;
             switch (newMode)
             {
                 case FormEditorModeEnum.None:
