@@ -220,12 +220,14 @@ public class InternForm1 : ComponentBase
 
 
     /// <summary>
-    /// A new office reloads the fields of study. The quota and unit lists and the ids already
-    /// stored are not reset here.
+    /// A new office reloads the fields of study and clears the field of study and quota chosen
+    /// for the old office. The quota and unit lists and the unit id are not reset here.
     /// </summary>
     protected async Task HandleOfficeChanged(Guid e)
     {
         EditorDataItem.OfficeId = e;
+        EditorDataItem.FieldOfStudyId = default;
+        EditorDataItem.QuotaId = default;
         officeId = e;
         // The lists come from CategoryService. A null result hides the field-of-study dropdown,
         // because rendering checks for null.
@@ -235,6 +237,8 @@ public class InternForm1 : ComponentBase
     protected async Task HandleStudyFieldChanged(Guid e)
     {
         EditorDataItem.FieldOfStudyId = e;
+        // The quota chosen for the old field of study is cleared, since it is not in the new list.
+        EditorDataItem.QuotaId = default;
         // Quotas are filtered by field of study and office, and only active ones are returned.
         quotasOfUniversity = await QuotaService.GetUniversityQuotas(e, officeId, QuotaStatusEnum.Approve);
     }
