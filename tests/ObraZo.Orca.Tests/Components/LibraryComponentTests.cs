@@ -43,4 +43,19 @@ public class LibraryComponentTests : BunitContext
         cut.Find("input").Input("new value");
         Assert.Equal("new value", bound);
     }
+
+    [Fact]
+    public void InputText_InlineMode_StaysEditableWhileTheParentPassesTheTypedValueBack()
+    {
+        string bound = null;
+        var cut = Render<AvInputText>(p => p
+            .Add(x => x.InlineMode, true)
+            .Add(x => x.PlaceHolder, "click to edit")
+            .Add(x => x.ValueChanged, (string v) => bound = v));
+
+        cut.Find("div.av-inline-input").Click();
+        cut.Find("input").Input("a");
+        cut.Render(p => p.Add(x => x.Value, bound)); // the parent's @bind re-render
+        Assert.Equal("a", cut.Find("input").GetAttribute("value"));
+    }
 }

@@ -573,4 +573,17 @@ public class ExampleComponentTests : BunitContext
         var cut = Render<AvEditForm>(p => p.Add(x => x.Model, person).Add(x => x.FormMode, FormEditorModeEnum.Edit));
         cut.WaitForAssertion(() => Assert.Equal("Ann", person.Name));
     }
+
+    [Fact]
+    public void EditForm_InEditMode_LeavesInputKeptForAnotherRecordAlone()
+    {
+        var kept = new StateData { Id = "8", FormMode = FormEditorModeEnum.Edit, Data = "{\"Id\":8,\"Name\":\"Ann\"}" };
+        JSInterop.Setup<string>("sessionStorage.getItem", "Person").SetResult(kept.Serialize());
+        var person = new Person { Id = 7, Name = "Bob" };
+        Render<AvEditForm>(p => p.Add(x => x.Model, person).Add(x => x.FormMode, FormEditorModeEnum.Edit).Add(x => x.StateSaverInterval, 50));
+
+        // Autosave starts only once the kept input has been restored or passed over.
+        Assert.True(Called(i => i.Identifier == "sessionStorage.setItem"));
+        Assert.Equal((7, "Bob"), (person.Id, person.Name));
+    }
 }
