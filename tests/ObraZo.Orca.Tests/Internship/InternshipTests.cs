@@ -287,6 +287,27 @@ public class InternshipTests : ClientTestBase
     }
 
     [Fact]
+    public async Task MemberQuotaForm_OfficeChangedAfterAField_AsksForAFieldOfTheNewOffice()
+    {
+        var tag = Tag();
+        var (office, field, _) = await NewFieldAndUnitAsync(tag);
+        var otherOffice = await Service<CategoryService>().InsertAsync(new CategoryViewModel { Title = $"Office {tag}", PartType = CategoryPartTypeEnum.Office, IsActive = true });
+        await NewUniversityAsync(tag);
+        var cut = Open("/member/quota");
+        cut.WaitForAssertion(() => cut.Find("button[title=New]").Click());
+
+        cut.WaitForAssertion(() => cut.Find("#Title").Input($"Quota {tag}"));
+        cut.Find("#Office").Change(office.Id.ToString());
+        cut.WaitForAssertion(() => cut.Find("#StudyField").Change(field.Id.ToString()));
+        cut.Find("#Office").Change(otherOffice.Id.ToString());
+        TypeNumber(cut.Find("#ViewingPriority"), "4");
+        cut.Find("form").Submit();
+
+        cut.WaitForAssertion(() => Assert.Contains("Please choose the Field of study.", cut.Markup));
+        Assert.Empty((await Service<QuotaService>().GetMyQuotasAsync(new Pagination(), QuotaStatusEnum.NotDefine)).Data);
+    }
+
+    [Fact]
     public async Task AdminQuotaPage_ConfirmsTheQuotaWithItsCounts()
     {
         var tag = Tag();
@@ -422,6 +443,22 @@ public class InternshipTests : ClientTestBase
 
         cut.WaitForAssertion(() => Assert.Contains("Places left on this quota: 0", cut.Markup));
         Assert.True(cut.Find("button[title=Save]").HasAttribute("disabled"));
+    }
+
+    [Fact]
+    public async Task MemberInternPage_ViewWhileNewIsOpen_ShowsTheInternReadOnly()
+    {
+        var tag = Tag();
+        var (_, quota, unit) = await NewQuotaAsync(tag, 1);
+        await NewInternAsync(quota, unit.Id, $"V{tag}");
+        var cut = Open("/member/intern");
+        cut.WaitForAssertion(() => cut.Find("button[title=New]").Click());
+        cut.WaitForAssertion(() => cut.Find("form"));
+
+        ViewRow(cut, $"V{tag}");
+
+        cut.WaitForAssertion(() => Assert.Contains($"CV{tag}", cut.Find(".av-form-content").TextContent));
+        Assert.Empty(cut.FindAll("form"));
     }
 
     [Fact]

@@ -65,14 +65,14 @@ public class WorkFlowTests : ClientTestBase
         return await Service<ProcessService>().InsertAsync(new ProcessViewModel { Title = $"{partType} process", PartType = partType, CategoryId = await AddCategoryAsync("Owners") });
     }
 
-    private async Task<ProcessActorViewModel> AddActorAsync()
-        => await Service<ProcessActorService>().InsertAsync(new ProcessActorViewModel { Title = "Reviewers", Users = new() { [accounts.Find("admin")!.Id] = "Portal Admin" } });
+    private async Task<ProcessActorViewModel> AddActorAsync(string title = "Reviewers")
+        => await Service<ProcessActorService>().InsertAsync(new ProcessActorViewModel { Title = title, Users = new() { [accounts.Find("admin")!.Id] = "Portal Admin" } });
 
-    private async Task<ProcessTaskViewModel> AddTaskAsync(Guid processId, int step, string title, string next, string reject = "", ProcessActorViewModel actor = null)
+    private async Task<ProcessTaskViewModel> AddTaskAsync(Guid processId, int step, string title, string next, string reject = "", params ProcessActorViewModel[] actors)
         => await Service<ProcessTaskService>().InsertAsync(new ProcessTaskViewModel
         {
             ProcessId = processId, Step = step, Title = title, StatusTitle = $"{title} done", NextSteps = next, RejectSteps = reject,
-            IsLastStep = next == "", ProcessActors = actor is null ? new() : new() { [actor.Id] = actor.Title },
+            IsLastStep = next == "", ProcessActors = actors.ToDictionary(x => x.Id, x => x.Title),
         });
 
     /// <summary>
@@ -238,6 +238,30 @@ public class WorkFlowTests : ClientTestBase
         var open = Assert.Single(await Service<WorkOrderService>().GetAllByPartTypeAsync(ProcessPartTypeEnum.Interactive));
         Assert.Equal(WorkOrderStatusEnum.Reject, open.Status);
         Assert.Equal("Start", (await Service<ProcessTaskService>().GetByIdAsync(open.EndPointProcessTaskID!.Value)).Title);
+    }
+
+    [Fact]
+    public async Task ProfileCartable_ChangingTheNextStep_AsksForItsRole_AndDropsTheOldUser()
+    {
+        var process = await AddProcessAsync(ProcessPartTypeEnum.Interactive);
+        var (reviewers, clerks, deans, heads) = (await AddActorAsync(), await AddActorAsync("Clerks"), await AddActorAsync("Deans"), await AddActorAsync("Heads"));
+        await AddTaskAsync(process.Id, 1, "Start", "2");
+        await AddTaskAsync(process.Id, 2, "Review", "3,4", "", reviewers);
+        var archive = await AddTaskAsync(process.Id, 3, "Archive", "", "", clerks);
+        var board = await AddTaskAsync(process.Id, 4, "Board", "", "", deans, heads);
+        var admin = accounts.Find("admin")!.Id;
+        var cut = await OpenAsync("/admin/workorder/profile", "tbody tr");
+        ClickInRow(cut, "Portal Member", "View");
+
+        Pick(cut, "ProcessTask", board.Id);
+        Pick(cut, "ProcessActor", deans.Id);
+        Pick(cut, "ResponsibleUser", admin);
+        Pick(cut, "ProcessTask", archive.Id);
+        cut.FindAll("button").First(x => x.TextContent.Trim() == "Submit").Click();
+
+        cut.WaitForAssertion(() => Assert.Contains("The work order was sent on.", cut.Markup));
+        var open = Assert.Single(await Service<WorkOrderService>().GetAllByPartTypeAsync(ProcessPartTypeEnum.Interactive));
+        Assert.Equal((archive.Id, clerks.Id, (Guid?)null), (open.EndPointProcessTaskID, open.EndPointProcessActorId, open.EndPointUserId));
     }
 
     [Fact]
