@@ -135,6 +135,23 @@ public class ContentTests : ClientTestBase
     }
 
     [Fact]
+    public async Task CategoryPage_PickingAnotherPartOnALaterPage_ListsThatPartFromItsFirstPage()
+    {
+        var tag = Tag();
+        for (var i = 1; i <= 12; i++)
+            await AddCategoryAsync(CategoryPartTypeEnum.News, $"News {i} {tag}");
+        var program = await AddCategoryAsync(CategoryPartTypeEnum.Program, "Program " + tag);
+        var cut = await OpenAdminAsync("/admin/category");
+        cut.Find(".av-table-header select").Change(((int)CategoryPartTypeEnum.News).ToString());
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("ul.pagination li"), li => li.TextContent.Trim() == "2"));
+        cut.FindAll("ul.pagination li").First(li => li.TextContent.Trim() == "2").Click();
+        cut.WaitForAssertion(() => Assert.Contains($"News 12 {tag}", cut.Find("tbody").TextContent));
+        cut.Find(".av-table-header select").Change(((int)CategoryPartTypeEnum.Program).ToString());
+
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("tbody tr"), row => row.TextContent.Contains(program.Title)));
+    }
+
+    [Fact]
     public async Task AboutUsAdminPage_AddsAnItemInTheChosenCategory()
     {
         var category = await AddCategoryAsync(CategoryPartTypeEnum.AboutUs, "About category " + Tag());
@@ -240,6 +257,28 @@ public class ContentTests : ClientTestBase
 
         cut.WaitForAssertion(() => Assert.Contains("Please fill in the marked fields correctly.", cut.Markup));
         Assert.Empty(cut.FindAll("tbody tr"));
+    }
+
+    [Fact]
+    public async Task PortalLinkPage_LogoPickedThenCancelled_IsNotSavedWithTheNextLink()
+    {
+        Services.AddScoped<IFileReaderService>(_ => new FakeFileReader { File = ("logo.png", Convert.FromBase64String(Png)) });
+        var title = "Without logo " + Tag();
+        var cut = await OpenAdminAsync("/admin/portal-link");
+        cut.Find("button[title=New]").Click();
+        cut.WaitForAssertion(() => cut.Find("input[type=file]"));
+        await cut.Find("input[type=file]").ChangeAsync(new ChangeEventArgs());
+        cut.Find("form button[title=Cancel]").Click();
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("#Title")));
+        cut.Find("button[title=New]").Click();
+        cut.WaitForAssertion(() => cut.Find("#Title"));
+        cut.Find("#Title").Input(title);
+        cut.Find("#Url").Input("https://link.example");
+        cut.Find("form select").Change(((byte)PortalLinkPartType.University).ToString());
+        cut.Find("form").Submit();
+
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("tbody tr"), row => row.TextContent.Contains(title)));
+        Assert.Null((await Service<PortalLinkService>().GetAsync()).Single(x => x.Title == title).LogoAttachment);
     }
 
     [Fact]

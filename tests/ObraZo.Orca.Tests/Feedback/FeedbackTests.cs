@@ -9,6 +9,7 @@ using ObraZo.Orca.Client.Component.General.FreeLike;
 using ObraZo.Orca.Client.Component.General.FreeRating;
 using ObraZo.Orca.Client.Services.Common;
 using ObraZo.Orca.Client.Services.General;
+using ObraZo.Orca.Client.Services.Security;
 using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.General;
 using ObraZo.Orca.Tests.Infrastructure;
@@ -16,6 +17,7 @@ using ObraZo.Orca.UI.Components.Captcha;
 using ObraZo.Orca.ViewModels.General.Bookmark;
 using ObraZo.Orca.ViewModels.General.FreeComment;
 using ObraZo.Orca.ViewModels.General.GuestMessage;
+using ObraZo.Orca.ViewModels.Security.BlockIP;
 using OrcaApi.Store;
 using Xunit;
 
@@ -395,6 +397,28 @@ public class FeedbackTests : ClientTestBase
         cut.Find("button").Click();
         cut.WaitForAssertion(() => Assert.Contains("bi-bookmark-star", cut.Find("button i").ClassList));
         Assert.Null(await Service<BookmarkService>().GetBySourceIdAsync(source));
+    }
+
+    [Fact]
+    public async Task BlockedIPPage_DeletingTheOnlyRowOfTheLastPage_ShowsThePageBefore()
+    {
+        await SignInAsync("admin", "Admin@123");
+        var ranges = Service<BlockIPService>();
+        var added = new List<BlockIPViewModel>();
+        while ((await ranges.GetAsync()).Count < 11)
+            added.Add(await ranges.InsertAsync(new BlockIPViewModel { StartIPAddress = $"10.1.{added.Count}.1", EndIPAddress = $"10.1.{added.Count}.9" }));
+        var cut = Open("/admin/blocked-ip");
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("ul.pagination li"), li => li.TextContent.Trim() == "2"));
+        cut.FindAll("ul.pagination li").First(li => li.TextContent.Trim() == "2").Click();
+        cut.WaitForAssertion(() => Assert.Single(cut.FindAll("tbody tr")));
+        cut.Find("tbody tr button[title=Delete]").Click();
+        cut.WaitForAssertion(() => cut.Find("button[title=Confirm]"));
+        cut.Find("button[title=Confirm]").Click();
+
+        cut.WaitForAssertion(() => Assert.Equal(10, cut.FindAll("tbody tr").Count));
+        // The list is shared with the other tests of the class, which add to its first page.
+        foreach (var range in added.SkipLast(1))
+            await ranges.DeleteAsync(range.Id);
     }
 
     #endregion
