@@ -234,6 +234,21 @@ public class AccountTests : ClientTestBase
     }
 
     [Fact]
+    public async Task AdminEmailConfirm_EmptyCode_KeepsTheFormForTheMailedCode()
+    {
+        var (email, _) = await NewStaffAsync();
+        var cut = Open("/admin/account/email-confirm/");
+
+        cut.WaitForAssertion(() => cut.Find(".av-container-box button").Click());
+        cut.WaitForAssertion(() => Assert.Contains(DataDictionary.EmailConfirmationCodeEmpty, cut.Markup));
+        Type(cut, ".av-container-box input", 0, CodeSentTo(email));
+        cut.Find(".av-container-box button").Click();
+
+        cut.WaitForAssertion(() => Assert.Contains(SystemMessages.Message3011, cut.Markup));
+        Assert.True((await Service<AccountService>().GetAsync()).EmailConfirmed);
+    }
+
+    [Fact]
     public async Task AdminAccount_ChangesTheEmailAddress_WhichThenAwaitsConfirmation()
     {
         var staff = await NewStaffAsync();
@@ -362,6 +377,19 @@ public class AccountTests : ClientTestBase
         Assert.False((await Service<ProfileService>().GetAsync()).MobileConfirmed);
     }
 
+    [Fact]
+    public async Task AdminMobileConfirm_NoCodeSentYet_TextsANewOneOnRequest()
+    {
+        await SignInAsync("admin", "Admin@123");
+        var mobileNo = (await Service<ProfileService>().GetAsync()).MobileNo;
+        var cut = Open("/admin/account/mobile-confirm/");
+
+        ClickButton(cut, Buttons.RequestCode);
+
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("button"), b => b.TextContent.Trim() == Buttons.Submit));
+        Assert.NotEmpty(CodeSentTo(mobileNo));
+    }
+
     #endregion
 
     #region Users and roles
@@ -431,6 +459,24 @@ public class AccountTests : ClientTestBase
         cut.WaitForAssertion(() => cut.FindAll(".modal button").First(b => b.TextContent.Contains("Confirm")).Click());
 
         cut.WaitForAssertion(() => Assert.Empty(cut.FindComponents<MembershipInfoViewData1>()));
+    }
+
+    [Fact]
+    public async Task AdminUsers_CancelledRoleEdits_AreNotKept()
+    {
+        // The seeded admin's row, as more staff would push new rows off page 1.
+        await SignInAsync("admin", "Admin@123");
+        var cut = Open("/admin/user");
+        AngleSharp.Dom.IElement UserManagement() => cut.FindAll("label.av-checkbox").First(l => l.TextContent == "User Management").QuerySelector("input")!;
+
+        cut.WaitForAssertion(() => cut.FindAll("tbody tr").First(r => r.TextContent.Contains("admin@example.org")).QuerySelector("button[title=View]")!.Click());
+        ClickButton(cut, DataDictionary.EditRoles, ".box-command");
+        cut.WaitForAssertion(() => UserManagement().Change(false));
+        cut.WaitForAssertion(() => Assert.False(UserManagement().HasAttribute("checked")));
+        ClickButton(cut, "Cancel", ".box-command");
+        ClickButton(cut, DataDictionary.EditRoles, ".box-command");
+
+        cut.WaitForAssertion(() => Assert.True(UserManagement().HasAttribute("checked")));
     }
 
     [Fact]
