@@ -13,8 +13,8 @@ using ObraZo.Orca.Translation;
 namespace ObraZo.Orca.Client.Infrastructure.PageBase
 {
     /// <summary>
-    /// Base for admin pages: on start it sends portal users to the 401 page and records the user's
-    /// role type.
+    /// Base for admin pages: on start it sends users who are not portal users (signed out, no role
+    /// claims, or only member roles) to the 401 page and records the user's role type.
     /// </summary>
     public class AdminPage : ComponentBase
     {
@@ -45,7 +45,7 @@ namespace ObraZo.Orca.Client.Infrastructure.PageBase
             var user = authState.User;
 
             
-            var forAdminIsOk = true;
+            var redirectToUnauthorized = true;
             try
             {
                 if (user.Identity.IsAuthenticated)
@@ -56,7 +56,7 @@ namespace ObraZo.Orca.Client.Infrastructure.PageBase
                     {
                         if (RoleHelper.IsPortalUser(user.Claims.Where(x => x.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role")))
                         {
-                            forAdminIsOk = false;
+                            redirectToUnauthorized = false;
                         }
                     }
 
@@ -65,7 +65,7 @@ namespace ObraZo.Orca.Client.Infrastructure.PageBase
             catch (Exception)
             {
             }
-            if (forAdminIsOk)
+            if (redirectToUnauthorized)
             {
                 // Passing true forces a full page load, so the browser reloads the app at the
                 // error route.
