@@ -114,22 +114,22 @@ public class CategoryForm1 : ComponentBase
     {
         if (photoAttachments != null)
         {
-            IList<AttachmentData> attachItemSatus = new List<AttachmentData>();
+            IList<AttachmentData> changedAttachments = new List<AttachmentData>();
             foreach (AttachmentData attachItem in photoAttachments)
             {
                 if (attachItem.Status != AttachmentStatusEnum.Unchanged)
                 {
-                    attachItemSatus.Add(attachItem);
+                    changedAttachments.Add(attachItem);
                 }
             }
 
             EditorDataItem.PhotoAttachments = null;
-            if (attachItemSatus.Count > 0)
+            if (changedAttachments.Count > 0)
             {
                 EditorDataItem.PhotoAttachments = new List<AttachmentData>();
             }
 
-            foreach (AttachmentData attachItem in attachItemSatus)
+            foreach (AttachmentData attachItem in changedAttachments)
             {
                 EditorDataItem.PhotoAttachments.Add(attachItem);
             }

@@ -149,22 +149,22 @@ namespace ObraZo.Orca.Client.Component.General.Category
             //Attachment
             if (photoAttachments != null)
             {
-                IList<AttachmentData> newAttachments = new List<AttachmentData>();
+                IList<AttachmentData> changedAttachments = new List<AttachmentData>();
                 foreach (var attachment in photoAttachments)
                 {
                     if (attachment.Status != AttachmentStatusEnum.Unchanged)
                     {
-                        newAttachments.Add(attachment);
+                        changedAttachments.Add(attachment);
                     }
                 }
 
                 EditorDataItem.PhotoAttachments = null;
-                if (newAttachments.Count > 0)
+                if (changedAttachments.Count > 0)
                 {
                     EditorDataItem.PhotoAttachments = new List<AttachmentData>();
                 }
 
-                foreach (var newItem in newAttachments)
+                foreach (var newItem in changedAttachments)
                 {
                     EditorDataItem.PhotoAttachments.Add(newItem);
                 }

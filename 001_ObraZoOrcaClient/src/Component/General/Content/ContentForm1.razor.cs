@@ -101,16 +101,16 @@ public partial class ContentForm1 : ComponentBase
     {
         if (photoAttachments != null)
         {
-            var newItemsAdded = new List<AttachmentData>();
+            var changedAttachments = new List<AttachmentData>();
 
             foreach (var item in photoAttachments)
             {
-                if (item.Status != AttachmentStatusEnum.Unchanged) newItemsAdded.Add(item);
+                if (item.Status != AttachmentStatusEnum.Unchanged) changedAttachments.Add(item);
             }
 
             EditorDataItem.PhotoAttachments = null;
-            if (newItemsAdded.Count > 0) EditorDataItem.PhotoAttachments = new List<AttachmentData>();
-            foreach (var item in newItemsAdded)
+            if (changedAttachments.Count > 0) EditorDataItem.PhotoAttachments = new List<AttachmentData>();
+            foreach (var item in changedAttachments)
             {
                 EditorDataItem.PhotoAttachments.Add(item);
             }
@@ -120,16 +120,16 @@ public partial class ContentForm1 : ComponentBase
 
         if (fileAttachments != null)
         {
-            var newItemsAdded = new List<AttachmentData>();
+            var changedAttachments = new List<AttachmentData>();
 
             foreach (var item in fileAttachments)
             {
-                if (item.Status != AttachmentStatusEnum.Unchanged) newItemsAdded.Add(item);
+                if (item.Status != AttachmentStatusEnum.Unchanged) changedAttachments.Add(item);
             }
 
             EditorDataItem.FileAttachments = null;
-            if (newItemsAdded.Count > 0) EditorDataItem.FileAttachments = new List<AttachmentData>();
-            foreach (var item in newItemsAdded)
+            if (changedAttachments.Count > 0) EditorDataItem.FileAttachments = new List<AttachmentData>();
+            foreach (var item in changedAttachments)
             {
                 EditorDataItem.FileAttachments.Add(item);
             }

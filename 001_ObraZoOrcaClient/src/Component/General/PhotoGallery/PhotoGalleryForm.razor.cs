@@ -76,25 +76,25 @@ namespace ObraZo.Orca.Client.Component.General.PhotoGallery
             // editor item's photo list is sent as it stands.
             if (photoAttachments != null)
             {
-                IList<AttachmentData> DeleteList = new List<AttachmentData>();
+                IList<AttachmentData> changedAttachments = new List<AttachmentData>();
                 foreach (AttachmentData photoAttachment in photoAttachments)
                 {
                     if (photoAttachment.Status != AttachmentStatusEnum.Unchanged)
                     {
-                        DeleteList.Add(photoAttachment);
+                        changedAttachments.Add(photoAttachment);
                     }
                 }
 
                 // Only photos whose status is not Unchanged are sent; when none changed, the list
                 // becomes null rather than empty.
                 EditorDataItem.PhotoAttachments = null;
-                if (DeleteList.Count > 0)
+                if (changedAttachments.Count > 0)
                 {
                     EditorDataItem.PhotoAttachments = new List<AttachmentData>();
                 }
 
 
-                foreach (AttachmentData attachmentData in DeleteList)
+                foreach (AttachmentData attachmentData in changedAttachments)
                 {
                     EditorDataItem.PhotoAttachments.Add(attachmentData);
                 }

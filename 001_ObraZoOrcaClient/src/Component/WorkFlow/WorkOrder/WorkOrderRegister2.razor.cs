@@ -135,13 +135,13 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
             //*************append deleted and new files ******************
             if (fileAttachments != null)
             {
-                IList<AttachmentData> deletedList = new List<AttachmentData>();
+                IList<AttachmentData> attachmentsToSend = new List<AttachmentData>();
                 foreach (var attachmentData in fileAttachments)
                 {
                     if (attachmentData.Status != AttachmentStatusEnum.Unchanged ||
                         !string.IsNullOrEmpty(attachmentData.Data))
                     {
-                        deletedList.Add(attachmentData);
+                        attachmentsToSend.Add(attachmentData);
                     }
                 }
 
@@ -149,12 +149,12 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
                 // FileAttachments ends up null.
                 dataItem.FileAttachments = null;
 
-                if (deletedList.Count > 0)
+                if (attachmentsToSend.Count > 0)
                 {
                     dataItem.FileAttachments = new List<AttachmentData>();
                 }
 
-                foreach (var attachmentData in deletedList)
+                foreach (var attachmentData in attachmentsToSend)
                 {
                     dataItem.FileAttachments!.Add(attachmentData);
                 }
