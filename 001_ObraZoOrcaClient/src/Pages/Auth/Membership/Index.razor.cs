@@ -77,7 +77,7 @@ namespace ObraZo.Orca.Client.Pages.Auth.Membership
         /// <summary>
         /// Reloads the chosen page of accounts and the role list whenever the pager moves.
         /// </summary>
-        protected async Task VideoGalleryListPageChanged(int newPageIndex)
+        protected async Task MembershipInfoListPageChanged(int newPageIndex)
         {
             pagination.PageNo = newPageIndex;
             await GetAccounts();

@@ -44,7 +44,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 
 		#endregion
 
-		int DocumentManagerTotalPages;
+		int fileManagerTotalPages;
 
 		FormEditorModeEnum formMode;
 		private FileManagerForm1 FullForm;
@@ -151,7 +151,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 			DeleteConfirmation.Hide();
 		}
 
-		protected async Task DocumentManagerListPageChanged(int newPageIndex)
+		protected async Task FileManagerListPageChanged(int newPageIndex)
 		{
 			pagination.PageNo = newPageIndex;
 			await GetDataList();
@@ -197,7 +197,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 			if (filteredDataItems != null)
 			{
 				DataItems = filteredDataItems.Data;
-				DocumentManagerTotalPages = filteredDataItems.TotalPages;
+				fileManagerTotalPages = filteredDataItems.TotalPages;
 			}
 			StateHasChanged();
 		}
@@ -253,8 +253,8 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FileManager
 
 					builder.OpenComponent<AvPagination>(26);
 					builder.AddAttribute(27, "CurrentPage", pagination.PageNo);
-					builder.AddAttribute(28, "TotalPages", DocumentManagerTotalPages);
-					builder.AddAttribute(29, "SelectedPageChanged", EventCallback.Factory.Create<int>(this, DocumentManagerListPageChanged));
+					builder.AddAttribute(28, "TotalPages", fileManagerTotalPages);
+					builder.AddAttribute(29, "SelectedPageChanged", EventCallback.Factory.Create<int>(this, FileManagerListPageChanged));
 					builder.CloseComponent();
 				}
 				else

@@ -30,7 +30,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.PortalLanding;
 [Layout(typeof(AdminLayout))]
 public class PortalLandingPage : AdminPage
 {
-	private int boardDirectorTotalPages;
+	private int portalLandingTotalPages;
 
 	private FormEditorModeEnum formMode;
 
@@ -162,7 +162,7 @@ public class PortalLandingPage : AdminPage
 		if (pa != null)
 		{
 			DataItems = pa.Data;
-			boardDirectorTotalPages = pa.TotalPages;
+			portalLandingTotalPages = pa.TotalPages;
 		}
 		StateHasChanged();
 	}
@@ -250,7 +250,7 @@ public class PortalLandingPage : AdminPage
 
 				builder.OpenComponent<AvPagination>(40);
 				builder.AddAttribute(41, "CurrentPage", pagination.PageNo);
-				builder.AddAttribute(42, "TotalPages", boardDirectorTotalPages);
+				builder.AddAttribute(42, "TotalPages", portalLandingTotalPages);
 				builder.AddAttribute(43, "SelectedPageChanged", EventCallback.Factory.Create<int>(this, ListPageChanged));
 				builder.CloseComponent();
 			}

@@ -32,7 +32,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.SlideShow
 
         List<SlideShowViewModel> DataItems { get; set; }
         SlideShowViewModel SelectedDataItem { get; set; }
-        int photoGalleryTotalPages;
+        int slideShowTotalPages;
         Pagination pagination = new Pagination();
         int selectedIndex = -1;
         FormEditorModeEnum formMode;
@@ -146,7 +146,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.SlideShow
             if (response != null)
             {
                 DataItems = (List<SlideShowViewModel>)response.Data;
-                photoGalleryTotalPages = response.TotalPages;
+                slideShowTotalPages = response.TotalPages;
             }
             StateHasChanged();
         }
