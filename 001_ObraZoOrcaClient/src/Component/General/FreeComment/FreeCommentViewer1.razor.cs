@@ -47,10 +47,10 @@ namespace ObraZo.Orca.Client.Component.General.FreeComment
         /// </summary>
         private async Task GetData()
         {
-            var dataItemRes = new PaginatedResponse<List<FreeCommentViewModel>>();
-            dataItemRes = await FreeCommentService.GetAsync(PartType, SourceId);
+            var response = new PaginatedResponse<List<FreeCommentViewModel>>();
+            response = await FreeCommentService.GetAsync(PartType, SourceId);
             // Replaces any list the parent passed in; a null Data hides the whole view.
-            DataItems = dataItemRes.Data;
+            DataItems = response.Data;
             // RefreshData is public, so a parent may call it outside a lifecycle event; this
             // forces the re-render then.
             StateHasChanged();

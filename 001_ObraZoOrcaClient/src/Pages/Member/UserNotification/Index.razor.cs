@@ -68,15 +68,15 @@ public class Index : MemberPage
 
     private async Task GetNotifications()
     {
-        PaginatedResponse<IList<UserNotificationViewModel>> pagination_tmp = new PaginatedResponse<IList<UserNotificationViewModel>>();
+        PaginatedResponse<IList<UserNotificationViewModel>> response = new PaginatedResponse<IList<UserNotificationViewModel>>();
 
-        pagination_tmp = await UserNotificationService.GetByUserIdAsync(pagination);
+        response = await UserNotificationService.GetByUserIdAsync(pagination);
         // A null response keeps the previous list and page count, so whatever was shown before
         // stays on screen.
-        if (pagination_tmp != null)
+        if (response != null)
         {
-            DataItems = pagination_tmp.Data;
-            notificationTotalPages = pagination_tmp.TotalPages;
+            DataItems = response.Data;
+            notificationTotalPages = response.TotalPages;
         }
 
         StateHasChanged();

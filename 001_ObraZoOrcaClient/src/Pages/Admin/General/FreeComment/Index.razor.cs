@@ -75,12 +75,12 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
         }
         protected async Task HandleConfirmation(bool isConfirmed)
         {
-            var confix = new Confirmation();
-            confix.IsConfirmed = isConfirmed;
+            var confirmation = new Confirmation();
+            confirmation.IsConfirmed = isConfirmed;
             // Throws if no comment is open; the response form only raises confirmation for the
             // item it shows, which is selectedDataItem.
-            confix.Id = selectedDataItem.Id;
-            var res = await FreeCommentService.ConfirmCommentAsync(confix).ConfigureAwait(false);
+            confirmation.Id = selectedDataItem.Id;
+            var res = await FreeCommentService.ConfirmCommentAsync(confirmation).ConfigureAwait(false);
             if (res)
             {
                 ToastService.ShowSuccess(Translation.SystemMessages.Message4005, Translation.SystemMessages.Message4005Title);
@@ -151,16 +151,16 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.FreeComment
         }
         private async Task GetDataList()
         {
-            var desrPaginationResult = new PaginatedResponse<List<FreeCommentViewModel>>();
+            var response = new PaginatedResponse<List<FreeCommentViewModel>>();
             // Filters start at the enums' default values until a dropdown changes them, and are
             // sent on every load along with the current page.
-            desrPaginationResult = await FreeCommentService.GetPaginatedAsync(pagination, stausEnum, commentEnum).ConfigureAwait(false);
+            response = await FreeCommentService.GetPaginatedAsync(pagination, stausEnum, commentEnum).ConfigureAwait(false);
             // On a null response the previous list and page count stay on screen, so the table
             // still shows the previous results rather than the waiting view.
-            if (desrPaginationResult != null)
+            if (response != null)
             {
-                DataItems = desrPaginationResult.Data;
-                this.totalPages = desrPaginationResult.TotalPages;
+                DataItems = response.Data;
+                this.totalPages = response.TotalPages;
             }
 
             // Needed because callers such as the filter and page handlers also reach here outside

@@ -155,14 +155,14 @@ public class PortalLandingPage : AdminPage
 
 	private async Task GetData()
 	{
-		PaginatedResponse<IList<PortalLandingViewModel>> pa = new PaginatedResponse<IList<PortalLandingViewModel>>();
-		pa = await PortalLandingService.GetPaginatedAsync(pagination);
+		PaginatedResponse<IList<PortalLandingViewModel>> response = new PaginatedResponse<IList<PortalLandingViewModel>>();
+		response = await PortalLandingService.GetPaginatedAsync(pagination);
 		// A null response keeps the previous rows and page count. If the first load gives null,
 		// DataItems stays null and the waiting indicator remains.
-		if (pa != null)
+		if (response != null)
 		{
-			DataItems = pa.Data;
-			portalLandingTotalPages = pa.TotalPages;
+			DataItems = response.Data;
+			portalLandingTotalPages = response.TotalPages;
 		}
 		StateHasChanged();
 	}

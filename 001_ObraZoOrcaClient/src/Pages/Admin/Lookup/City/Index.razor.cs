@@ -137,15 +137,15 @@ public partial class Index : AdminPage
    
    private async Task GetDataList()
    {
-      var lst = new PaginatedResponse<IList<CityViewModel>>();
-      lst =await CityService.GetPaginatedAsync(pagination);
+      var response = new PaginatedResponse<IList<CityViewModel>>();
+      response =await CityService.GetPaginatedAsync(pagination);
       
       // A null response leaves the previous rows and page count in place. On first load DataItems
       // stays null, so the page keeps showing the waiting indicator.
-      if (lst != null)
+      if (response != null)
       {
-         DataItems = lst.Data;
-         CityTotalPages = lst.TotalPages;
+         DataItems = response.Data;
+         CityTotalPages = response.TotalPages;
       }
 
       StateHasChanged();

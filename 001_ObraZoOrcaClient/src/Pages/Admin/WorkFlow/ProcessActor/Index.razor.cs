@@ -146,12 +146,12 @@ namespace ObraZo.Orca.Client.Pages.Admin.WorkFlow.ProcessActor
 
         private async Task GetDataList()
         {
-            PaginatedResponse<IList<ProcessActorViewModel>> httpResponse_1 = new ();
-            httpResponse_1= await ProcessActorService.GetPaginatedAsync(pagination);
+            PaginatedResponse<IList<ProcessActorViewModel>> response = new ();
+            response= await ProcessActorService.GetPaginatedAsync(pagination);
             // While DataItems is still null the markup shows the waiting placeholder; an empty
             // list shows the no-data view instead.
-            DataItems = httpResponse_1.Data;
-            processActorTotalPages = httpResponse_1.TotalPages;
+            DataItems = response.Data;
+            processActorTotalPages = response.TotalPages;
         
             StateHasChanged();
         }
