@@ -131,16 +131,16 @@ public class AvHorizontalBarChart : ComponentBase
         {
             maxValue = 1;
         }
-        const int step = 10;
+        const int numberBase = 10;
         // Step between axis labels is 10 raised to the digit count of maxValue rounded up, minus 1, divided by 10.
         // For example, 5000 gives "4999", four digits, so the step is 1000; 1 gives "0", so the
         // step is 1.
-        var nearestNumber =(int)(Math.Pow(step,(double)((long)Math.Ceiling(maxValue) - 1).ToString().Length) / step);
+        var labelStep =(int)(Math.Pow(numberBase,(double)((long)Math.Ceiling(maxValue) - 1).ToString().Length) / numberBase);
         var itemCount = counter;
-        var xLabelMaxCount = (int)Math.Ceiling(maxValue / nearestNumber);
+        var xLabelMaxCount = (int)Math.Ceiling(maxValue / labelStep);
         // The axis end is rounded up to a whole number of steps. For example, maxValue 4200 with
         // step 1000 gives 5 labels and a maximum of 5000.
-        var maximum = xLabelMaxCount * nearestNumber;
+        var maximum = xLabelMaxCount * labelStep;
         var bottomMargin = BottomMargin;
         var leftMargin = LeftMargin;
         var topMargin = TopMargin;
@@ -172,7 +172,7 @@ public class AvHorizontalBarChart : ComponentBase
                     {"y",(Height - bottomMargin + 5).ToInvariantCultureString()},
                     {"content",startValue.ToInvariantCultureString()},
                 });
-            startValue = startValue + nearestNumber;
+            startValue = startValue + labelStep;
             xStart += xAxisItemWidth;
         }
         // yStart counts up from the bottom, and Height - yStart converts it to SVG's downward y

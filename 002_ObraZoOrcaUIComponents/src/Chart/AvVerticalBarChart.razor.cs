@@ -87,23 +87,23 @@ public class AvVerticalBarChart : ComponentBase
                 // maxVal 45, "44" has 2 digits, so 10^2/10 gives a step of 10. Only the whole part
                 // of maxVal - 1 is counted, so fractional digits do not add characters to the
                 // count.
-                int NegativeMaxVal = (int)(Math.Pow(10, ((long)(maxVal - 1)).ToString(CultureInfo.InvariantCulture).Length) / 10);
+                int gridStep = (int)(Math.Pow(10, ((long)(maxVal - 1)).ToString(CultureInfo.InvariantCulture).Length) / 10);
                 int barCount = i;
                 // Number of grid steps. 45/10 rounds up to 5, which gives an axis top of 50.
-                int maxAxisValue = Math.Max(1, (int)Math.Ceiling(maxVal / NegativeMaxVal));
-                double maxYAxisValue = maxAxisValue * NegativeMaxVal;
-                double xOrigine = BottomMargin;
-                double xtop = LeftMargin;
-                double preY = TopMargin;
+                int maxAxisValue = Math.Max(1, (int)Math.Ceiling(maxVal / gridStep));
+                double maxYAxisValue = maxAxisValue * gridStep;
+                double bottomMargin = BottomMargin;
+                double leftMargin = LeftMargin;
+                double topMargin = TopMargin;
                 double rightMargin = RightMargin;
 
                 // Vertical pixels per grid step. With the defaults 150 - 15 - 15 = 120 over 5
                 // steps, that is 24.
-                double heightStepSize = Math.Round((Height - xOrigine - preY) / maxAxisValue, 2);
+                double heightStepSize = Math.Round((Height - bottomMargin - topMargin) / maxAxisValue, 2);
                 // Horizontal pixels per bar: the plot width split evenly among the bars.
-                double widthStepSize = Math.Round((Width - xtop - rightMargin) / barCount, 2);
+                double widthStepSize = Math.Round((Width - leftMargin - rightMargin) / barCount, 2);
 
-                var x = xOrigine;
+                var gridLineOffset = bottomMargin;
                 double gridValue = 0;
                 ///draws x asis grid lines
                 for (int idx = 0; idx <= maxAxisValue; idx++)
@@ -113,30 +113,30 @@ public class AvVerticalBarChart : ComponentBase
                         { "class", $"horizontal-grid-lines" },
                         { "d", 
                             "M " +
-                            xtop.ToInvariantCultureString() +
+                            leftMargin.ToInvariantCultureString() +
                             " " + 
-                            (Height - x).ToInvariantCultureString() +
+                            (Height - gridLineOffset).ToInvariantCultureString() +
                             " L " +
                             (Width - rightMargin).ToInvariantCultureString() +
                             " " +
-                            (Height - x).ToInvariantCultureString()
+                            (Height - gridLineOffset).ToInvariantCultureString()
                         }
                     };
 
                     SVGShape.Text labelText = new()
                     {
                         { "class", $"y-axis-labels" },
-                        { "x", (xtop - 2).ToInvariantCultureString() },
-                        { "y",   (Height - x).ToInvariantCultureString() },
+                        { "x", (leftMargin - 2).ToInvariantCultureString() },
+                        { "y",   (Height - gridLineOffset).ToInvariantCultureString() },
                         { "content",  gridValue.ToInvariantCultureString() }
                     };
 
                     svg.AddItems(horizontalGridPath, labelText);
-                    x = x + heightStepSize;
-                    gridValue = gridValue + NegativeMaxVal;
+                    gridLineOffset = gridLineOffset + heightStepSize;
+                    gridValue = gridValue + gridStep;
                 }
 
-                double labelx = xtop;
+                double labelx = leftMargin;
                 double internalPrivVal = 0;
                 int barsCount = 0;
                 //draws the bars with x axis labels
@@ -153,7 +153,7 @@ public class AvVerticalBarChart : ComponentBase
                     SVGShape.Text labelText = new()
                     {
                         { "class", $"x-axis-labels" },
-                        { "transform", "translate(" + labelx.ToInvariantCultureString() + "," + (Height - xOrigine + 4).ToInvariantCultureString() + ") rotate(" + LabelRotateDegree.ToInvariantCultureString() + ")" },
+                        { "transform", "translate(" + labelx.ToInvariantCultureString() + "," + (Height - bottomMargin + 4).ToInvariantCultureString() + ") rotate(" + LabelRotateDegree.ToInvariantCultureString() + ")" },
                         { "dx", "1em" },
                         { "dy", ".30em" },
                         { "content", lbl }
@@ -166,7 +166,7 @@ public class AvVerticalBarChart : ComponentBase
                         {
                             { "class", $"bar" },
                             { "x", labelx.ToInvariantCultureString() },
-                            { "y", Math.Round((Height - xOrigine - numberArray[barsCount] / maxYAxisValue * maxAxisValue * heightStepSize), 2).ToInvariantCultureString() },
+                            { "y", Math.Round((Height - bottomMargin - numberArray[barsCount] / maxYAxisValue * maxAxisValue * heightStepSize), 2).ToInvariantCultureString() },
                             { "height", Math.Round((numberArray[barsCount] / maxYAxisValue * maxAxisValue * heightStepSize), 2).ToInvariantCultureString() }
                         };
 
