@@ -149,11 +149,11 @@ namespace ObraZo.Orca.UI.Components.Container
         {
             if (!Collapsed && AutoSaveState)
             {
-                var tmp = await JSRuntime.GetFromLocalStorage(Id);
+                var savedOpenState = await JSRuntime.GetFromLocalStorage(Id);
                 // Anything that does not parse as a boolean leaves isOpen false, so a panel with
                 // no readable saved value starts closed. Stored values come from bool.ToString
                 // ("True"/"False"), which TryParse accepts.
-                bool.TryParse(tmp, out bool isOpen);
+                bool.TryParse(savedOpenState, out bool isOpen);
                 if (!isOpen)
                 {
                     // Kept in Collapsed so OnParametersSet, which runs next, leaves the panel closed.

@@ -149,7 +149,7 @@ namespace ObraZo.Orca.UI.Components.DropDown
         //     Task
         protected override async Task OnInitializedAsync()
         {
-            var kenum = 0;
+            var index = 0;
             bool IsEnumExist = false;
             var enumType = GetEnumType();
             object SelectedValueFullName = null;
@@ -166,7 +166,7 @@ namespace ObraZo.Orca.UI.Components.DropDown
                 {
                     // Unboxes the enum to its underlying type; if TType differs the cast throws,
                     // the catch below ends the loop, and later values stay unlisted.
-                    TType intval = (TType)enumValues.GetValue(kenum);
+                    TType intval = (TType)enumValues.GetValue(index);
                     if (this.RemoveValue.HasValue)
                     {
                         // Only the entry whose number equals RemoveValue is dropped.
@@ -182,7 +182,7 @@ namespace ObraZo.Orca.UI.Components.DropDown
                         this.DataItems.Add(intval.ToString(), EnumUtility.GetDisplayName<TEnum>(enumInside));
                     }
                     // Keeps the index in step with the foreach so GetValue reads the same element.
-                    kenum += 1;
+                    index += 1;
                     IsEnumExist = true;
                 }
             }

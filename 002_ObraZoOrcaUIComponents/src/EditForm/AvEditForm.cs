@@ -322,10 +322,10 @@ public class AvEditForm : ComponentBase, IDisposable
     /// </summary>
     private async Task<StateData?> LoadFromStorage()
     {
-        var test = await JsRuntime.InvokeAsync<string>($"{GetSelectedStorageType()}.getItem", this.Id);
+        var savedFormModel = await JsRuntime.InvokeAsync<string>($"{GetSelectedStorageType()}.getItem", this.Id);
 
-        if (test is not null)
-            return JsonSerializer.Deserialize<StateData>(test);
+        if (savedFormModel is not null)
+            return JsonSerializer.Deserialize<StateData>(savedFormModel);
 
         return null;
     }

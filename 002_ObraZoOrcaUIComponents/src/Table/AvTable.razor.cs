@@ -167,10 +167,10 @@ public class AvTable<TItem> : ComponentBase
 
         // Counts the visible buttons, 0 to 3, so the action column width class matches; with 0 no
         // class is set and the column is not rendered.
-        int btnColIndex = (ShowViewButton == true ? 1 : 0);
-        btnColIndex = (ShowEditButton) ? btnColIndex + 1 : btnColIndex;
-        btnColIndex = (ShowDeleteButton) ? btnColIndex + 1 : btnColIndex;
-        switch (btnColIndex)
+        int buttonCount = (ShowViewButton == true ? 1 : 0);
+        buttonCount = (ShowEditButton) ? buttonCount + 1 : buttonCount;
+        buttonCount = (ShowDeleteButton) ? buttonCount + 1 : buttonCount;
+        switch (buttonCount)
         {
             case 1:
                 btnColCssClass = "btn-col-1"; break;
