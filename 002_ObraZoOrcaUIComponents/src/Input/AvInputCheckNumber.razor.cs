@@ -192,7 +192,6 @@ namespace ObraZo.Orca.UI.Components.Input
                             if (val > 255)
                             {
                                 Text = previousvalue;
-                                Value = (TValue)(object)Value;
                             }
                             else
                                 Value = (TValue)(object)Convert.ToByte(number);
@@ -202,7 +201,6 @@ namespace ObraZo.Orca.UI.Components.Input
                             if (val > int.MaxValue)
                             {
                                 Text = previousvalue;
-                                Value = (TValue)(object)Value;
                             }
                             else
                                 Value = (TValue)(object)Convert.ToInt32(number);
@@ -212,7 +210,6 @@ namespace ObraZo.Orca.UI.Components.Input
                             if (val > long.MaxValue)
                             {
                                 Text = previousvalue;
-                                Value = (TValue)(object)Value;
                             }
                             else
                                 Value = (TValue)(object)Convert.ToInt64(number);
@@ -228,7 +225,6 @@ namespace ObraZo.Orca.UI.Components.Input
                             catch (Exception)
                             {
                                 Text = previousvalue;
-                                Value = (TValue)(object)Value;
                             }
                             break;
                         default:
