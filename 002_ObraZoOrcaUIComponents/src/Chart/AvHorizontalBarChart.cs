@@ -135,7 +135,7 @@ public class AvHorizontalBarChart : ComponentBase
         // Step between axis labels is 10 raised to the digit count of maxValue rounded up, minus 1, divided by 10.
         // For example, 5000 gives "4999", four digits, so the step is 1000; 1 gives "0", so the
         // step is 1.
-        var labelStep =(int)(Math.Pow(numberBase,(double)((long)Math.Ceiling(maxValue) - 1).ToString().Length) / numberBase);
+        var labelStep =(int)(Math.Pow(numberBase,((long)Math.Ceiling(maxValue) - 1).ToString().Length) / numberBase);
         var itemCount = counter;
         var xLabelMaxCount = (int)Math.Ceiling(maxValue / labelStep);
         // The axis end is rounded up to a whole number of steps. For example, maxValue 4200 with

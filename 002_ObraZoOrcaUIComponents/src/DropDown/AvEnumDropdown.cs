@@ -274,7 +274,7 @@ namespace ObraZo.Orca.UI.Components.DropDown
                 {
                     // Zero counts as no choice, matching the default FirstItemValue "0", so
                     // picking the "choose" entry sets the error class.
-                    this.validateDataError = (byte)intval == (byte)0;
+                    this.validateDataError = (byte)intval == 0;
                 }
 
             }
@@ -341,7 +341,7 @@ namespace ObraZo.Orca.UI.Components.DropDown
                         var bytVal = Convert.ToByte(this.SelectedValue);
                         if (this.IsRequired)
                         {
-                            this.validateDataError = (byte)bytVal == (byte)0;
+                            this.validateDataError = bytVal == 0;
                         }
                     }
                     else
