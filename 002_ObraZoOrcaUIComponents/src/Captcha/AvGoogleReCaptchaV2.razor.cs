@@ -55,8 +55,7 @@ public class AvGoogleReCaptchaV2 : ComponentBase
                 await JsRuntime.InvokeAsync<object>("reCAPTCHA.init", DotNetObjectReference.Create(this), currentLang);
 
                 // render the component
-                var widgetId = await JsRuntime.InvokeAsync<int>("reCAPTCHA.render", DotNetObjectReference.Create(this), UniqueId, SiteKey);
-                WidgetId = widgetId;
+                WidgetId = await JsRuntime.InvokeAsync<int>("reCAPTCHA.render", DotNetObjectReference.Create(this), UniqueId, SiteKey);
 
                 // The waiting placeholder is cleared once render returns, even if the load
                 // callback has not fired yet.

@@ -163,8 +163,7 @@ public class AvCountdown : ComponentBase, IDisposable
         {
             formatStr = @"hh\:" + formatStr;
         }
-        string result = t.ToString(formatStr);
-        return result;
+        return t.ToString(formatStr);
     }
     #endregion
 
