@@ -118,7 +118,7 @@ namespace ObraZo.Orca.Client.Pages.Admin
                     contentBuilder.OpenComponent<NotificationList1>(13);
                     // Pass a new list on each render, so additions or removals made by the child
                     // don't change DataItems.
-                    contentBuilder.AddAttribute(14, "DataItems", (IList<UserNotificationViewModel>)DataItems.ToList());
+                    contentBuilder.AddAttribute(14, "DataItems", DataItems.ToList());
                     contentBuilder.AddAttribute(15, "OnUpdateNotification",
                         EventCallback.Factory.Create<UserNotificationViewModel>(this, HandleUpdateNotification));
                     contentBuilder.AddAttribute(16, "RoleType", CurrentUserRoleType);

@@ -103,7 +103,7 @@ namespace ObraZo.Orca.Client.Pages.Member
                         content.OpenComponent<NotificationList1>(11);
                         // ToList passes a new list instance on each render rather than the field
                         // itself.
-                        content.AddAttribute(12, "DataItems", (IList<UserNotificationViewModel>)DataItems.ToList());
+                        content.AddAttribute(12, "DataItems", DataItems.ToList());
                         content.AddAttribute(13, "OnUpdateNotification", EventCallback.Factory.Create<UserNotificationViewModel>(this, HandleUpdateNotification));
                         content.AddAttribute(14, "RoleType", CurrentUserRoleType);
                         content.AddAttribute(15, "SeenIconCssClass", "bi-envelope-open text-info");

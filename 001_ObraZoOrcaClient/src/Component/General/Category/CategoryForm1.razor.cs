@@ -247,7 +247,7 @@ public class CategoryForm1 : ComponentBase
         {
             ToastService.ShowError(SystemMessages.Message9004, "", null);
         }));
-        builder.AddAttribute(7, "ChildContent", (RenderFragment<EditContext>)(context => (RenderFragment)RenderEditorContent));
+        builder.AddAttribute(7, "ChildContent", (RenderFragment<EditContext>)(context => RenderEditorContent));
         builder.CloseComponent();
     }
 

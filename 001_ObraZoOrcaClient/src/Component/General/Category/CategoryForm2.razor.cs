@@ -11,7 +11,6 @@ using ObraZo.Orca.UI.Components.Container;
 using ObraZo.Orca.UI.Components.DropDown;
 using ObraZo.Orca.UI.Components.Input;
 using ObraZo.Orca.UI.Components.RichText;
-using ObraZo.Orca.ViewModels.Base;
 using ObraZo.Orca.ViewModels.General.Attachment;
 using ObraZo.Orca.ViewModels.General.Category;
 using Microsoft.AspNetCore.Components;
@@ -225,7 +224,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
                     break;
 
                 case FormEditorModeEnum.Edit:
-                    this.EditorDataItem = (CategoryViewModel)this.DataItem.Clone();
+                    this.EditorDataItem = this.DataItem.Clone();
                     this.selectedParentId = this.EditorDataItem!.ParentID ?? Guid.Empty;
                     await this.HandlePartTypeChanged(this.EditorDataItem!.PartType);
                     break;
@@ -333,7 +332,7 @@ namespace ObraZo.Orca.Client.Component.General.Category
             builder.AddAttribute(35, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => HandleChangeMode(FormEditorModeEnum.Edit)));
             builder.CloseComponent();
             builder.OpenComponent<AvDeleteButton>(36);
-            builder.AddAttribute(37, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => DeleteData(((ViewModelSecuredWUser)DataItem).Id)));
+            builder.AddAttribute(37, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => DeleteData(DataItem.Id)));
             builder.CloseComponent();
             builder.OpenComponent<AvCancelButton>(38);
             builder.AddAttribute(39, "OnClick", EventCallback.Factory.Create<EventArgs>(this, () => ResetDataItem()));

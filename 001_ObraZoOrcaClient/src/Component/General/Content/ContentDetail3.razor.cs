@@ -141,8 +141,8 @@ namespace ObraZo.Orca.Client.Component.General.Content
                 content.AddMarkupContent(27, "\r\n                            <i class=\"bi-calendar3 me-1 ms-2\"></i>");
                 content.AddContent(28, DataItem.CreateDatePersian);
                 content.AddMarkupContent(29, "\r\n                            <i class=\"bi-eye me-1 ms-2\"></i>");
-                // The boxing cast makes this call the object overload of AddContent.
-                content.AddContent(30, (object)DataItem.ViewCount);
+                // An int has no AddContent overload of its own, so it goes to the object overload.
+                content.AddContent(30, DataItem.ViewCount);
                 // The like count only appears when liking is enabled, so a disabled or unmapped
                 // type hides it.
                 if (EnableFreeLike && freeLikePartType != FreeLikePartTypeEnum.None)

@@ -169,7 +169,7 @@ namespace ObraZo.Orca.Client.Component.General.Content
                 builder.AddMarkupContent(30, "\r\n\t\t\t\t\t\t<i class=\"bi-calendar3 me-2\"></i>");
                 builder.AddContent(31, DataItem.CreateDatePersian);
                 builder.AddMarkupContent(32, "\r\n\t\t\t\t\t\t<i class=\"bi-eye me-2\"></i>");
-                builder.AddContent(33, (object)DataItem.ViewCount);
+                builder.AddContent(33, DataItem.ViewCount);
                 if (EnableFreeLike)
                 {
                     builder.AddMarkupContent(34, "<i class=\"bi-heart-fill me-2\"></i>");

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using ObraZo.Orca.Translation;
 using System;
 using System.Threading.Tasks;
-using ObraZo.Orca.Client.Infrastructure.Setting.Definitions;
 using ObraZo.Orca.Client.Infrastructure.Toast;
 using ObraZo.Orca.Assistant;
 using ObraZo.Orca.Client.Component.Core.Attachment;
@@ -501,7 +500,7 @@ public class ContentForm3 : ComponentBase
         builder.AddAttribute(84, "DataItem", EditorDataItem?.CoverAttachment);
         builder.AddAttribute(85, "Label", DataDictionary.CoverAttachmentLabel);
         builder.AddAttribute(86, "SelectMessage", DataDictionary.SelectCover);
-        builder.AddAttribute(87, "AttachmentSettings", (ISingleAttachmentSettings)WebAppSetting.ContentSettings.CoverAttachment);
+        builder.AddAttribute(87, "AttachmentSettings", WebAppSetting.ContentSettings.CoverAttachment);
         builder.AddAttribute(88, "AttachmentType", AttachmentFileTypeEnum.Cover);
         builder.AddAttribute(89, "AttachmentItemChanged", EventCallback.Factory.Create<AttachmentData>(this, item => { coverAttachment = item; }));
         builder.SetKey(EditorDataItem?.CoverAttachment);
@@ -512,7 +511,7 @@ public class ContentForm3 : ComponentBase
         builder.AddAttribute(93, "DataItem", EditorDataItem?.MediaAttachment);
         builder.AddAttribute(94, "Label", DataDictionary.MediaAttachmentLabel);
         builder.AddAttribute(95, "SelectMessage", DataDictionary.SelectMedia);
-        builder.AddAttribute(96, "AttachmentSettings", (ISingleAttachmentSettings)WebAppSetting.ContentSettings.MediaAttachment);
+        builder.AddAttribute(96, "AttachmentSettings", WebAppSetting.ContentSettings.MediaAttachment);
         builder.AddAttribute(97, "AttachmentType", AttachmentFileTypeEnum.Media);
         builder.AddAttribute(98, "AttachmentItemChanged", EventCallback.Factory.Create<AttachmentData>(this, item => { mediaAttachment = item; }));
         builder.SetKey(EditorDataItem?.MediaAttachment);
@@ -525,7 +524,7 @@ public class ContentForm3 : ComponentBase
         builder.AddAttribute(101, "DataItems", EditorDataItem?.PhotoAttachments);
         builder.AddAttribute(102, "Label", DataDictionary.PhotoAttachmentLabel);
         builder.AddAttribute(103, "SelectMessage", DataDictionary.SelectPhoto);
-        builder.AddAttribute(104, "AttachmentSettings", (IMultipleAttachmentSettings)WebAppSetting.ContentSettings.PhotoAttachment);
+        builder.AddAttribute(104, "AttachmentSettings", WebAppSetting.ContentSettings.PhotoAttachment);
         builder.AddAttribute(105, "AttachmentType", AttachmentFileTypeEnum.Image);
         builder.AddAttribute(106, "AttachmentListChanged", EventCallback.Factory.Create<List<AttachmentData>>(this, items => { photoAttachments = items; }));
         builder.SetKey(EditorDataItem?.PhotoAttachments);
@@ -537,7 +536,7 @@ public class ContentForm3 : ComponentBase
         builder.AddAttribute(109, "DataItems", EditorDataItem?.FileAttachments);
         builder.AddAttribute(110, "Label", DataDictionary.FileAttachmentLabel);
         builder.AddAttribute(111, "SelectMessage", DataDictionary.SelectFile);
-        builder.AddAttribute(112, "AttachmentSettings", (IMultipleAttachmentSettings)WebAppSetting.ContentSettings.FileAttachment);
+        builder.AddAttribute(112, "AttachmentSettings", WebAppSetting.ContentSettings.FileAttachment);
         builder.AddAttribute(113, "AttachmentType", AttachmentFileTypeEnum.File);
         builder.AddAttribute(114, "AttachmentListChanged", EventCallback.Factory.Create<List<AttachmentData>>(this, items => { fileAttachments = items; }));
         builder.SetKey(EditorDataItem?.FileAttachments);

@@ -112,7 +112,7 @@ public class ContentSummeryList2 : ComponentBase
             builder.OpenComponent<ContentCategoryList1>(20);
             // A new list is passed on every render, so ContentCategoryList1 always receives a
             // changed parameter and renders again.
-            builder.AddAttribute(21, "categoryViewModels", (IList<CategoryViewModel>)categoryViewModels.ToList());
+            builder.AddAttribute(21, "categoryViewModels", categoryViewModels.ToList());
             builder.AddAttribute(22, "IconCssClass", CategoryIconCssClass);
             builder.AddAttribute(23, "NavigationUrl", CategoryNavigationUrl);
             builder.CloseComponent();

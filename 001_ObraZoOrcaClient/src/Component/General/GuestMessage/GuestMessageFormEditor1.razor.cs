@@ -55,7 +55,7 @@ namespace ObraZo.Orca.Client.Component.General.GuestMessage
                 return;
 
             builder.OpenComponent<EditForm>(0);
-            builder.AddAttribute(1, "Model", (object)DataItem);
+            builder.AddAttribute(1, "Model", DataItem);
             builder.AddAttribute(2, "enctype", "multipart/form-data");
             builder.AddAttribute(3, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleValidSubmit));
             // An invalid submit shows only a toast. The messages per field come from the
@@ -117,7 +117,7 @@ namespace ObraZo.Orca.Client.Component.General.GuestMessage
             builder.OpenComponent<AvSaveButton>(176);
             // The save mode is passed through as a boxed enum, and the button picks its own
             // behaviour from it.
-            builder.AddAttribute(177, "SaveMode", (object)FormMode);
+            builder.AddAttribute(177, "SaveMode", FormMode);
             // The save button is a submit button, so saving goes through the form's
             // OnValidSubmit only; a click handler as well would save twice.
             builder.CloseComponent();

@@ -271,7 +271,7 @@ namespace ObraZo.Orca.Client.Component.Security.BlockIP
             builder.OpenComponent<EditForm>(64);
             // The EditForm is rebuilt whenever EditorDataItem changes to a different instance. In
             // Edit mode that means a fresh clone and a fresh validation state.
-            builder.AddAttribute(65, "Model", (object)EditorDataItem);
+            builder.AddAttribute(65, "Model", EditorDataItem);
             // This form posts only through the EditForm callbacks, so this attribute only reaches
             // the rendered form element.
             builder.AddAttribute(66, "enctype", "multipart/form-data");

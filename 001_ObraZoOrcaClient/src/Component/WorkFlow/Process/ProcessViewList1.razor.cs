@@ -1,7 +1,6 @@
 using ObraZo.Orca.Client.Component.Core.Table;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Components.Button;
-using ObraZo.Orca.ViewModels.Base;
 using ObraZo.Orca.ViewModels.WorkFlow.Process;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -161,7 +160,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.Process
                 {
                     // Read once per row and captured by the three button handlers, which therefore
                     // pass this row's Id even if the list is replaced before the click.
-                    Guid entityId = ((ViewModelSecuredWUser)entity).Id;
+                    Guid entityId = entity.Id;
 
                     rowBuilder.OpenElement(22, "td");
                     rowBuilder.AddAttribute(23, "class", "index-col");

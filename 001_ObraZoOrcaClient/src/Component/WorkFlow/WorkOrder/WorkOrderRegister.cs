@@ -241,7 +241,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
                 // there was a single choice. Otherwise they are reset so the user picks again. For
                 // example, with three next steps the target becomes Guid.Empty. On the last step
                 // there is no next step, so the target stays null.
-                dataItem.EndPointProcessTaskID = currentProcessTask.IsLastStep ? (Guid?)null : (isProcessTaskOnlyOne ? selectedEndPointProcessTaskID : Guid.Empty);
+                dataItem.EndPointProcessTaskID = currentProcessTask.IsLastStep ? null : (isProcessTaskOnlyOne ? selectedEndPointProcessTaskID : Guid.Empty);
                 dataItem.EndPointProcessActorId = isProcessActorOnlyOne ? selectedEndPointProcessActorId : null;
             }
 

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using ObraZo.Orca.Client.Infrastructure.Setting;
-using ObraZo.Orca.Client.Infrastructure.Setting.Definitions;
 using ObraZo.Orca.Client.Infrastructure.Toast;
 using ObraZo.Orca.Client.Services.WorkFlow.Process;
 using ObraZo.Orca.Client.Component.Core.Attachment;
@@ -288,7 +287,7 @@ namespace ObraZo.Orca.Client.Component.WorkFlow.WorkOrder
             builder.AddAttribute(8, "DataItems", dataItem?.FileAttachments);
             builder.AddAttribute(9, "Label", DataDictionary.SelectFile);
             builder.AddAttribute(10, "SelectMessage", DataDictionary.SelectFile);
-            builder.AddAttribute(11, "AttachmentSettings", (IMultipleAttachmentSettings)WebAppSetting.WorkOrderSettings.FileAttachments);
+            builder.AddAttribute(11, "AttachmentSettings", WebAppSetting.WorkOrderSettings.FileAttachments);
             builder.AddAttribute(12, "AttachmentType", AttachmentFileTypeEnum.File);
             builder.AddAttribute(13, "AttachmentListChanged", EventCallback.Factory.Create<List<AttachmentData>>(this, e =>
             {

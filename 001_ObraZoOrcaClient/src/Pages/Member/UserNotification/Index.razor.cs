@@ -106,7 +106,7 @@ public class Index : MemberPage
                     content.OpenComponent<NotificationList1>(6);
                     // ToList hands the child its own copy, so changes it makes do not touch the
                     // page's list.
-                    content.AddAttribute(7, "DataItems", (IList<UserNotificationViewModel>)DataItems.ToList());
+                    content.AddAttribute(7, "DataItems", DataItems.ToList());
                     content.AddAttribute(18, "OnUpdateNotification", EventCallback.Factory.Create<UserNotificationViewModel>(this, HandleUpdateNotification));
                     content.AddAttribute(8, "RoleType", CurrentUserRoleType);
                     content.AddAttribute(9, "SeenIconCssClass", "bi-envelope-open text-info");

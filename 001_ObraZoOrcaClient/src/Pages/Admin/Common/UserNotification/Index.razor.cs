@@ -100,7 +100,7 @@ public class Index : AdminPage
                 {
                     content.OpenComponent<NotificationList1>(0);
                     // A fresh copy of the current page is passed on each render.
-                    content.AddAttribute(1, "DataItems", (IList<UserNotificationViewModel>)DataItems.ToList());
+                    content.AddAttribute(1, "DataItems", DataItems.ToList());
                     content.AddAttribute(9, "OnUpdateNotification", EventCallback.Factory.Create<UserNotificationViewModel>(this, HandleUpdateNotification));
                     content.AddAttribute(2, "RoleType", CurrentUserRoleType);
                     content.AddAttribute(3, "SeenIconCssClass", "bi-envelope-open text-info");

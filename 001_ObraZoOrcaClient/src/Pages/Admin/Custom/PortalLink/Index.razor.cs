@@ -131,7 +131,7 @@ public class Index : AdminPage
         builder.AddMarkupContent(5, "\r\n    ");
 
         builder.OpenComponent<PortalLinkForm1>(6);
-        builder.AddAttribute(7, "DataItem", (object?)selectedDataItem);
+        builder.AddAttribute(7, "DataItem", selectedDataItem);
         builder.AddAttribute(8, "DataItemChanged", EventCallback.Factory.Create<PortalLinkViewModel>(this, FormDataItemChanged));
         builder.AddAttribute(9, "OnItemDeleting", EventCallback.Factory.Create<Guid>(this, DeleteItem));
         // formMode mirrors the form's current mode and is what Submit uses to choose between

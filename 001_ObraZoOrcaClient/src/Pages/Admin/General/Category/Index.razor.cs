@@ -18,7 +18,6 @@ using ObraZo.Orca.UI.Components.Table;
 using ObraZo.Orca.UI.Components.Viewer;
 using ObraZo.Orca.Assistant;
 using ObraZo.Orca.Translation;
-using ObraZo.Orca.ViewModels.Base;
 using ObraZo.Orca.ViewModels.General.Category;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -369,12 +368,11 @@ namespace ObraZo.Orca.Client.Pages.Admin.General.Category
                     header.AddAttribute(41, "SelectedValueChanged", EventCallback.Factory.Create<Guid>(this, FilterParentCategoryChanged));
                     header.AddAttribute(42, "ItemTemplate", (RenderFragment<CategoryViewModel>)(category => option =>
                     {
-                        // The cast reaches Id through ViewModelSecuredWUser. The option value has
-                        // to be that Guid so SelectedValueChanged can hand it to
-                        // FilterParentCategoryChanged.
-                        var categoryId = ((ViewModelSecuredWUser)category).Id;
+                        // The option value has to be the category's Id so SelectedValueChanged can
+                        // hand it to FilterParentCategoryChanged.
+                        var categoryId = category.Id;
                         option.OpenElement(43, "option");
-                        option.AddAttribute(44, "value", (object)categoryId);
+                        option.AddAttribute(44, "value", categoryId);
                         option.AddAttribute(45, "selected", selectedParentId == categoryId);
                         option.AddContent(46, category.Title);
                         option.CloseElement();

@@ -65,7 +65,7 @@ namespace ObraZo.Orca.Client.Pages.Sections.General.VideoGallery
                 builder.AddAttribute(1, "PageTitle", DataDictionary.SeoBrandName + " | " + foundItem.Title);
                 builder.AddAttribute(2, "Title", foundItem.Title);
                 builder.AddAttribute(3, "Description", foundItem.Description);
-                builder.AddAttribute(4, "Type", (object)ContentTypeEnum.Video);
+                builder.AddAttribute(4, "Type", ContentTypeEnum.Video);
                 builder.AddAttribute(5, "SiteName", DataDictionary.SeoSiteName);
                 builder.AddAttribute(6, "Url", NavigationManager.Uri);
                 // Without a cover attachment the photo gallery default cover is used as the
