@@ -37,57 +37,49 @@ namespace ObraZo.Orca.Client.Services.General
         public async Task<ContentViewModel> GetByIdAsync(Guid Id)
 
         {
-            var response = await GetByIdAsync<ContentViewModel>(Id);
-            return response;
+            return await GetByIdAsync<ContentViewModel>(Id);
         }
         public async Task<ContentViewModel> GetByIndexIdAsync(long IndexId)
         {
             // The literal "IndexId/" segment selects lookup by the numeric index rather than by
             // the Guid key.
-            var response = await GetAsync<ContentViewModel>($"IndexId/{IndexId}");
-            return response;
+            return await GetAsync<ContentViewModel>($"IndexId/{IndexId}");
         }
 
         public async Task<ContentViewModel> InsertAsync(ContentViewModel viewModel)
         {
-            var response = await PostAsync<ContentViewModel, ContentViewModel>(viewModel);
-            return response;
+            return await PostAsync<ContentViewModel, ContentViewModel>(viewModel);
         }
 
         public async Task<ContentViewModel> EditAsync(ContentViewModel viewModel)
         {
-            var response = await PutAsync<ContentViewModel, ContentViewModel>(viewModel);
-            return response;
+            return await PutAsync<ContentViewModel, ContentViewModel>(viewModel);
         }
         public async Task<bool> DeleteAsync(Guid Id)
         {
 
 
-            var response = await DeleteByIdAsync(Id);
-            return response;
+            return await DeleteByIdAsync(Id);
         }
         public async Task<IList<ContentViewModel>> GetAsync(ContentPartTypeEnum partType, bool retriveAttachment = true)
         {
             // The part type travels as its byte value, so it must match the server's enum
             // numbering. The query is sent only when attachments are not wanted, so the server's
             // default must be to include them.
-            var response = await GetAsync<IList<ContentViewModel>>($"{(byte)partType}", retriveAttachment ? "": "retriveAttachment=false"); ;
-            return response;
+            return await GetAsync<IList<ContentViewModel>>($"{(byte)partType}", retriveAttachment ? "": "retriveAttachment=false");
         }
         public async Task<PaginatedResponse<IList<ContentViewModel>>> GetPaginatedAsync(Pagination pagination, ContentPartTypeEnum partType )
         {
             // Copies only the two paging fields into a fresh object so no other state on the
             // caller's instance is sent; a null pagination becomes a default one.
             var pureData = pagination == null ? new Pagination() : new Pagination() { PageNo = pagination.PageNo, PageSize = pagination.PageSize };
-            var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}","");
-            return response;
+            return await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}","");
         }
 
         public async Task<PaginatedResponse<IList<ContentViewModel>>> GetPaginatedAsync(Pagination pagination, ContentPartTypeEnum partType,Guid categoryId )
         {
             var pureData = pagination == null ? new Pagination() : new Pagination() { PageNo = pagination.PageNo, PageSize = pagination.PageSize };
-            var response = await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}" , $"CategoryId={categoryId}");
-            return response;
+            return await GetAsync<IList<ContentViewModel>>(pureData, $"{(byte)partType}" , $"CategoryId={categoryId}");
         }
         public async Task<IList<ContentViewModel>> GetContentsByCategoryIdAsync(ContentPartTypeEnum partType,Guid categoryId )
         {
@@ -102,8 +94,7 @@ namespace ObraZo.Orca.Client.Services.General
         {
             // args must not be null. Expression and Filter are inserted without URL encoding, so
             // values holding "&" or "=" would split into extra query parameters.
-            var response = await GetAsync<IList<ContentViewModel>>(pagination,$"{(byte)partType}" ,$"CategoryId={args.CategoryId}&Expression={args.Expression}&Filter={args.Filter}");
-            return response;
+            return await GetAsync<IList<ContentViewModel>>(pagination,$"{(byte)partType}" ,$"CategoryId={args.CategoryId}&Expression={args.Expression}&Filter={args.Filter}");
         }
         
     }

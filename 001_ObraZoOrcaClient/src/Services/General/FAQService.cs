@@ -36,40 +36,34 @@ namespace ObraZo.Orca.Client.Services.General
         }
         public async Task<FAQViewModel> InsertAsync(FAQViewModel viewModel)
         {
-            var response = await PostAsync<FAQViewModel, FAQViewModel>(viewModel);
-            return response;
+            return await PostAsync<FAQViewModel, FAQViewModel>(viewModel);
         }
 
         public async Task<FAQViewModel> EditAsync(FAQViewModel viewModel)
         {
-            var response = await PutAsync<FAQViewModel, FAQViewModel>(viewModel);
-            return response;
+            return await PutAsync<FAQViewModel, FAQViewModel>(viewModel);
         }
         public async Task<bool> DeleteAsync(Guid Id)
         {
-            var response = await DeleteByIdAsync(Id);
-            return response;
+            return await DeleteByIdAsync(Id);
         }
         /// <summary>
         /// Fetches every FAQ in one unpaged call; use GetPaginatedAsync for large sets.
         /// </summary>
         public async Task<IList<FAQViewModel>> GetAsync()
         {
-            var response = await GetAsync<IList<FAQViewModel>>();
-            return response;
+            return await GetAsync<IList<FAQViewModel>>();
         }
         public async Task<FAQViewModel> GetByIdAsync(Guid Id)
         {
-            var response = await GetByIdAsync<FAQViewModel>(Id);
-            return response;
+            return await GetByIdAsync<FAQViewModel>(Id);
         }
         public async Task<PaginatedResponse<IList<FAQViewModel>>> GetPaginatedAsync(Pagination pagination)
         {
 
             // The caller's pagination object is passed on as is, unlike ContentService which
             // copies its paging fields first.
-            var response = await GetAsync<IList<FAQViewModel>>(pagination);
-            return response;
+            return await GetAsync<IList<FAQViewModel>>(pagination);
         }
       
         

@@ -34,30 +34,26 @@ namespace ObraZo.Orca.Client.Services.General
 
         public async Task<FileManagerViewModel> GetByIdAsync(Guid Id)
         {
-            var response = await GetByIdAsync<FileManagerViewModel>(Id);
-            return response;
+            return await GetByIdAsync<FileManagerViewModel>(Id);
         }
 
         public async Task<PaginatedResponse<IList<FileManagerViewModel>>> GetPaginatedAsync(Pagination pagination)
         {
-            var response = await GetAsync<IList<FileManagerViewModel>>(pagination);
-            return response;
+            return await GetAsync<IList<FileManagerViewModel>>(pagination);
         }
 
         public async Task<PaginatedResponse<IList<FileManagerViewModel>>> GetPaginatedFilterAsync(Pagination pagination, string title)
         {
             // The title is not URL encoded, and a null title sends "Title=" with an empty value.
             var filter = "Title=" + title;
-            var response = await GetAsync<IList<FileManagerViewModel>>(pagination, "", filter);
-            return response;
+            return await GetAsync<IList<FileManagerViewModel>>(pagination, "", filter);
         }
 
         public async Task<PaginatedResponse<IList<FileManagerViewModel>>> GetPaginatedWithCategoryAsync(Pagination pagination, Guid categoryId)
         {
             // The Guid is written in its default hyphenated form.
             var filter = $"CategoryId={categoryId}";
-            var response = await GetAsync<IList<FileManagerViewModel>>(pagination, "", filter);
-            return response;
+            return await GetAsync<IList<FileManagerViewModel>>(pagination, "", filter);
         }
 
         public async Task<PaginatedResponse<IList<FileManagerViewModel>>> GetPaginatedWithCategoryAndFilterAsync(Pagination pagination, Guid? categoryId, string title = null)
@@ -65,34 +61,29 @@ namespace ObraZo.Orca.Client.Services.General
             // A null categoryId or title is written as an empty value, for example
             // "CategoryId=&Title=".
             var filter = $"CategoryId={categoryId}&Title={title}";
-            var response = await GetAsync<IList<FileManagerViewModel>>(pagination, string.Empty, filter);
-            return response;
+            return await GetAsync<IList<FileManagerViewModel>>(pagination, string.Empty, filter);
         }
 
         public async Task<IList<FileManagerViewModel>> GetAsync()
         {
-            var response = await GetAsync<IList<FileManagerViewModel>>();
-            return response;
+            return await GetAsync<IList<FileManagerViewModel>>();
         }
 
         public async Task<FileManagerViewModel> InsertAsync(FileManagerViewModel viewModel)
         {
-            var response = await PostAsync<FileManagerViewModel, FileManagerViewModel>(viewModel);
-            return response;
+            return await PostAsync<FileManagerViewModel, FileManagerViewModel>(viewModel);
         }
 
         public async Task<FileManagerViewModel> EditAsync(FileManagerViewModel viewModel)
         {
-            var response = await PutAsync<FileManagerViewModel, FileManagerViewModel>(viewModel);
-            return response;
+            return await PutAsync<FileManagerViewModel, FileManagerViewModel>(viewModel);
         }
 
         public async Task<bool> DeleteAsync(Guid Id)
         {
             // Deletes with an empty extra path and false as the third argument, whereas the other
             // services use the base defaults.
-            var response = await DeleteByIdAsync(Id, "", false);
-            return response;
+            return await DeleteByIdAsync(Id, "", false);
         }
     }
 }

@@ -31,8 +31,7 @@ namespace ObraZo.Orca.Client.Services.General
 
         public async Task<FreeCommentViewModel> GetByIdAsync(Guid Id)
         {
-            FreeCommentViewModel viewModel = await base.GetByIdAsync<FreeCommentViewModel>(Id);
-            return viewModel;
+            return await base.GetByIdAsync<FreeCommentViewModel>(Id);
         }
         public async Task<PaginatedResponse<List<FreeCommentViewModel>>> GetAsync(FreeCommentPartTypeEnum partType, Guid sourceId)
         {
@@ -45,9 +44,7 @@ namespace ObraZo.Orca.Client.Services.General
             // select, not necessarily every comment.
             Pagination pagination = new();
 
-            PaginatedResponse<List<FreeCommentViewModel>> paginatedResponse = await GetAsync<List<FreeCommentViewModel>>(pagination, "", request);
-
-            return paginatedResponse;
+            return await GetAsync<List<FreeCommentViewModel>>(pagination, "", request);
         }
         public async Task<PaginatedResponse<List<FreeCommentViewModel>>> GetPaginatedAsync(Pagination pagination,
             FreeCommentPartTypeEnum partType, Guid sourceId)
@@ -55,9 +52,7 @@ namespace ObraZo.Orca.Client.Services.General
             string request = $"PartType={((byte)partType)}" +
                 $"&SourceId={sourceId}";
 
-            PaginatedResponse<List<FreeCommentViewModel>> paginatedResponse = await GetAsync<List<FreeCommentViewModel>>(pagination, "", request);
-
-            return paginatedResponse;
+            return await GetAsync<List<FreeCommentViewModel>>(pagination, "", request);
         }
 
         /// <summary>
@@ -72,15 +67,12 @@ namespace ObraZo.Orca.Client.Services.General
             string request = $"PartType={((byte)partType)}" +
                     $"&Status={((byte)statusPartType)}";
 
-            PaginatedResponse<List<FreeCommentViewModel>> paginatedResponse = await GetAsync<List<FreeCommentViewModel>>(pagination, "confirmation", request);
-
-            return paginatedResponse;
+            return await GetAsync<List<FreeCommentViewModel>>(pagination, "confirmation", request);
         }
 
         public async Task<FreeCommentViewModel> InsertAsync(FreeCommentViewModel viewModel)
         {
-            FreeCommentViewModel commentViewModel = await base.PostAsync<FreeCommentViewModel, FreeCommentViewModel>(viewModel, "", true);
-            return commentViewModel;
+            return await base.PostAsync<FreeCommentViewModel, FreeCommentViewModel>(viewModel, "", true);
         }
         /// <summary>
         /// Replies use the separate "reply" route; the view model is expected to identify the
@@ -88,19 +80,15 @@ namespace ObraZo.Orca.Client.Services.General
         /// </summary>
         public async Task<FreeCommentViewModel> InsertReplyAsync(FreeCommentViewModel viewModel)
         {
-            FreeCommentViewModel commentViewModel = await base.PostAsync<FreeCommentViewModel, FreeCommentViewModel>(viewModel, "reply", true);
-            return commentViewModel;
+            return await base.PostAsync<FreeCommentViewModel, FreeCommentViewModel>(viewModel, "reply", true);
         }
         public async Task<FreeCommentViewModel> EditAsync(FreeCommentViewModel viewModel)
         {
-            FreeCommentViewModel commentViewModel =
-                await base.PutAsync<FreeCommentViewModel, FreeCommentViewModel>(viewModel, true);
-            return commentViewModel;
+            return await base.PutAsync<FreeCommentViewModel, FreeCommentViewModel>(viewModel, true);
         }
         public async Task<bool> DeleteAsync(Guid Id)
         {
-            bool retVal = await base.DeleteByIdAsync(Id, "", true);
-            return retVal;
+            return await base.DeleteByIdAsync(Id, "", true);
         }
         /// <summary>
         /// The boolean passed to PostAsync is false here, unlike the other comment writes, which

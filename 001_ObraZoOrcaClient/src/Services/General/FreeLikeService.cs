@@ -29,23 +29,19 @@ namespace ObraZo.Orca.Client.Services.General
         /// </summary>
         public async Task<CountableDataResponse<FreeLikeViewModel>> GetAsync(Guid sourceId)
         {
-            CountableDataResponse<FreeLikeViewModel> countableAndData = await GetAsync<CountableDataResponse<FreeLikeViewModel>>($"subject/{sourceId}", "");
-
-            return countableAndData;
+            return await GetAsync<CountableDataResponse<FreeLikeViewModel>>($"subject/{sourceId}", "");
         }
 
         public async Task<FreeLikeViewModel> InsertAsync(FreeLikeViewModel viewModel)
         {
             // The boolean passed to PostAsync is false, so a like or unlike behaves differently
             // from comment writes for whatever that flag controls in BaseService.
-            FreeLikeViewModel freeLikeViewModel = await PostAsync<FreeLikeViewModel, FreeLikeViewModel>(viewModel, "", false);
-            return freeLikeViewModel;
+            return await PostAsync<FreeLikeViewModel, FreeLikeViewModel>(viewModel, "", false);
         }
 
         public async Task<bool> DeleteAsync(Guid Id)
         {
-            bool retVal = await DeleteByIdAsync(Id, "", false);
-            return retVal;
+            return await DeleteByIdAsync(Id, "", false);
         }
     }
 }

@@ -27,8 +27,7 @@ namespace ObraZo.Orca.Client.Services.General
 
         public async Task<FreeRatingViewModel> GetByIdAsync(Guid id)
         {
-            FreeRatingViewModel viewModel = await base.GetByIdAsync<FreeRatingViewModel>(id);
-            return viewModel;
+            return await base.GetByIdAsync<FreeRatingViewModel>(id);
         }
 
         /// <summary>
@@ -42,9 +41,7 @@ namespace ObraZo.Orca.Client.Services.General
 
             // This uses the non-paginated GetAsync overload, so one FreeRatingData object covers
             // the whole source.
-            FreeRatingData<FreeRatingViewModel> viewModel = await GetAsync<FreeRatingData<FreeRatingViewModel>>("", request);
-
-            return viewModel;
+            return await GetAsync<FreeRatingData<FreeRatingViewModel>>("", request);
         }
 
         /// <summary>
@@ -52,14 +49,11 @@ namespace ObraZo.Orca.Client.Services.General
         /// </summary>
         public async Task<FreeRatingViewModel> InsertAsync(FreeRatingViewModel viewModel)
         {
-            FreeRatingViewModel imageViewModel = await base.PostAsync<FreeRatingViewModel, FreeRatingViewModel>(viewModel, "", false);
-            return imageViewModel;
+            return await base.PostAsync<FreeRatingViewModel, FreeRatingViewModel>(viewModel, "", false);
         }
         public async Task<FreeRatingViewModel> EditAsync(FreeRatingViewModel viewModel)
         {
-            FreeRatingViewModel commentViewModel =
-                await base.PutAsync<FreeRatingViewModel, FreeRatingViewModel>(viewModel, false);
-            return commentViewModel;
+            return await base.PutAsync<FreeRatingViewModel, FreeRatingViewModel>(viewModel, false);
         }
     }
 }

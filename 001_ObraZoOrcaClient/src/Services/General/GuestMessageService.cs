@@ -26,29 +26,24 @@ namespace ObraZo.Orca.Client.Services.General
 
         public async Task<GuestMessageViewModel> GetByIdAsync(System.Guid Id)
         {
-            GuestMessageViewModel viewModel = await base.GetByIdAsync<GuestMessageViewModel>(Id);
-            return viewModel;
+            return await base.GetByIdAsync<GuestMessageViewModel>(Id);
         }
         /// <summary>
         /// Unpaginated fetch of the whole collection from the base route.
         /// </summary>
         public async Task<System.Collections.Generic.IList<GuestMessageViewModel>> GetAsync()
         {
-            System.Collections.Generic.IList<GuestMessageViewModel> viewModels = await base.GetAsync<System.Collections.Generic.IList<GuestMessageViewModel>>("", "");
-            return viewModels;
+            return await base.GetAsync<System.Collections.Generic.IList<GuestMessageViewModel>>("", "");
         }
         public async Task<GuestMessageViewModel> EditAsync(GuestMessageViewModel viewModel)
         {
             // PutAsync returns a nullable result that is passed through as is, so callers may
             // receive null.
-            GuestMessageViewModel? guestMessageViewModel = await base.PutAsync<GuestMessageViewModel, GuestMessageViewModel>(viewModel, true);
-            return guestMessageViewModel;
+            return await base.PutAsync<GuestMessageViewModel, GuestMessageViewModel>(viewModel, true);
         }
         public async Task<PaginatedResponse<System.Collections.Generic.IList<GuestMessageViewModel>>> GetPaginatedAsync(Pagination pagination)
         {
-            PaginatedResponse<System.Collections.Generic.IList<GuestMessageViewModel>> paginatedResponse = await GetAsync<System.Collections.Generic.IList<GuestMessageViewModel>>(pagination, "", "");
-
-            return paginatedResponse;
+            return await GetAsync<System.Collections.Generic.IList<GuestMessageViewModel>>(pagination, "", "");
         }
         /// <summary>
         /// "showable" is passed as the route segment, not as a query string, so it is appended to
@@ -58,9 +53,7 @@ namespace ObraZo.Orca.Client.Services.General
         {
             string request = "showable";
 
-            PaginatedResponse<System.Collections.Generic.IList<GuestMessageViewModel>> paginatedResponse = await GetAsync<System.Collections.Generic.IList<GuestMessageViewModel>>(pagination, request, "");
-
-            return paginatedResponse;
+            return await GetAsync<System.Collections.Generic.IList<GuestMessageViewModel>>(pagination, request, "");
         }
         /// <summary>
         /// Unlike the other Insert methods, this one returns only the server's status flag, not the
@@ -84,8 +77,7 @@ namespace ObraZo.Orca.Client.Services.General
         /// </summary>
         public async Task<bool> DeleteAsync(System.Guid Id)
         {
-            bool retVal = await base.DeleteByIdAsync(Id, "", true);
-            return retVal;
+            return await base.DeleteByIdAsync(Id, "", true);
         }
     }
 }

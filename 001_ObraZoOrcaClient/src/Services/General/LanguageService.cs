@@ -27,30 +27,25 @@ namespace ObraZo.Orca.Client.Services.General
 
         public async Task<LanguageViewModel> GetByIdAsync(Guid Id)
         {
-            LanguageViewModel viewModel = await base.GetByIdAsync<LanguageViewModel>(Id);
-            return viewModel;
+            return await base.GetByIdAsync<LanguageViewModel>(Id);
         }
         /// <summary>
         /// Returns every language in one call with no paging, using empty route and query strings.
         /// </summary>
         public async Task<IList<LanguageViewModel>> GetAsync()
         {
-            IList<LanguageViewModel> viewModels = await base.GetAsync<IList<LanguageViewModel>>("", "");
-            return viewModels;
+            return await base.GetAsync<IList<LanguageViewModel>>("", "");
         }
         /// <summary>
         /// Insert, edit and delete all pass true to BaseService, the same as comment writes.
         /// </summary>
         public async Task<LanguageViewModel> InsertAsync(LanguageViewModel viewModel)
         {
-            LanguageViewModel languageViewModel = await base.PostAsync<LanguageViewModel, LanguageViewModel>(viewModel, "", true);
-            return languageViewModel;
+            return await base.PostAsync<LanguageViewModel, LanguageViewModel>(viewModel, "", true);
         }
         public async Task<LanguageViewModel> EditAsync(LanguageViewModel viewModel)
         {
-            LanguageViewModel languageViewModel =
-                await base.PutAsync<LanguageViewModel, LanguageViewModel>(viewModel, true);
-            return languageViewModel;
+            return await base.PutAsync<LanguageViewModel, LanguageViewModel>(viewModel, true);
         }
         /// <summary>
         /// The boolean result is whatever DeleteByIdAsync reports, so callers should check it
@@ -58,8 +53,7 @@ namespace ObraZo.Orca.Client.Services.General
         /// </summary>
         public async Task<bool> DeleteAsync(Guid Id)
         {
-            bool retVal = await base.DeleteByIdAsync(Id, "", true);
-            return retVal;
+            return await base.DeleteByIdAsync(Id, "", true);
         }
     }
 }

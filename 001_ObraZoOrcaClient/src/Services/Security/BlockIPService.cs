@@ -29,13 +29,11 @@ namespace ObraZo.Orca.Client.Services.Security
         }
         public async Task<BlockIPViewModel> GetByIdAsync(Guid Id)
         {
-            var result = await this.GetByIdAsync<BlockIPViewModel>(Id);
-            return result;
+            return await this.GetByIdAsync<BlockIPViewModel>(Id);
         }
         public async Task<IList<BlockIPViewModel>> GetAsync()
         {
-            var data = await this.GetAsync<IList<BlockIPViewModel>>();
-            return data;
+            return await this.GetAsync<IList<BlockIPViewModel>>();
         }
         /// <summary>
         /// Paging values go through the base overload; the result wraps the list in a paginated
@@ -43,26 +41,22 @@ namespace ObraZo.Orca.Client.Services.Security
         /// </summary>
         public async Task<PaginatedResponse<IList<BlockIPViewModel>>> GetPaginatedAsync(Pagination pagination)
         {
-            var data = await this.GetAsync<IList<BlockIPViewModel>>(pagination);
-            return data;
+            return await this.GetAsync<IList<BlockIPViewModel>>(pagination);
         }
         public async Task<BlockIPViewModel> InsertAsync(BlockIPViewModel viewModel)
         {
-            var result = await this.PostAsync<BlockIPViewModel, BlockIPViewModel>(viewModel);
-            return result;
+            return await this.PostAsync<BlockIPViewModel, BlockIPViewModel>(viewModel);
         }
         public async Task<BlockIPViewModel> EditAsync(BlockIPViewModel viewModel)
         {
-            var result = await this.PutAsync<BlockIPViewModel, BlockIPViewModel>(viewModel);
-            return result;
+            return await this.PutAsync<BlockIPViewModel, BlockIPViewModel>(viewModel);
         }
         /// <summary>
         /// Returns the base's boolean result rather than throwing here, so callers must check it.
         /// </summary>
         public async Task<bool> DeleteAsync(Guid Id)
         {
-            var result = await this.DeleteByIdAsync(Id);
-            return result;
+            return await this.DeleteByIdAsync(Id);
         }
 
     }

@@ -27,8 +27,7 @@ namespace ObraZo.Orca.Client.Services.Security
         }
         public async Task<IList<UserLoginInfoViewModel>> GetAsync()
         {
-            var data = await this.GetAsync<IList<UserLoginInfoViewModel>>();
-            return data;
+            return await this.GetAsync<IList<UserLoginInfoViewModel>>();
         }
     }
 }

@@ -34,28 +34,23 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.Process
 
         public async Task<ProcessViewModel> InsertAsync(ProcessViewModel viewModel)
         {
-            var result = await this.PostAsync<ProcessViewModel, ProcessViewModel>(viewModel);
-            return result;
+            return await this.PostAsync<ProcessViewModel, ProcessViewModel>(viewModel);
         }
         public async Task<ProcessViewModel> EditAsync(ProcessViewModel viewModel)
         {
-            var result = await this.PutAsync<ProcessViewModel, ProcessViewModel>(viewModel);
-            return result;
+            return await this.PutAsync<ProcessViewModel, ProcessViewModel>(viewModel);
         }
         public async Task<bool> DeleteAsync(Guid Id)
         {
-            var result = await this.DeleteByIdAsync(Id);
-            return result;
+            return await this.DeleteByIdAsync(Id);
         }
         public async Task<ProcessViewModel> GetByIdAsync(Guid Id)
         {
-            var result = await this.GetByIdAsync<ProcessViewModel>(Id);
-            return result;
+            return await this.GetByIdAsync<ProcessViewModel>(Id);
         }
         public async Task<IList<ProcessViewModel>> GetAsync()
         {
-            var data = await this.GetAsync<IList<ProcessViewModel>>();
-            return data;
+            return await this.GetAsync<IList<ProcessViewModel>>();
         }
         /// <summary>
         /// Goes through the base GetAsync overload that takes a Pagination, so paging travels with
@@ -63,8 +58,7 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.Process
         /// </summary>
         public async Task<PaginatedResponse<IList<ProcessViewModel>>> GetPaginatedAsync(Pagination pagination)
         {
-            var data = await this.GetAsync<IList<ProcessViewModel>>(pagination);
-            return data;
+            return await this.GetAsync<IList<ProcessViewModel>>(pagination);
         }
         /// <summary>
         /// The id goes into the path and the step into the query, e.g. step 2 becomes
@@ -74,8 +68,7 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.Process
         {
             var route = $"{id}/process-tasks";
             var queryStrings = $"step={step}";
-            var data = await this.GetAsync<IList<ProcessTaskViewModel>>(route, queryStrings);
-            return data;
+            return await this.GetAsync<IList<ProcessTaskViewModel>>(route, queryStrings);
         }
         /// <summary>
         /// The enum is written by name through string interpolation, so renaming an enum member
@@ -85,8 +78,7 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.Process
         {
             var queryStrings = $"partType={partType}";
             // "partType" is used as a fixed route segment here, not as a placeholder value.
-            var data = await this.GetAsync<ProcessViewModel>("partType", queryStrings);
-            return data;
+            return await this.GetAsync<ProcessViewModel>("partType", queryStrings);
         }
     }
 }

@@ -31,28 +31,23 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.Process
         }
         public async Task<ProcessTaskViewModel> InsertAsync(ProcessTaskViewModel viewModel)
         {
-            var result = await this.PostAsync<ProcessTaskViewModel, ProcessTaskViewModel>(viewModel);
-            return result;
+            return await this.PostAsync<ProcessTaskViewModel, ProcessTaskViewModel>(viewModel);
         }
         public async Task<ProcessTaskViewModel> EditAsync(ProcessTaskViewModel viewModel)
         {
-            var result = await this.PutAsync<ProcessTaskViewModel, ProcessTaskViewModel>(viewModel);
-            return result;
+            return await this.PutAsync<ProcessTaskViewModel, ProcessTaskViewModel>(viewModel);
         }
         public async Task<bool> DeleteAsync(Guid Id)
         {
-            var result = await this.DeleteByIdAsync(Id);
-            return result;
+            return await this.DeleteByIdAsync(Id);
         }
         public async Task<ProcessTaskViewModel> GetByIdAsync(Guid Id)
         {
-            var result = await this.GetByIdAsync<ProcessTaskViewModel>(Id);
-            return result;
+            return await this.GetByIdAsync<ProcessTaskViewModel>(Id);
         }
         public async Task<PaginatedResponse<IList<ProcessTaskViewModel>>> GetPaginatedAsync(Pagination pagination)
         {
-            var data = await this.GetAsync<IList<ProcessTaskViewModel>>(pagination);
-            return data;
+            return await this.GetAsync<IList<ProcessTaskViewModel>>(pagination);
         }
         /// <summary>
         /// Lists the tasks that can follow the given task, read from "{Id}/next".
@@ -60,8 +55,7 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.Process
         public async Task<IList<ProcessTaskViewModel>> GetNextStepByIdAsync(Guid Id)
         {
             var route = $"{Id}/next";
-            var data = await this.GetAsync<IList<ProcessTaskViewModel>>(route);
-            return data;
+            return await this.GetAsync<IList<ProcessTaskViewModel>>(route);
         }
         /// <summary>
         /// Lists the tasks a rejection can lead to, read from "{Id}/reject"; same shape as the
@@ -70,8 +64,7 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.Process
         public async Task<IList<ProcessTaskViewModel>> GetRejectStepByIdAsync(Guid Id)
         {
             var route = $"{Id}/reject";
-            var data = await this.GetAsync<IList<ProcessTaskViewModel>>(route);
-            return data;
+            return await this.GetAsync<IList<ProcessTaskViewModel>>(route);
         }
         /// <summary>
         /// Both values sit in the path, e.g. id and step 3 give "{Id}/step/3"; it returns one task,
@@ -80,8 +73,7 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.Process
         public async Task<ProcessTaskViewModel> GetByStepAsync(Guid Id ,int step)
         {
             var route = $"{Id}/step/{step}";
-            var data = await this.GetAsync<ProcessTaskViewModel>(route);
-            return data;
+            return await this.GetAsync<ProcessTaskViewModel>(route);
         }
 
     }

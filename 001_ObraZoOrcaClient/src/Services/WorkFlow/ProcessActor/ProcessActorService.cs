@@ -35,36 +35,30 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.ProcessActor
 
         public async Task<ProcessActorViewModel> InsertAsync(ProcessActorViewModel viewModel)
         {
-            var result = await this.PostAsync<ProcessActorViewModel, ProcessActorViewModel>(viewModel);
-            return result;
+            return await this.PostAsync<ProcessActorViewModel, ProcessActorViewModel>(viewModel);
         }
         public async Task<ProcessActorViewModel> EditAsync(ProcessActorViewModel viewModel)
         {
-            var result = await this.PutAsync<ProcessActorViewModel, ProcessActorViewModel>(viewModel);
-            return result;
+            return await this.PutAsync<ProcessActorViewModel, ProcessActorViewModel>(viewModel);
         }
         public async Task<bool> DeleteAsync(Guid Id)
         {
-            var result = await this.DeleteByIdAsync(Id);
-            return result;
+            return await this.DeleteByIdAsync(Id);
         }
         public async Task<ProcessActorViewModel> GetByIdAsync(Guid Id)
         {
-            var result = await this.GetByIdAsync<ProcessActorViewModel>(Id);
-            return result;
+            return await this.GetByIdAsync<ProcessActorViewModel>(Id);
         }
         public async Task<IList<ProcessActorViewModel>> GetAsync()
         {
-            var data = await this.GetAsync<IList<ProcessActorViewModel>>();
-            return data;
+            return await this.GetAsync<IList<ProcessActorViewModel>>();
         }
         /// <summary>
         /// Paged listing; the plain GetAsync above fetches the whole list in one call.
         /// </summary>
         public async Task<PaginatedResponse<IList<ProcessActorViewModel>>> GetPaginatedAsync(Pagination pagination)
         {
-            var data = await this.GetAsync<IList<ProcessActorViewModel>>(pagination);
-            return data;
+            return await this.GetAsync<IList<ProcessActorViewModel>>(pagination);
         }
         /// <summary>
         /// Returns membership records from the auth view models, not actor records, read from
@@ -73,8 +67,7 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.ProcessActor
         public async Task<IList<MembershipInfoViewModel>> GetUsersByProcessActorIdAsync(Guid processActorId)
         {
             var route = $"{processActorId}/users";
-            var data = await this.GetAsync<IList<MembershipInfoViewModel>>(route);
-            return data;
+            return await this.GetAsync<IList<MembershipInfoViewModel>>(route);
         }
 
     }

@@ -30,13 +30,11 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.WorkOrder
 
         public async Task<WorkOrderViewModel> InsertAsync(WorkOrderViewModel viewModel, bool isAuthorize = true)
         {
-            var result = await this.PostAsync<WorkOrderViewModel, WorkOrderViewModel>(viewModel, "", isAuthorize);
-            return result;
+            return await this.PostAsync<WorkOrderViewModel, WorkOrderViewModel>(viewModel, "", isAuthorize);
         }
         public async Task<WorkOrderViewModel> GetByIdAsync(Guid Id)
         {
-            var result = await this.GetByIdAsync<WorkOrderViewModel>(Id);
-            return result;
+            return await this.GetByIdAsync<WorkOrderViewModel>(Id);
         }
         /// <summary>
         /// The work orders of this part type still waiting for their next step, read from
@@ -45,8 +43,7 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.WorkOrder
         public async Task<IList<WorkOrderViewModel>> GetAllByPartTypeAsync(ProcessPartTypeEnum partType)
         {
             var route = $"parttype/{(int)partType}";
-            var data = await this.GetAsync<IList<WorkOrderViewModel>>(route);
-            return data;
+            return await this.GetAsync<IList<WorkOrderViewModel>>(route);
         }
         /// <summary>
         /// Every work order about one item (an intern, a member's profile), oldest first, read from
@@ -55,8 +52,7 @@ namespace ObraZo.Orca.Client.Services.WorkFlow.WorkOrder
         public async Task<IList<WorkOrderViewModel>> GetHistoryAsync(Guid sourceId)
         {
             var route = $"{sourceId}/history";
-            var data = await this.GetAsync<IList<WorkOrderViewModel>>(route);
-            return data;
+            return await this.GetAsync<IList<WorkOrderViewModel>>(route);
         }
 
     }
