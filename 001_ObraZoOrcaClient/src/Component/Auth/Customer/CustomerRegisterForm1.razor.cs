@@ -64,8 +64,7 @@ public partial class CustomerRegisterForm1 : ComponentBase
     private void GeneratePassword()
     {
         // The password is built from four counts: 3, 2, 2 and 1.
-        var tmpPassword = RandomUtility.GetRandomPassword(3, 2, 2, 1);
-        DataItem.UserInfo.Password = tmpPassword;
+        DataItem.UserInfo.Password = RandomUtility.GetRandomPassword(3, 2, 2, 1);
     }
 
 }

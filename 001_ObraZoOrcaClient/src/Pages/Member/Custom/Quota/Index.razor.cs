@@ -186,8 +186,7 @@ public class Index : MemberPage
         // new state, then the list reloads so the row's ChangeRequested flag is current.
         await ChangeQuotaRequestService.InsertAsync(changeQuotaRequestViewModel);
         SelectedDataItem = await QuotaService.GetByIdAsync(quotaId);
-        var result = await ChangeQuotaRequestService.GetByQuotaIdAsync(quotaId);
-        changeQuotaRequest = result;
+        changeQuotaRequest = await ChangeQuotaRequestService.GetByQuotaIdAsync(quotaId);
         await GetData();
         avModalChangeQuotaRequest.Hide();
     }
