@@ -39,7 +39,7 @@ public class MemberLayout : OrcaBaseLayout
             // Filters by the full ClaimTypes.Role URI, so roles issued under a short "role" type
             // are not collected.
             roleClamis = user.Claims.Where(x =>
-                x.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role").ToList();
+                x.Type == ClaimTypes.Role).ToList();
         }
 
         // Forces a re-render after the awaits so the avatar and claims loaded here appear without

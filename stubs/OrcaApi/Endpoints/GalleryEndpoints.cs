@@ -5,6 +5,7 @@
 using System.Globalization;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.StaticFiles;
+using ObraZo.Orca.Helpers.Enum.General;
 using OrcaApi.Store;
 
 namespace OrcaApi.Endpoints;
@@ -12,9 +13,6 @@ namespace OrcaApi.Endpoints;
 public static class GalleryEndpoints
 {
     private const string Files = "attachmentfiles";
-
-    // AttachmentStatusEnum: Unchanged, New, Replaced, Deleted.
-    private const int New = 1, Replaced = 2, Deleted = 3;
 
     /// <summary>
     /// A resource, the attachment properties its items carry (single and lists), and whether
@@ -92,10 +90,10 @@ public static class GalleryEndpoints
             return null;
         var status = (int)(Number(attachment, "status") ?? 0);
         var data = OrcaStore.Text(OrcaStore.Get(attachment, "data"));
-        if (status == Deleted || string.IsNullOrEmpty(data))
+        if (status == (int)AttachmentStatusEnum.Deleted || string.IsNullOrEmpty(data))
             return null;
         var saved = (JsonObject)attachment.DeepClone();
-        if (status is New or Replaced)
+        if (status is (int)AttachmentStatusEnum.New or (int)AttachmentStatusEnum.Replaced)
         {
             var extension = OrcaStore.Text(OrcaStore.Get(attachment, "extension"))?.TrimStart('.').ToLowerInvariant() ?? "";
             var id = Guid.NewGuid().ToString();
@@ -111,7 +109,7 @@ public static class GalleryEndpoints
             saved["data"] = $"{request.Scheme}://{request.Host}/api/attachments/{id}.{extension}";
             saved["extension"] = extension;
         }
-        saved["status"] = 0;
+        saved["status"] = (int)AttachmentStatusEnum.Unchanged;
         return saved;
     }
 
@@ -128,10 +126,10 @@ public static class GalleryEndpoints
         {
             var id = OrcaStore.IdOf(item);
             var status = (int)(Number(item, "status") ?? 0);
-            if (status is Deleted or Replaced)
+            if (status is (int)AttachmentStatusEnum.Deleted or (int)AttachmentStatusEnum.Replaced)
                 foreach (var old in result.OfType<JsonObject>().Where(x => OrcaStore.IdOf(x) == id).ToList())
                     result.Remove(old);
-            if (status != Deleted && !result.OfType<JsonObject>().Any(x => OrcaStore.IdOf(x) == id) && SaveAttachment(item, request, store) is { } saved)
+            if (status != (int)AttachmentStatusEnum.Deleted && !result.OfType<JsonObject>().Any(x => OrcaStore.IdOf(x) == id) && SaveAttachment(item, request, store) is { } saved)
                 result.Add(saved);
         }
         return result;

@@ -50,7 +50,7 @@ public class FeedbackTests : ClientTestBase
     private async Task<bool> SendGuestMessageAsync(string subject)
         => await Service<GuestMessageService>().InsertAsync(new GuestMessageViewModel
         {
-            CategoryId = Guid.Parse(Seed("categories", new JsonObject { ["title"] = "Support", ["partType"] = 1 })),
+            CategoryId = Guid.Parse(Seed("categories", new JsonObject { ["title"] = "Support", ["partType"] = (int)CategoryPartTypeEnum.News })),
             MessageSubject = subject, MessageBody = "Where is the office?", PersonalName = "Reza",
         });
 

@@ -52,9 +52,9 @@ namespace ObraZo.Orca.Client.Infrastructure.PageBase
                 {
                     // Skips the role check when no role claims exist, which leaves the redirect in
                     // place.
-                    if (user.Claims.Where(x => x.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role").Count() > 0)
+                    if (user.Claims.Where(x => x.Type == ClaimTypes.Role).Count() > 0)
                     {
-                        if (RoleHelper.IsPortalUser(user.Claims.Where(x => x.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role")))
+                        if (RoleHelper.IsPortalUser(user.Claims.Where(x => x.Type == ClaimTypes.Role)))
                         {
                             redirectToUnauthorized = false;
                         }

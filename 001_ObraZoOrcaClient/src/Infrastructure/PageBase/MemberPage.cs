@@ -50,14 +50,14 @@ namespace ObraZo.Orca.Client.Infrastructure.PageBase
             }
             else if (user
                  .Claims
-                 .Where(x => x.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role")
+                 .Where(x => x.Type == ClaimTypes.Role)
                  .Any(x => x.Value == "MemberRole" || x.Value == "TalvoVia") == false)
             {
                 NavigationManager.NavigateTo("/error/401",true);
             }
             else if (user
                  .Claims
-                 .Where(x => x.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role")
+                 .Where(x => x.Type == ClaimTypes.Role)
                  .Any(x => x.Value == "MemberRole" ))
             {
                 currentUserRoleType = RoleTypeEnum.People;

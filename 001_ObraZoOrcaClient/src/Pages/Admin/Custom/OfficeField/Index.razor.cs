@@ -132,7 +132,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeField
             e.PartType = CategoryPartTypeEnum.OfficeField;
             // Both type fields are set here whatever the form sent, so every save from this page
             // is stored as an office field.
-            e.ItemPartType = 2;
+            e.ItemPartType = (int)CategoryItemPartTypeEnum.FieldOfStudy;
             // formMode is set only through the form's OnModeChanged callback. Any mode other than
             // Insert is saved as an edit.
             if (formMode == FormEditorModeEnum.Insert)

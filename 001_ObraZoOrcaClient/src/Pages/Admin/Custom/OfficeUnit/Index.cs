@@ -143,7 +143,7 @@ namespace ObraZo.Orca.Client.Pages.Admin.Custom.OfficeUnit
             // Every unit saved here is forced to the office-unit part type, whatever the form's
             // PartType holds.
             e.PartType = CategoryPartTypeEnum.OfficeUnit;
-            e.ItemPartType = 1;
+            e.ItemPartType = (int)CategoryItemPartTypeEnum.Unit;
             // formMode is only updated through the form's OnModeChanged callback. Any mode other
             // than Insert is saved as an edit.
             if (formMode == FormEditorModeEnum.Insert)
