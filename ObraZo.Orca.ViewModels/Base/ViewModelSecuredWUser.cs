@@ -1,8 +1,7 @@
 namespace ObraZo.Orca.ViewModels.Base
 {
     /// <summary>
-    /// Base of the view models whose items the API keeps by id; lists reach an item's Id through
-    /// it.
+    /// Base of the view models whose items the API keeps by id.
     /// </summary>
     public class ViewModelSecuredWUser
     {
