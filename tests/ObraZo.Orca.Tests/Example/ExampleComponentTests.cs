@@ -31,7 +31,7 @@ using Xunit;
 namespace ObraZo.Orca.Tests.Example;
 
 /// <summary>
-/// The library components the client does not use, which 002_ObraZoOrcaUIComponents/example shows:
+/// The library components the client does not use, which ObraZo.Orca.UI.Components.Example shows:
 /// what each one is for.
 /// </summary>
 public class ExampleComponentTests : BunitContext
@@ -46,13 +46,13 @@ public class ExampleComponentTests : BunitContext
 
     public class Person { public int Id { get; set; } [Required] public string Name { get; set; } }
 
-    private static string Library([CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(self)!, "../../../002_ObraZoOrcaUIComponents/");
+    private static string Library([CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(self)!, "../../../ObraZo.Orca.UI.Components/");
 
     // The stylesheet the component asked loadCss for is one the library's wwwroot holds.
     private void AssertLoadsShippedCss(string file)
     {
         var url = (string)JSInterop.Invocations.Single(i => i.Identifier == "loadCss" && ((string)i.Arguments[0]).EndsWith(file)).Arguments[0];
-        var wwwroot = Library() + "src/wwwroot/";
+        var wwwroot = Library() + "wwwroot/";
         Assert.True(File.Exists(wwwroot + url.Replace("./_content/ObraZo.Orca.UI.Components/", "")), url);
     }
 
@@ -129,8 +129,8 @@ public class ExampleComponentTests : BunitContext
         Assert.Equal(("height:50px", "height:200px"), (Height(0), Height(2)));
 
         // The component loads no stylesheet, so the example links the one the library ships.
-        var href = System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Library() + "example/wwwroot/index.html"), "_content/ObraZo.Orca.UI.Components/(css/chart/[^\"]+)").Groups[1].Value;
-        Assert.Contains(".av-colchart-container", File.ReadAllText(Library() + "src/wwwroot/" + href));
+        var href = System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Library() + "../ObraZo.Orca.UI.Components.Example/wwwroot/index.html"), "_content/ObraZo.Orca.UI.Components/(css/chart/[^\"]+)").Groups[1].Value;
+        Assert.Contains(".av-colchart-container", File.ReadAllText(Library() + "wwwroot/" + href));
     }
 
     [Fact]
