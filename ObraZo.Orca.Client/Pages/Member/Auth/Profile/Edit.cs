@@ -3,7 +3,6 @@ namespace ObraZo.Orca.Client.Pages.Member.Auth.Profile {
     using ObraZo.Orca.Client.Component.Core.PageHeader;
     using ObraZo.Orca.Client.Infrastructure.Auth;
     using ObraZo.Orca.Client.Infrastructure.PageBase;
-    using ObraZo.Orca.Client.Infrastructure.Setting;
     using ObraZo.Orca.Client.Layout;
     using ObraZo.Orca.Client.Services.Auth;
     using ObraZo.Orca.Translation;
@@ -27,8 +26,6 @@ namespace ObraZo.Orca.Client.Pages.Member.Auth.Profile {
         [Inject]
         private ILoginService LoginService { get; set; } = default!;
 
-        [Inject]
-        private WebAppSetting WebAppSetting { get; set; } = default!;
         /// <summary>
         /// Set to an empty model in OnInitialized so the form has something to bind to before
         /// GetAsync returns.
