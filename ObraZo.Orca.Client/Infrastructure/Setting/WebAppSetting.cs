@@ -31,8 +31,8 @@ namespace ObraZo.Orca.Client.Infrastructure.Setting
         public PortalLinkSettings PortalLinkSettings { get; set; }
         public ProfileSettings ProfileSettings { get; set; }
         /// <summary>
-        /// Site and secret key pair for reCAPTCHA; both sit on the object held by the browser
-        /// client.
+        /// The reCAPTCHA site key only: this object is held by the browser client, so the secret
+        /// key stays with the API that verifies the tokens.
         /// </summary>
         public ReCapthchaSettings ReCapthchaSettings { get; set; }
         public SkinSettings SkinSettings { get; set; }

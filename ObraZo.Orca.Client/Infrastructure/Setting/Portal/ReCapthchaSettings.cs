@@ -4,7 +4,6 @@ namespace ObraZo.Orca.Client.Infrastructure.Setting.Portal
     {
         #region Properties
 
-        public string SecretKey { get; set; }
         public string SiteKey { get; set; }
 
         #endregion
