@@ -446,6 +446,78 @@ public class InternshipTests : ClientTestBase
     }
 
     [Fact]
+    public async Task MemberInternPage_EditsASavedInternWithoutPickingItsUnitAgain()
+    {
+        var tag = Tag();
+        var (_, quota, unit) = await NewQuotaAsync(tag, 2);
+        await NewInternAsync(quota, unit.Id, $"E{tag}");
+        var cut = Open("/member/intern");
+        ViewRow(cut, $"E{tag}");
+        cut.WaitForAssertion(() => Assert.Contains($"CE{tag}", cut.Find(".av-form-content").TextContent));
+        cut.Find("button[title=Edit]").Click();
+
+        cut.WaitForAssertion(() => Assert.Contains("Places left on this quota: 1", cut.Markup));
+        Assert.False(cut.Find("button[title=Save]").HasAttribute("disabled"));
+        cut.Find("#FirstName").Input($"Renamed{tag}");
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains($"Renamed{tag}", cut.Find("tbody").TextContent));
+    }
+
+    [Fact]
+    public async Task MemberInternForm_QuotaChangedAfterAUnit_CountsThePlacesOfTheNewQuota()
+    {
+        var tag = Tag();
+        var (university, full, unit) = await NewQuotaAsync(tag, 1);
+        await NewInternAsync(full, unit.Id, $"F{tag}");
+        var free = await Service<QuotaService>().InsertAsync(new QuotaViewModel { Title = $"Free {tag}", OfficeId = full.OfficeId, FieldOfStudyId = full.FieldOfStudyId, RequestedQuotaCount = 5 });
+        await SignInAsync(Admin, AdminPassword);
+        await Service<QuotaService>().Confirm(free.Id, 1, 0);
+        await SignInAsync(university.OrganizationEmail, university.NationalCode);
+        var cut = Open("/member/intern");
+        cut.WaitForAssertion(() => cut.Find("button[title=New]").Click());
+
+        cut.WaitForAssertion(() => cut.Find("#Office").Change(full.OfficeId.ToString()));
+        cut.WaitForAssertion(() => cut.Find("#StudyField").Change(full.FieldOfStudyId.ToString()));
+        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[0].Change(free.Id.ToString()));
+        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[1].Change(unit.Id.ToString()));
+        cut.WaitForAssertion(() => Assert.Contains("Places left on this quota: 1", cut.Markup));
+        cut.FindAll("select#Quota")[0].Change(full.Id.ToString());
+
+        cut.WaitForAssertion(() => Assert.Contains("Places left on this quota: 0", cut.Markup));
+        Assert.True(cut.Find("button[title=Save]").HasAttribute("disabled"));
+    }
+
+    [Fact]
+    public async Task MemberInternForm_OfficeChangedAfterAUnit_DropsTheOldOfficesQuotaAndUnit()
+    {
+        var tag = Tag();
+        var (university, quota, unit) = await NewQuotaAsync(tag, 1);
+        await SignInAsync(Admin, AdminPassword);
+        var categories = Service<CategoryService>();
+        var branch = await categories.InsertAsync(new CategoryViewModel { Title = $"Branch {tag}", PartType = CategoryPartTypeEnum.Office, IsActive = true });
+        var branchField = await categories.InsertAsync(new CategoryViewModel { Title = $"Branch field {tag}", PartType = CategoryPartTypeEnum.OfficeField, ItemPartType = (int)CategoryItemPartTypeEnum.FieldOfStudy, ParentID = branch.Id, IsActive = true });
+        await SignInAsync(university.OrganizationEmail, university.NationalCode);
+        var branchQuota = await Service<QuotaService>().InsertAsync(new QuotaViewModel { Title = $"Branch quota {tag}", OfficeId = branch.Id, FieldOfStudyId = branchField.Id, RequestedQuotaCount = 5 });
+        await SignInAsync(Admin, AdminPassword);
+        await Service<QuotaService>().Confirm(branchQuota.Id, 1, 0);
+        await SignInAsync(university.OrganizationEmail, university.NationalCode);
+        var cut = Open("/member/intern");
+        cut.WaitForAssertion(() => cut.Find("button[title=New]").Click());
+        cut.WaitForAssertion(() => cut.Find("#Office").Change(quota.OfficeId.ToString()));
+        cut.WaitForAssertion(() => cut.Find("#StudyField").Change(quota.FieldOfStudyId.ToString()));
+        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[0].Change(quota.Id.ToString()));
+        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[1].Change(unit.Id.ToString()));
+        cut.WaitForAssertion(() => Assert.Contains("Places left on this quota: 1", cut.Markup));
+
+        cut.Find("#Office").Change(branch.Id.ToString());
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("select#Quota")));
+        cut.WaitForAssertion(() => cut.Find("#StudyField").Change(branchField.Id.ToString()));
+        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[0].Change(branchQuota.Id.ToString()));
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("select#Quota").Count));
+        Assert.DoesNotContain("Places left on this quota", cut.Markup);
+    }
+
+    [Fact]
     public async Task MemberInternPage_ViewWhileNewIsOpen_ShowsTheInternReadOnly()
     {
         var tag = Tag();

@@ -128,9 +128,9 @@ public class InternForm1 : ComponentBase
             {
                 if (EditorDataItem.QuotaId != Guid.Empty)
                 {
-                    // remainingInternCount is set only in HandleUnitsRequestChanged. It holds the
-                    // count for the quota that was selected when a unit was last chosen, so zero
-                    // or a negative value blocks the submit.
+                    // remainingInternCount holds the count for the chosen quota, fetched when the
+                    // editor opens, the quota changes or a unit is chosen, so zero or a negative
+                    // value blocks the submit.
                     if (remainingInternCount > 0)
                         if (editContext.Validate())
                             await OnValidSubmit.InvokeAsync(EditorDataItem);
@@ -210,6 +210,10 @@ public class InternForm1 : ComponentBase
                 fieldOfStudies = await CategoryService.GetConfirmedQuotaSubCategoriesAsync(EditorDataItem.OfficeId);
                 quotasOfUniversity = await QuotaService.GetUniversityQuotas(EditorDataItem.FieldOfStudyId, EditorDataItem.OfficeId, QuotaStatusEnum.Approve);
                 unitsRequest = await CategoryService.GetSubCategoriesByPartTypeAsync(EditorDataItem.OfficeId, CategoryItemPartTypeEnum.Unit);
+                // The saved intern has its unit, so the places left on its quota are loaded now
+                // rather than on a unit pick.
+                disableSaveButton = false;
+                remainingInternCount = await QuotaService.GetRemainingNumberQuotaAsync(EditorDataItem.QuotaId);
                 break;
         }
         // The parent is notified only after the lists are loaded, so it sees the new mode with the
@@ -220,14 +224,17 @@ public class InternForm1 : ComponentBase
 
 
     /// <summary>
-    /// A new office reloads the fields of study and clears the field of study and quota chosen
-    /// for the old office. The quota and unit lists and the unit id are not reset here.
+    /// A new office reloads the fields of study and clears the field of study, quota and unit
+    /// chosen for the old office, with the quota and unit lists.
     /// </summary>
     protected async Task HandleOfficeChanged(Guid e)
     {
         EditorDataItem.OfficeId = e;
         EditorDataItem.FieldOfStudyId = default;
         EditorDataItem.QuotaId = default;
+        EditorDataItem.UnitRequestedId = default;
+        quotasOfUniversity = null;
+        unitsRequest = null;
         officeId = e;
         // The lists come from CategoryService. A null result hides the field-of-study dropdown,
         // because rendering checks for null.
@@ -249,6 +256,9 @@ public class InternForm1 : ComponentBase
         // The units depend only on the office. The quota id is not passed, so choosing another
         // quota reloads the same list.
         unitsRequest = await CategoryService.GetSubCategoriesByPartTypeAsync(EditorDataItem.OfficeId, CategoryItemPartTypeEnum.Unit);
+        // A unit already chosen stays, so the places left are fetched for the new quota here too.
+        if (e != Guid.Empty)
+            remainingInternCount = await QuotaService.GetRemainingNumberQuotaAsync(e);
     }
 
     protected async Task HandleUnitsRequestChanged(Guid e)
@@ -571,8 +581,7 @@ public class InternForm1 : ComponentBase
         builder.CloseElement();
         builder.CloseElement();
 
-        // The places-left warning appears only after a unit is chosen, because
-        // remainingInternCount is refreshed only at that moment.
+        // The places-left warning appears only while a unit is chosen, for the chosen quota.
         if (EditorDataItem.UnitRequestedId != Guid.Empty)
         {
             builder.OpenElement(79, "div");
