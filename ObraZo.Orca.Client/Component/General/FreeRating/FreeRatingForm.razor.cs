@@ -148,14 +148,15 @@ namespace ObraZo.Orca.Client.Component.General.FreeRating
         {
             var rates = new Helpers.DTO.FreeRatingData<FreeRatingViewModel>();
             rates = await freeRatingService.GetAsyncBySourceId(PartType, SourceId);
-            // With no stored vote the previous count, average and view model stay as they were.
+            // With no stored vote of this user the view model stays as it was; the count and
+            // average are the item's, whoever voted.
             if (rates.Data != null)
             {
                 EditviewModel = rates.Data;
                 SelectedRating = rates.Data.Rate;
-                ShowRatingAverage = rates.RateAvr;
-                ShowRatingCount = rates.RateCount;
             }
+            ShowRatingAverage = rates.RateAvr;
+            ShowRatingCount = rates.RateCount;
             Vote = false;
             StateHasChanged();
 
