@@ -10,6 +10,7 @@ using ObraZo.Orca.Helpers.DTO;
 using ObraZo.Orca.Helpers.Enum.Auth;
 using ObraZo.Orca.Translation;
 using ObraZo.Orca.UI.Components.Container;
+using ObraZo.Orca.UI.Components.Pagination;
 using ObraZo.Orca.ViewModels.Common.UserNotification;
 using ObraZo.Orca.ViewModels.Security.UserLoginInfo;
 using Microsoft.AspNetCore.Components;
@@ -52,6 +53,7 @@ namespace ObraZo.Orca.Client.Pages.Member
 
         Pagination pagination = new Pagination();
         IList<UserNotificationViewModel> DataItems;
+        int notificationTotalPages;
         /// <summary>
         /// Forwards the edit only. The list shown is not fetched again afterwards.
         /// </summary>
@@ -78,6 +80,7 @@ namespace ObraZo.Orca.Client.Pages.Member
             if (response != null)
             {
                 DataItems = response.Data;
+                notificationTotalPages = response.TotalPages;
             }
         }
 
@@ -108,6 +111,11 @@ namespace ObraZo.Orca.Client.Pages.Member
                         content.AddAttribute(14, "RoleType", CurrentUserRoleType);
                         content.AddAttribute(15, "SeenIconCssClass", "bi-envelope-open text-info");
                         content.AddAttribute(16, "UnSeenIconCssClass", "bi-envelope text-danger");
+                        content.CloseComponent();
+                        content.OpenComponent<AvPagination>(19);
+                        content.AddAttribute(20, "CurrentPage", pagination.PageNo);
+                        content.AddAttribute(21, "TotalPages", notificationTotalPages);
+                        content.AddAttribute(22, "SelectedPageChanged", EventCallback.Factory.Create<int>(this, NotificationListPageChanged));
                         content.CloseComponent();
                     }
                     else
