@@ -45,7 +45,7 @@ namespace ObraZo.Orca.UI.Components.Button
 
         #endregion
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             // Set before AvButton sees it, so AvButton's own Theme fallback never applies here.
             Theme ??= SkinHelper.GetCancelButtonDefaultThemeType();
@@ -59,7 +59,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 FullWidth = false;
             }
 
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         #region Render

@@ -44,7 +44,7 @@ namespace ObraZo.Orca.UI.Components.Button
         /// <summary>
         /// Name is a parameter but is never passed on to AvLinkButton.
         /// </summary>
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             Theme ??= SkinHelper.GetCancelButtonDefaultThemeType();
 
@@ -57,7 +57,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 FullWidth = false;
             }
 
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         #region Render

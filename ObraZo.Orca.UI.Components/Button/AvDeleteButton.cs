@@ -49,7 +49,7 @@ namespace ObraZo.Orca.UI.Components.Button
 
         #endregion
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             // Filling Theme here means AvButton never falls back to its own default theme.
             Theme ??= SkinHelper.GetDeleteButtonDefaultThemeType();
@@ -61,7 +61,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 FullWidth = false;
             }
 
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         #region Render

@@ -42,7 +42,7 @@ namespace ObraZo.Orca.UI.Components.Button
         [Parameter]
         public EventCallback<EventArgs> OnClick { get; set; }
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             // An explicit Theme from the caller wins; the edit default is used only when none was
             // passed.
@@ -57,7 +57,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 text = "";
                 FullWidth = false;
             }
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

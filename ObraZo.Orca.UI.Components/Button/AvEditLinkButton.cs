@@ -39,7 +39,7 @@ namespace ObraZo.Orca.UI.Components.Button
         public EventCallback OnClick { get; set; }
 
         private string text = DataDictionary.Edit;
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             // The edit default theme applies only when the caller left Theme null.
             Theme ??= SkinHelper.GetEditButtonDefaultThemeType();
@@ -53,7 +53,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 FullWidth = false;
             }
 
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -69,7 +69,7 @@ namespace ObraZo.Orca.UI.Components.Button
         /// Unlike the edit and new buttons, FullWidth defaults to true here, so icon-only mode
         /// matters more for layout.
         /// </summary>
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             Theme ??= SkinHelper.GetFilterButtonDefaultThemeType();
 
@@ -83,7 +83,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 cssclass = "";
             }
 
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         /// <summary>

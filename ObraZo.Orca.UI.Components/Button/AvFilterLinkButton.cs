@@ -42,7 +42,7 @@ namespace ObraZo.Orca.UI.Components.Button
         public EventCallback OnClick { get; set; }
 
         private string text = DataDictionary.Filter;
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             // The filter default theme is used only when no Theme was passed.
             Theme ??= SkinHelper.GetFilterButtonDefaultThemeType();
@@ -55,7 +55,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 FullWidth = false;
             }
 
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -41,7 +41,7 @@ namespace ObraZo.Orca.UI.Components.Button
         [Parameter]
         public EventCallback<EventArgs> OnClick { get; set; }
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             // The new default theme applies only when the caller passed no Theme.
             Theme ??= SkinHelper.GetNewButtonDefaultThemeType();
@@ -56,7 +56,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 FullWidth = false;
             }
 
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -41,10 +41,10 @@ namespace ObraZo.Orca.UI.Components.Button
         [Parameter]
         public EventCallback OnClick { get; set; }
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
-            // Runs once, so a theme or IconOnly set later by the parent does not change the
-            // default theme or the shrunk layout.
+            // Runs on each parameter set, so a theme or IconOnly the parent passes later is
+            // applied too.
             Theme ??= SkinHelper.GetNewButtonDefaultThemeType();
             // Icon-only forces small size, no label and no full width, whatever the parent passed
             // for Size and FullWidth.
@@ -54,7 +54,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 text = "";
                 FullWidth = false;
             }
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -49,10 +49,10 @@ namespace ObraZo.Orca.UI.Components.Button
         [Parameter]
         public EventCallback<EventArgs> OnClick { get; set; }
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
-            // Runs once, so later changes to Theme, IconOnly or SaveMode after the first render
-            // are not picked up.
+            // Runs on each parameter set, so later changes to Theme, IconOnly or SaveMode are
+            // picked up.
             Theme ??= SkinHelper.GetSaveButtonDefaultThemeType();
 
             if (IconOnly)
@@ -67,7 +67,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 // Save.
                 text = SaveMode == FormEditorModeEnum.Insert ? DataDictionary.Save : DataDictionary.Update;
             }
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         /// <summary>

@@ -45,9 +45,9 @@ namespace ObraZo.Orca.UI.Components.Button
         [Parameter]
         public EventCallback<EventArgs> OnClick { get; set; }
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
-            // Runs once, so later changes to Theme or IconOnly do not restyle the button.
+            // Runs on each parameter set, so later changes to Theme or IconOnly restyle the button.
             Theme ??= SkinHelper.GetFilterButtonDefaultThemeType();
             if (IconOnly)
             {
@@ -56,7 +56,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 text = "";
                 FullWidth = false;
             }
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         /// <summary>

@@ -40,9 +40,9 @@ namespace ObraZo.Orca.UI.Components.Button
         [Parameter]
         public EventCallback OnClick { get; set; }
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
-            // Runs once, so a later Theme or IconOnly value from the parent is ignored.
+            // Runs on each parameter set, so a later Theme or IconOnly value from the parent applies.
             Theme ??= SkinHelper.GetFilterButtonDefaultThemeType();
             if (IconOnly)
             {
@@ -51,7 +51,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 text = "";
                 FullWidth = false;
             }
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -36,7 +36,7 @@ namespace ObraZo.Orca.UI.Components.Button
         [Parameter]
         public EventCallback<EventArgs> OnClick { get; set; }
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             // Same default as AvButton's View mode.
             Theme ??= ThemeTypeEnum.Info;
@@ -48,7 +48,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 text = "";
                 FullWidth = false;
             }
-            base.OnInitialized();
+            base.OnParametersSet();
         }
     }
 }

@@ -35,7 +35,7 @@ namespace ObraZo.Orca.UI.Components.Button
 
         private string text = DataDictionary.View;
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             // Same default as AvButton's View mode.
             Theme ??= ThemeTypeEnum.Info;
@@ -47,7 +47,7 @@ namespace ObraZo.Orca.UI.Components.Button
                 FullWidth = false;
             }
 
-            base.OnInitialized();
+            base.OnParametersSet();
         }
     }
 }

@@ -1,5 +1,7 @@
 using Bunit;
 using Microsoft.AspNetCore.Components;
+using ObraZo.Orca.UI.Common.Skin;
+using ObraZo.Orca.UI.Components.Button;
 using ObraZo.Orca.UI.Components.Input;
 using ObraZo.Orca.UI.Components.Pagination;
 using Xunit;
@@ -30,6 +32,18 @@ public class LibraryComponentTests : BunitContext
         cut.Render(p => p.Add(x => x.CurrentPage, 3)); // the page passes the chosen page back
         cut.FindAll("li").Last().Click(); // next from page 3
         Assert.Equal(new[] { 3, 4 }, selected);
+    }
+
+    [Fact]
+    public void EditButton_TurnedIconOnlyByTheParent_DropsItsLabelAndKeepsTheExtraSmallSize()
+    {
+        var cut = Render<AvEditButton>(p => p.Add(x => x.Size, SizeEnum.Large));
+        Assert.Equal("Edit", cut.Find("button").TextContent.Trim());
+
+        cut.Render(p => p.Add(x => x.Size, SizeEnum.Large).Add(x => x.IconOnly, true));
+        Assert.Equal("", cut.Find("button").TextContent.Trim());
+        Assert.Contains("btn-xs", cut.Find("button").ClassList);
+        Assert.DoesNotContain("btn-lg", cut.Find("button").ClassList);
     }
 
     [Fact]
