@@ -7,6 +7,7 @@ using ObraZo.Orca.Client.Component.Core.Button;
 using ObraZo.Orca.Client.Component.General.FreeComment;
 using ObraZo.Orca.Client.Component.General.FreeLike;
 using ObraZo.Orca.Client.Component.General.FreeRating;
+using ObraZo.Orca.Client.Infrastructure.Setting;
 using ObraZo.Orca.Client.Services.Common;
 using ObraZo.Orca.Client.Services.General;
 using ObraZo.Orca.Client.Services.Security;
@@ -16,6 +17,7 @@ using ObraZo.Orca.Tests.Infrastructure;
 using ObraZo.Orca.UI.Components.Captcha;
 using ObraZo.Orca.ViewModels.General.Bookmark;
 using ObraZo.Orca.ViewModels.General.FreeComment;
+using ObraZo.Orca.ViewModels.General.FreeRating;
 using ObraZo.Orca.ViewModels.General.GuestMessage;
 using ObraZo.Orca.ViewModels.Security.BlockIP;
 using OrcaApi.Store;
@@ -266,6 +268,26 @@ public class FeedbackTests : ClientTestBase
     }
 
     [Fact]
+    public async Task MemberDashboard_NotificationsPastTheFirstPage_AreReachedThroughItsPager()
+    {
+        Service<WebAppSetting>().GeneralSettings.DefaultPageSize = 1;
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        await SignInAsync("member", "Member@123");
+        var older = await CommentAsync(Guid.NewGuid(), $"Older {tag}");
+        var newer = await CommentAsync(Guid.NewGuid(), $"Newer {tag}");
+        await SignInAsync("admin", "Admin@123");
+        foreach (var comment in new[] { older, newer })
+            await Service<FreeCommentService>().ConfirmCommentAsync(new Confirmation { Id = comment.Id, IsConfirmed = true });
+
+        await SignInAsync("member", "Member@123");
+        var cut = Open("/member");
+        cut.WaitForAssertion(() => cut.FindAll(".pagination li").Single(li => li.TextContent.Trim() == "2").Click());
+        cut.WaitForAssertion(() => Assert.Equal("2", cut.Find(".pagination li.active").TextContent.Trim()));
+        await cut.InvokeAsync(() => cut.Find("li.list-group-item").ClickAsync(new()));
+        cut.WaitForAssertion(() => Assert.Contains($"Older {tag}", cut.Find("li.list-group-item").TextContent));
+    }
+
+    [Fact]
     public async Task MemberBookmarksPage_ListsAndDeletesBookmarks()
     {
         var article = Guid.Parse(Seed("contents", new JsonObject { ["title"] = "Saved article", ["indexId"] = 42 }));
@@ -314,6 +336,19 @@ public class FeedbackTests : ClientTestBase
         await cut.InvokeAsync(() => cut.FindAll("span.pointer")[3].Click());
         cut.WaitForAssertion(() => Assert.Matches(@"Count\s*1\s*\|\s*Average\s*4\s*\|", cut.Find("div").TextContent));
         Assert.Equal(4, cut.FindAll("span.bi-star-fill").Count);
+    }
+
+    [Fact]
+    public async Task RatingWidget_UserWhoHasNotRated_SeesTheItemsCountAndAverage()
+    {
+        var source = Guid.NewGuid();
+        await SignInAsync("member", "Member@123");
+        await Service<FreeRatingService>().InsertAsync(new FreeRatingViewModel { SourceID = source, PartType = FreeRatingPartTypeEnum.VideoGallery, Rate = 4 });
+        await SignInAsync("admin", "Admin@123");
+
+        var cut = Render<FreeRatingForm>(p => p.Add(x => x.SourceId, source).Add(x => x.PartType, FreeRatingPartTypeEnum.VideoGallery));
+        cut.WaitForAssertion(() => Assert.Matches(@"Count\s*1\s*\|\s*Average\s*4\s*\|", cut.Find("div").TextContent));
+        Assert.Empty(cut.FindAll("span.bi-star-fill"));
     }
 
     [Fact]
