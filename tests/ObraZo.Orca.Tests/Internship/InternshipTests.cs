@@ -89,14 +89,35 @@ public class InternshipTests : ClientTestBase
     {
         var (office, field, unit) = await NewFieldAndUnitAsync(tag);
         var university = await NewUniversityAsync(tag);
-        var quota = await Service<QuotaService>().InsertAsync(new QuotaViewModel { Title = $"Quota {tag}", OfficeId = office.Id, FieldOfStudyId = field.Id, RequestedQuotaCount = 5 });
+        return (university, await NewQuotaAsync(university, $"Quota {tag}", office.Id, field.Id, places), unit);
+    }
+
+    /// <summary>
+    /// A quota the signed-in university asks for, confirmed by the admin with places (not when 0);
+    /// the university is signed in again at the end.
+    /// </summary>
+    private async Task<QuotaViewModel> NewQuotaAsync(UniversityRequestViewModel university, string title, Guid officeId, Guid fieldId, int places)
+    {
+        var quota = await Service<QuotaService>().InsertAsync(new QuotaViewModel { Title = title, OfficeId = officeId, FieldOfStudyId = fieldId, RequestedQuotaCount = 5 });
         if (places > 0)
         {
             await SignInAsync(Admin, AdminPassword);
             await Service<QuotaService>().Confirm(quota.Id, places, 0);
             await SignInAsync(university.OrganizationEmail, university.NationalCode);
         }
-        return (university, quota, unit);
+        return quota;
+    }
+
+    /// <summary>The intern page's New form with the quota's office, field and quota, and the unit, picked.</summary>
+    private IRenderedComponent<App> OpenNewInternForm(QuotaViewModel quota, Guid unitId)
+    {
+        var cut = Open("/member/intern");
+        cut.WaitForAssertion(() => cut.Find("button[title=New]").Click());
+        cut.WaitForAssertion(() => cut.Find("#Office").Change(quota.OfficeId.ToString()));
+        cut.WaitForAssertion(() => cut.Find("#StudyField").Change(quota.FieldOfStudyId.ToString()));
+        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[0].Change(quota.Id.ToString()));
+        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[1].Change(unitId.ToString()));
+        return cut;
     }
 
     private async Task<InternViewModel> NewInternAsync(QuotaViewModel quota, Guid unitId, string name)
@@ -412,13 +433,7 @@ public class InternshipTests : ClientTestBase
     {
         var tag = Tag();
         var (_, quota, unit) = await NewQuotaAsync(tag, 1);
-        var cut = Open("/member/intern");
-        cut.WaitForAssertion(() => cut.Find("button[title=New]").Click());
-
-        cut.WaitForAssertion(() => cut.Find("#Office").Change(quota.OfficeId.ToString()));
-        cut.WaitForAssertion(() => cut.Find("#StudyField").Change(quota.FieldOfStudyId.ToString()));
-        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[0].Change(quota.Id.ToString()));
-        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[1].Change(unit.Id.ToString()));
+        var cut = OpenNewInternForm(quota, unit.Id);
         cut.WaitForAssertion(() => Assert.Contains("Places left on this quota: 1", cut.Markup));
         foreach (var (id, value) in new[] { ("FirstName", $"Sara{tag}"), ("LastName", "Karimi"), ("FatherName", "Hassan"), ("NationalCode", "0011"), ("MobileNo", "0935"), ("StudentNumber", "S1"), ("FieldOfStudy", "Software"), ("Address", "Tabriz") })
             cut.Find($"#{id}").Input(value);
@@ -469,17 +484,8 @@ public class InternshipTests : ClientTestBase
         var tag = Tag();
         var (university, full, unit) = await NewQuotaAsync(tag, 1);
         await NewInternAsync(full, unit.Id, $"F{tag}");
-        var free = await Service<QuotaService>().InsertAsync(new QuotaViewModel { Title = $"Free {tag}", OfficeId = full.OfficeId, FieldOfStudyId = full.FieldOfStudyId, RequestedQuotaCount = 5 });
-        await SignInAsync(Admin, AdminPassword);
-        await Service<QuotaService>().Confirm(free.Id, 1, 0);
-        await SignInAsync(university.OrganizationEmail, university.NationalCode);
-        var cut = Open("/member/intern");
-        cut.WaitForAssertion(() => cut.Find("button[title=New]").Click());
-
-        cut.WaitForAssertion(() => cut.Find("#Office").Change(full.OfficeId.ToString()));
-        cut.WaitForAssertion(() => cut.Find("#StudyField").Change(full.FieldOfStudyId.ToString()));
-        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[0].Change(free.Id.ToString()));
-        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[1].Change(unit.Id.ToString()));
+        var free = await NewQuotaAsync(university, $"Free {tag}", full.OfficeId, full.FieldOfStudyId, 1);
+        var cut = OpenNewInternForm(free, unit.Id);
         cut.WaitForAssertion(() => Assert.Contains("Places left on this quota: 1", cut.Markup));
         cut.FindAll("select#Quota")[0].Change(full.Id.ToString());
 
@@ -497,16 +503,8 @@ public class InternshipTests : ClientTestBase
         var branch = await categories.InsertAsync(new CategoryViewModel { Title = $"Branch {tag}", PartType = CategoryPartTypeEnum.Office, IsActive = true });
         var branchField = await categories.InsertAsync(new CategoryViewModel { Title = $"Branch field {tag}", PartType = CategoryPartTypeEnum.OfficeField, ItemPartType = (int)CategoryItemPartTypeEnum.FieldOfStudy, ParentID = branch.Id, IsActive = true });
         await SignInAsync(university.OrganizationEmail, university.NationalCode);
-        var branchQuota = await Service<QuotaService>().InsertAsync(new QuotaViewModel { Title = $"Branch quota {tag}", OfficeId = branch.Id, FieldOfStudyId = branchField.Id, RequestedQuotaCount = 5 });
-        await SignInAsync(Admin, AdminPassword);
-        await Service<QuotaService>().Confirm(branchQuota.Id, 1, 0);
-        await SignInAsync(university.OrganizationEmail, university.NationalCode);
-        var cut = Open("/member/intern");
-        cut.WaitForAssertion(() => cut.Find("button[title=New]").Click());
-        cut.WaitForAssertion(() => cut.Find("#Office").Change(quota.OfficeId.ToString()));
-        cut.WaitForAssertion(() => cut.Find("#StudyField").Change(quota.FieldOfStudyId.ToString()));
-        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[0].Change(quota.Id.ToString()));
-        cut.WaitForAssertion(() => cut.FindAll("select#Quota")[1].Change(unit.Id.ToString()));
+        var branchQuota = await NewQuotaAsync(university, $"Branch quota {tag}", branch.Id, branchField.Id, 1);
+        var cut = OpenNewInternForm(quota, unit.Id);
         cut.WaitForAssertion(() => Assert.Contains("Places left on this quota: 1", cut.Markup));
 
         cut.Find("#Office").Change(branch.Id.ToString());
